@@ -1,0 +1,23 @@
+using UnityEngine;
+using SquareUI;
+
+public class SpeedController : MonoBehaviour {
+    public void SetSpeedControl(float T) {
+    }
+
+    void UpdateControl() {
+        // Time scale 0 gives T 0 (90 degrees), 1 gives T 0.5 (0 degrees), and 2 or more clamps to
+        // -90 degrees.
+        float T = Mathf.Clamp01(Time.timeScale / 2);
+        transform.localRotation = Quaternion.AngleAxis(Mathf.Lerp(90, -90
+        , T), Vector3.forward);
+    }
+
+    void Start() {
+        UpdateControl();
+    }
+
+    void Update() {
+        UpdateControl();
+    }
+}
