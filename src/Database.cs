@@ -255,7 +255,7 @@ public class Database
         boolList.Add(name, val);
     }
 
-    public int GetIntValue(string name, int defValue)
+    public int GetIntValue(string name, int defValue = 0)
     {
         int val = defValue;
         if (intList.TryGetValue(name.ToLower(), out val))

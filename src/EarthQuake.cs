@@ -1,5 +1,4 @@
 using UnityEngine;
-using Path;
 
 public class EarthQuake : MonoBehaviour {
 	public Animator quakeAnimator;

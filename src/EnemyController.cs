@@ -600,7 +600,7 @@ public class EnemyController : MonoBehaviour {
                 eventList.AddTimedEvent(currentWaveTime, new EventCallback(PlaySoundEffect), Sfx.Effect.NewWave);
 
                 // Tutorial notice, only on the first wave of island 1 level 1 in DefiantlyReef.
-                if (GameState.Instance.CurrentIsland == 1 && GameState.Instance.CurrentLevel == 1 && w == 1 && GameState.Instance.CurrentPlayMode == GameState.PlayMode.DefiantlyReef) {
+                if (GameState.Instance.CurrentIsland == 1 && GameState.Instance.CurrentLevel == 1 && w == 1 && GameState.Instance.CurrentPlayMode == GameState.PlayMode.Standard) {
                     eventList.AddTimedEvent(currentWaveTime, new EventCallback(NotifyCrabsAdvancing), null);
                 }
 
@@ -977,7 +977,7 @@ public class EnemyController : MonoBehaviour {
                 continue;
             }
 
-            if (trackedEnemy.enemy.state != Enemy.HikeState.Swim) {
+            if (trackedEnemy.enemy.state != Enemy.enemyState.Moving) {
                 continue;
             }
             if(trackedEnemy.enemy.IsAttacked) {
@@ -1013,7 +1013,7 @@ public class EnemyController : MonoBehaviour {
                 continue;
             }
 
-            if (trackedEnemy.enemy.state != Enemy.HikeState.Swim) {
+            if (trackedEnemy.enemy.state != Enemy.enemyState.Moving) {
                 continue;
             }
             Vector3 dist2 = trackedEnemy.enemy.gameObject.transform.position;
@@ -1046,7 +1046,7 @@ public class EnemyController : MonoBehaviour {
                 continue;
             }
 
-            if (trackedEnemy.enemy.state != Enemy.HikeState.Swim) {
+            if (trackedEnemy.enemy.state != Enemy.enemyState.Moving) {
                 continue;
             }
             Vector3 dist2 = trackedEnemy.enemy.gameObject.transform.position;
@@ -1089,7 +1089,7 @@ public class EnemyController : MonoBehaviour {
                 continue;
             }
 
-            if (trackedEnemy.enemy.state != Enemy.HikeState.Swim) {
+            if (trackedEnemy.enemy.state != Enemy.enemyState.Moving) {
                 continue;
             }
 
@@ -1134,7 +1134,7 @@ public class EnemyController : MonoBehaviour {
                 continue;
             }
 
-            if (trackedEnemy.enemy.state != Enemy.HikeState.Swim) {
+            if (trackedEnemy.enemy.state != Enemy.enemyState.Moving) {
                 continue;
             }
 
@@ -1223,7 +1223,7 @@ public class EnemyController : MonoBehaviour {
                 return true;
             }
 
-            if (enemy.state != Enemy.HikeState.Swim) {
+            if (enemy.state != Enemy.enemyState.Moving) {
                 return true;
             }
 

@@ -1057,7 +1057,7 @@ public enum State
 				}
 				else
 				{
-					path.SearchPath( 0, path.nodeList.Length,  ref result );
+					path.SearchPath( 0, path.nodeList.Length - 1,  ref result, null );
 					Utils.Assert(result.IsValidSearch, "The search result of the path was invalid looking for 0 to " + path.nodeList.Length );
 				}
 				if(result.IsValidSearch)
@@ -1191,7 +1191,7 @@ public enum State
 					{
 						// MetaData maps array indices to path node indices.
 						int nExtraIndex = ((int[]) array.MetaData)[ii];
-						if(path.nodeList[ nExtraIndex ].Waypoint != PathFinding.WAYPOINT.NONE && enemy != null)
+						if(path.nodeList[ nExtraIndex ].Waypoint != 0 && enemy != null)
 						{
 							enemy.NotifyWayPointReached( path.nodeList[ nExtraIndex ].Waypoint );
 						}

@@ -891,7 +891,7 @@ public class GameDatabase
         return true;
     }
 
-    public bool RemoveReefItem (string identifier, string dbName, int num)
+    public bool RemoveReefItem (string identifier, string dbName, int num = 1)
     {
         var user = UnlockDB.GetSubDB (identifier, true);
         if (user != null) {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Scoreloop.Unity;
 using System.Runtime.InteropServices;
 
 [AddComponentMenu("User Interfaces/SelviRo/In-Game/Push Button")]

@@ -431,7 +431,7 @@ public class GuiManager : MonoBehaviour
         {
             Bounds tt = currentToolTip.renderer.bounds;
             Utils.Log("tooltip bounds: " + tt.size);
-            if (guiObj.location == GuiObject.TooltipLocation.OnObjectTop)
+            if (guiObj.location == GuiObject.TooltipLocation.Above)
             {
                 pos.y += guiRenderer.bounds.extents.y + tt.extents.y;
             }

@@ -16,7 +16,7 @@ public class HighScoreLevelViewer : MonoBehaviour {
 	public int lastLevel = -1;
 	public HighScoreFriendViewer[] plaqueList;
 	public float startOffsetY = 0;
-	public GameState.PlayMode lastMode = GameState.PlayMode.eNone;
+	public GameState.PlayMode lastMode = (GameState.PlayMode)(-1);
 
 	private bool up = true;
 	private bool swap = false;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Scoreloop.Unity;
 
 public class IAPStoreItem : StoreItem 
 {

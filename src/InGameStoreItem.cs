@@ -1,10 +1,9 @@
 using UnityEngine;
-using Scoreloop.Unity;
 
 public class InGameStoreItem : StoreItem 
 {
 	public InGameStoreItem(int tab, string productID, string title, string description,
-						   string priceString, float price, int quantity, CurrencyType currency, bool active)
+						   string priceString, float price, int quantity, CurrencyType currency, bool active = true)
 		: base(tab, productID, title, description, priceString, price, quantity, currency, active)
 	{
 		

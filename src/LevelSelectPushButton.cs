@@ -1,5 +1,4 @@
 using UnityEngine;
-using Scoreloop.Unity;
 
 [AddComponentMenu("User Interfaces/SelviRo/Level Select/Push Button")]
 public class LevelSelectPushButton : PushButton 

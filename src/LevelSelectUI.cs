@@ -517,7 +517,7 @@ public class LevelSelectUI : MonoBehaviour
 		}
 		
 		// look for mouse drags
-		if (UserPreferences.Instance.InputType == UserPreferences.InputStyle.RegularTouch ||
+		if (UserPreferences.Instance.InputType == UserPreferences.InputStyle.RealTouch ||
 			UserPreferences.Instance.InputType == UserPreferences.InputStyle.PCSimulatedTouch)
 		{
 			if (Utils.IsMouseButtonDown())

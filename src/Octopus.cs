@@ -227,7 +227,7 @@ public class Octopus : Tower {
                 if (enemy == null || ((pass < 2) && (enemy.NumberOfEggs == 0)) || enemy.IsAttacked) {
                     continue;
                 }
-                if ((pass == 0 || pass == 2) && enemy.Species != EnemyController.EnemySpecies.General) {
+                if ((pass == 0 || pass == 2) && enemy.Species != Enemy.EnemySpecies.Crab) {
                     //only general class enemies on the first pass
                     continue;
                 }
@@ -235,7 +235,7 @@ public class Octopus : Tower {
                 // Non-General enemies take 75% damage, e.g. 20 becomes 15; an enemy that would
                 // survive one hit is slammed rather than eaten.
                 int towerDamage = towerBuilder.TowerDamage(Tower.TowerType.Octopus, false);
-                if (enemy.Species != EnemyController.EnemySpecies.General) {
+                if (enemy.Species != Enemy.EnemySpecies.Crab) {
                     towerDamage = (int) (towerDamage * 0.75f);
                 }
                 bool slam = enemy.curHealth > towerDamage;
@@ -408,7 +408,7 @@ public class Octopus : Tower {
             tentaclewp[0].transform.position = searchAttach.position;
         }
         int towerDamage = towerBuilder.TowerDamage(Tower.TowerType.Octopus, false);
-        if (currentEnemy.Species != EnemyController.EnemySpecies.General) {
+        if (currentEnemy.Species != Enemy.EnemySpecies.Crab) {
             towerDamage = (int) (towerDamage * 0.75f);
         }
         bool slam = currentEnemy.curHealth > towerDamage;
@@ -460,7 +460,7 @@ public class Octopus : Tower {
             startDist = currentEnemy.Speed * 1.45f;
         }
         while(true) {
-            if (currentEnemy == null || currentEnemy.state != Enemy.State.Live) {
+            if (currentEnemy == null || currentEnemy.state != Enemy.enemyState.Moving) {
                 //enemy has been eaten
                 //nothing to do here
                 attackState = AttackState.None;
@@ -582,7 +582,7 @@ public class Octopus : Tower {
             damage = db.GetIntValue("slamDamage3", 15);
         }
         towerObject.animation.CrossFade("idle1");
-        if (currentEnemy.Species != EnemyController.EnemySpecies.General) {
+        if (currentEnemy.Species != Enemy.EnemySpecies.Crab) {
             //deal less damage on special enemies
             damage = (int) (damage * 0.75f);
         }
@@ -762,7 +762,7 @@ public class Octopus : Tower {
         if (!towerObject.animation.IsPlaying("swim")) {
             towerObject.animation.CrossFade("swim");
         }
-        if ((currentEnemy != null) && (currentEnemy.state == Enemy.State.Live)) {
+        if ((currentEnemy != null) && (currentEnemy.state == Enemy.enemyState.Moving)) {
             // Aim 1 unit above the enemy so the octopus lands on top of it.
             Vector3 targetPoint = currentEnemy.transform.position + new Vector3(0, 1, 0);
             if (fish != null) {
@@ -794,7 +794,7 @@ public class Octopus : Tower {
         if (!towerObject.animation.IsPlaying("chew")) {
             towerObject.animation.CrossFade("chew");
         }
-        if ((currentEnemy != null) && (currentEnemy.state == Enemy.State.Live)) {
+        if ((currentEnemy != null) && (currentEnemy.state == Enemy.enemyState.Moving)) {
             //enemy is alive so we can keep latching on to it
             Vector3 offset = currentEnemy.transform.position - lastEnemyPos;
             fish.position = fish.position + offset;
@@ -806,7 +806,7 @@ public class Octopus : Tower {
             //attack
             if (!CooldownManager.Instance.IsOnCooldown(this, 0)) {
                 int towerDamage = towerBuilder.TowerDamage(Tower.TowerType.Octopus, false);
-                if (currentEnemy.Species != EnemyController.EnemySpecies.General) {
+                if (currentEnemy.Species != Enemy.EnemySpecies.Crab) {
                     towerDamage = (int) (towerDamage * 0.75f);
                 }
                 currentEnemy.DealDamage(towerDamage);

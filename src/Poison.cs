@@ -54,7 +54,7 @@ public class Poison : MonoBehaviour
 
         // Once the enemy stops walking, the poison stops and is removed after its last particles
         // fade.
-        if(enemy.state != Enemy.State.walking)
+        if(enemy.state != Enemy.enemyState.Moving)
         {
             particleSystem.Stop();
             Destroy(gameObject, particleSystem.startLifetime);

@@ -565,7 +565,7 @@ public class ReefBuilder : MonoBehaviour
 		Vector3 newmouseposition = screenPosition;
 		// The touch offset moves the object off the finger on iOS-style mobile input, or
 		// everywhere when doOffset is set.
-		if ((Utils.IsMobileDevice && (int)GuiManager.Instance.InputStyle == (int)GuiManager.InputStyles.iOS)
+		if ((Utils.IsMobileDevice && (int)GuiManager.Instance.InputStyle == (int)GuiManager.GUIInputStyle.Natural)
 			|| doOffset)
 		{
 			newmouseposition += touchOffset;

@@ -44,7 +44,7 @@ public class SelviroObjectiveItem : MissionItem
     }
   }
 
-  public SelviroObjectiveItem(string title, String material, int count, int max, SelviroObjectiveItem dependency, int reqIsland = 0, int reqLevel = 0,
+  public SelviroObjectiveItem(string title, String material, int count, int max, SelviroObjectiveItem dependency = null, int reqIsland = 0, int reqLevel = 0,
       string metagame = null, int purchasedCurrency = 0, int shells = 0, string unlockReefDB = "", string unlockReefID = "", AchievementItemProgressive achItem = null)
     : base(GameDatabase.Instance.ObjectivesDB, title, material, count, max, MissionItem.DifficultyType.Beginner, dependency, achItem)
   {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Jalvofen.DownpourMembership;
 
 public class SelviroObjectives : MonoBehaviour {
 

@@ -256,7 +256,7 @@ public class SelviroTutorial : MonoBehaviour
 				SetEnabledState("m6", true);
 			}
 
-			if (UserPreferences.Instance.InputType == UserPreferences.InputStyle.Touch || UserPreferences.Instance.InputType == UserPreferences.InputStyle.Undefined)
+			if (UserPreferences.Instance.InputType == UserPreferences.InputStyle.RealTouch || UserPreferences.Instance.InputType == UserPreferences.InputStyle.Undefined)
 			{
 				SetEnabledState("m1", false);
 				SetEnabledState("m2", false);

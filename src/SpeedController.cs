@@ -1,5 +1,4 @@
 using UnityEngine;
-using SquareUI;
 
 public class SpeedController : MonoBehaviour {
     public void SetSpeedControl(float T) {

@@ -23,7 +23,7 @@ public class TipViewer : MonoBehaviour {
         string tip = "tip" + GameState.Instance.CurrentIsland + "_" + GameState.Instance.CurrentLevel;
         if (!Localize.HasString(tip)) {
             // Show a tip.
-            int numTips = Localize.GetIntValue("NumTips", 0);
+            int numTips = Localize.GetIntValue("NumTips", null, 0);
             // Up to 20 random attempts are made. If none passes the filters, the last key tried is
             // used anyway, even if it is unfiltered or missing.
             for (int i = 0; i < 20; i++) {
@@ -32,26 +32,26 @@ public class TipViewer : MonoBehaviour {
                 tip = "tip" + UnityEngine.Random.Range(0, numTips);
                 if (Localize.HasString(tip)) {
                     // Premium players skip tips marked as adverts.
-                    if (GameDatabase.Instance.IsGamePremium && Localize.GetBoolValue(tip + "advert", false)) {
+                    if (GameDatabase.Instance.IsGamePremium && Localize.GetBoolValue(tip + "advert", null, false)) {
                         continue;
                     }
 
-                    if (Localize.GetBoolValue(tip + "advanced", false)) {
+                    if (Localize.GetBoolValue(tip + "advanced", null, false)) {
                         // Advanced status is depreciated.
                         continue;
                     }
 
-                    if (!Store.Instance.CanSupportFeature(Store.StoreCapabilities.IAP) && Localize.GetBoolValue(tip + "store", false)) {
+                    if (!Store.Instance.CanSupportFeature(Store.StoreCapabilities.IAP) && Localize.GetBoolValue(tip + "store", null, false)) {
                         // Devices that don't support store should avoid these tips.
                         continue;
                     }
 
-                    if (!SocialNetworking.Instance.CanSupportFeature(SocialNetworking.Capabilities.InviteFriend) && Localize.GetBoolValue(tip + "socialinvite", false)) {
+                    if (!SocialNetworking.Instance.CanSupportFeature(SocialNetworking.Capabilities.InviteFriend) && Localize.GetBoolValue(tip + "socialinvite", null, false)) {
                         // Devices that don't support inviting friends should avoid these tips.
                         continue;
                     }
 
-                    if (!SocialNetworking.Instance.CanSupportFeature(SocialNetworking.Capabilities.PostAchievement) && Localize.GetBoolValue(tip + "socialpost", false)) {
+                    if (!SocialNetworking.Instance.CanSupportFeature(SocialNetworking.Capabilities.PostAchievement) && Localize.GetBoolValue(tip + "socialpost", null, false)) {
                         // Devices that don't support achievement posts (twitter) should avoid these tips.
                         continue;
                     }

@@ -10,7 +10,7 @@ public class TouchRestrict : MonoBehaviour {
 	void AfterStartCheck() {
 		if (Utils.IsMobileDevice) {
 			// This also relies on the fact that the game uses Joystick or click2 for the camera, instead of click1  
-			if (GuiManager.Instance.InputStyle == PlayerInputStyle.Joystick && GameDatabase.Instance.GetUserOption("gestures") && DialogController.GetParentDialog(this.gameObject) == null) {
+			if (GuiManager.Instance.InputStyle == GuiManager.GUIInputStyle.Controller && GameDatabase.Instance.GetUserOption("gestures") && DialogController.GetParentDialog(this.gameObject) == null) {
 				gameObject.SetActive(false);
 			} else {
 				gameObject.SetActive(true);

@@ -987,7 +987,7 @@ public class TowerBuilder : GuiObject
         }
         
         if(UserPreferences.Instance.InputType == UserPreferences.InputStyle.Controller
-           || UserPreferences.Instance.InputType == UserPreferences.InputStyle.Automatic)
+           || UserPreferences.Instance.InputType == UserPreferences.InputStyle.Undefined)
         {
             // Hotkey markers are hidden for controller and automatic input, where number keys do
             // not apply.
