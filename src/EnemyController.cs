@@ -404,7 +404,7 @@ public class EnemyController : MonoBehaviour {
             string enemy = d.GetString();
             string pos = d.GetString();
             int group = d.GetInt();
-            int eggs = d.GetInt();
+            int carriedEggs = d.GetInt();
             int health = d.GetInt();
             float speed = d.GetFloat();
             float damageMulti = d.GetFloat();

@@ -245,14 +245,17 @@ public class GameSaverParse : MonoBehaviour
     }
 
     /// <summary>
-    /// Logs out the current session first. The callback parameter is not stored here;
-    /// CheckCreateState passes on whatever loginCallback already holds.
+    /// Logs out the current session first. The credentials and callback are kept for the
+    /// sign-in that CheckCreateState starts once the sign-up succeeds.
     /// </summary>
     public void CreateNewUser(string username, string password, string email, Action callback = null)
     {
         Debug.Log ("Attempt to create a new user " + username);
 
         ParseUser.LogOut ();
+        loginCallback = callback;
+        userName = username;
+        userPassword = password;
 
         newUser = new ParseUser ();
         newUser.Username = username;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using MultiStateAnimation;
+using AnimationState = MultiStateAnimation.AnimationState;
 
 /// <summary>
 /// Plays an effect when its animation state begins, either by enum or by name, whichever

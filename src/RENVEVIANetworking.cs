@@ -15,7 +15,7 @@ public class RENVEVIANetworking : MonoBehaviour {
 	static RENVEVIANetworking		s_inst;
 
 	List<Result>				 netAction;
-	string baseURL = "https://api.parse.com/1";
+	string baseURL = Config.GetString("ParseServerURL", "http://127.0.0.1:1337/1").Value;
 			
 	string RESTAPIKey = "YOUR_PARSE_REST_API_KEY";
 	string applicationId = "YOUR_PARSE_APPLICATION_ID";

@@ -16,6 +16,15 @@ public class Store
 
 	public delegate void CanSupportFeatureCallback(StoreCapabilities caps, ref bool state);
 
+	/// <summary>
+	/// Store tabs (the int tab of StoreItem).
+	/// </summary>
+	public static class SurfaceType
+	{
+		public const int Store = 1;
+		public const int ReefBuilder = 2;
+	}
+
 	public enum StoreCapabilities
 	{
 		IAP,
