@@ -1,14 +1,15 @@
 /// <summary>
 /// Layer numbers used by map navigation and the reef builder. They must match the layers set in
-/// the project settings and stay clear of the fixed ones: 8 GUI, 10 scroll-area window,
-/// 11 reef/shell ground (Layers.ShellCollisionLayer), 12 UI (Layers.UI).
+/// the project settings: 8 GUI, 9 AllowTraps, 10 scroll-area window, 11 ground, 12 UI are fixed
+/// (see Layers).
 /// </summary>
 public static class Layer
 {
 	/// <summary>
-	/// The island ground that cameras and fish are kept above.
+	/// The sea floor that enemies walk on, shells land on and cameras stay above: the ground layer
+	/// (Layers.ShellCollisionLayer).
 	/// </summary>
-	public const int Terrain = 9;
+	public const int Terrain = 11;
 
 	/// <summary>
 	/// Reef items being built, the only layer the 2D reef-builder camera draws.

@@ -79,7 +79,7 @@ public static class Utils
 	/// <summary>
 	/// A screen with at least 1024 pixels on one side.
 	/// </summary>
-	public static bool IsHDDisplay { get { return Screen.width >= 1024 || Screen.height >= 1024; } }
+	public static bool IsHDDisplay { get { return ScreenManager.IsHDDisplay; } }
 
 	/// <summary>
 	/// A square screen counts as landscape.

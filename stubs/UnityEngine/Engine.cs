@@ -110,12 +110,32 @@ namespace UnityEngine
             RunInvokes();
             UpdateContacts();
             foreach (MonoBehaviour mb in Live()) if (mb.started) Send(mb, "LateUpdate");
+            Render();
             RunCoroutines(true);
             ProcessDestroyQueue();
             ProcessLevelLoad();
             Input.EndFrame();
             if (behaviours.Exists(b => b.destroyed)) behaviours.RemoveAll(b => b.destroyed);
             if (gameObjects.Exists(g => g.destroyed)) gameObjects.RemoveAll(g => g.destroyed);
+        }
+
+        // No drawing: each enabled camera (by depth) gets the render messages its scripts count on.
+        static void Render()
+        {
+            foreach (Camera cam in Camera.allCameras)
+            {
+                SendToCamera(cam, "OnPreCull");
+                if (!cam.isActiveAndEnabled) continue;
+                SendToCamera(cam, "OnPreRender");
+                Broadcast("OnRenderObject");
+                SendToCamera(cam, "OnPostRender");
+            }
+        }
+
+        static void SendToCamera(Camera cam, string method)
+        {
+            foreach (Component c in cam.go.components.ToArray())
+                if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken && mb.isActiveAndEnabled) Send(mb, method);
         }
 
         static List<MonoBehaviour> Live()

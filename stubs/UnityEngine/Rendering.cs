@@ -324,5 +324,6 @@ namespace UnityEngine
     {
         public int width { get; set; }
         public int height { get; set; }
+        public int refreshRate { get; set; }
     }
 }

@@ -61,7 +61,7 @@ namespace UnityEngine
         public static bool fullScreen { get; set; }
         public static bool showCursor { get; set; } = true;
         public static float dpi { get { return 96f; } }
-        public static Resolution currentResolution { get { return new Resolution { width = w, height = h, refreshRate = 60 }; } }
+        public static Resolution currentResolution { get { return new Resolution { width = w, height = h }; } }
         public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
         public static Resolution[] GetResolution { get { return resolutions; } }
 
@@ -106,6 +106,8 @@ namespace UnityEngine
         public static string inputString { get { return inputNow; } }
         public static bool anyKey { get { return held.Count > 0 || Array.IndexOf(buttons, true) >= 0; } }
         public static bool anyKeyDown { get { return down.Count > 0 || Array.IndexOf(buttonsDown, true) >= 0; } }
+
+        public static string[] GetJoystickNames() { return new string[0]; }
 
         public static Touch[] touches { get { return touchList.ToArray(); } }
         public static int touchCount { get { return touchList.Count; } }
