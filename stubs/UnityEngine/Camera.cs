@@ -37,14 +37,11 @@ namespace UnityEngine
                 rect = new Rect(value.x / w, value.y / h, value.width / w, value.height / h);
             }
         }
-        public float pixelWidth { get { return pixelRect.width; } }
-        public float pixelHeight { get { return pixelRect.height; } }
         public float aspect
         {
             get { Rect p = pixelRect; return aspectValue > 0f ? aspectValue : (p.height > 0f ? p.width / p.height : 1f); }
             set { aspectValue = value; }
         }
-        public void ResetAspect() { aspectValue = -1f; }
 
         public static Camera main
         {
@@ -59,7 +56,6 @@ namespace UnityEngine
             }
         }
         public static Camera mainCamera { get { return main; } }
-        public static Camera current { get { return main; } }
         public static Camera[] allCameras
         {
             get

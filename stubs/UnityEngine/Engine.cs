@@ -280,33 +280,34 @@ namespace UnityEngine
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject src = original as GameObject ?? (original as Component)?.go;
             if (src == null)
             {
-                ConstructorInfo copyCtor = original.GetType().GetConstructor(new[] { original.GetType() });
-                Object copy = copyCtor != null ? (Object)copyCtor.Invoke(new object[] { original }) : (Object)Activator.CreateInstance(original.GetType(), true);
-                if (copyCtor == null) CopyFields(original, copy, new Dictionary<Object, Object>());
+                Object copy = (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(original.GetType());
+                copy.instanceId = ++Object.nextId;
+                map[original] = copy;
+                CopyFields(original, copy, map);
                 copy.name = original.name + "(Clone)";
                 return copy;
             }
-            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject root = CloneTree(src, map);
-            foreach (KeyValuePair<Object, Object> kv in map)
+            foreach (KeyValuePair<object, object> kv in new List<KeyValuePair<object, object>>(map))
                 if (kv.Key is Component && !(kv.Key is Transform)) CopyFields(kv.Key, kv.Value, map);
             root.name = src.name + "(Clone)";
             root.transform.localScale = src.transform.localScale;
             root.transform.position = position ?? src.transform.position;
             root.transform.rotation = rotation ?? src.transform.rotation;
-            foreach (KeyValuePair<Object, Object> kv in map)
+            foreach (object o in map.Values)
             {
-                if (kv.Value is GameObject g) gameObjects.Add(g);
-                else if (kv.Value is MonoBehaviour mb) behaviours.Add(mb);
+                if (o is GameObject g) gameObjects.Add(g);
+                else if (o is MonoBehaviour mb) behaviours.Add(mb);
             }
             if (root.activeInHierarchy) ActivationChanged(root, true);
-            return map[original];
+            return (Object)map[original];
         }
 
-        static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
+        static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
         {
             GameObject g = new GameObject(src.name, true) { tag = src.tag, layer = src.layer, isActive = src.isActive };
             map[src] = g;
@@ -331,40 +332,42 @@ namespace UnityEngine
             return g;
         }
 
-        // Engine (UnityEngine) types copy all their fields; game types copy what Unity serializes:
-        // public or [SerializeField] fields, not static/readonly/[NonSerialized], of serializable types.
-        static void CopyFields(object from, object to, Dictionary<Object, Object> map)
+        // Engine (UnityEngine) types copy all their state, collections and helper objects deeply; game types
+        // copy what Unity serializes: public or [SerializeField] fields, not static/readonly/[NonSerialized],
+        // of serializable types (others keep the value the new object's constructor gave them).
+        static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
-            for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+            for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             {
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!engine && (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || IsSerializeField(f)))) continue;
-                    if (engine && f.IsInitOnly && !f.FieldType.IsValueType) continue;
+                    if (!engine && !Serialized(f)) continue;
                     object v = CopyValue(f.GetValue(from), map, engine, 0);
                     if (v != Skip) f.SetValue(to, v);
                 }
             }
         }
 
-        static bool IsSerializeField(FieldInfo f)
+        static bool Serialized(FieldInfo f)
         {
+            if (f.IsInitOnly || f.IsNotSerialized) return false;
+            if (f.IsPublic) return true;
             foreach (object a in f.GetCustomAttributes(true)) if (a.GetType().Name == "SerializeField") return true;
             return false;
         }
 
-        static object CopyValue(object v, Dictionary<Object, Object> map, bool engine, int depth)
+        static object CopyValue(object v, Dictionary<object, object> map, bool engine, int depth)
         {
             if (v == null) return null;
-            if (v is Object o) return map.TryGetValue(o, out Object r) ? r : o;
+            if (map.TryGetValue(v, out object mapped)) return mapped;
+            if (v is Object) return v;
             Type t = v.GetType();
             if (t.IsValueType || v is string) return v;
-            if (depth > 7) return Skip;
-            if (t.IsArray)
+            if (depth > 7) return engine ? v : Skip;
+            if (t.IsArray && t.GetArrayRank() == 1)
             {
                 Array a = (Array)v;
-                if (a.Rank != 1) return engine ? a.Clone() : Skip;
                 Array copy = Array.CreateInstance(t.GetElementType(), a.Length);
                 for (int i = 0; i < a.Length; i++)
                 {
@@ -383,21 +386,26 @@ namespace UnityEngine
                 }
                 return list;
             }
-            if (!engine && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly)
+            if (engine && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))
             {
-                object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
-                ConstructorInfo ctor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                if (ctor != null) ctor.Invoke(copy, null);
-                for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
-                    foreach (FieldInfo f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || IsSerializeField(f))) continue;
-                        object fv = CopyValue(f.GetValue(v), map, false, depth + 1);
-                        if (fv != Skip) f.SetValue(copy, fv);
-                    }
-                return copy;
+                IDictionary d = (IDictionary)Activator.CreateInstance(t, t.GetProperty("Comparer").GetValue(v));
+                foreach (DictionaryEntry e in (IDictionary)v) d[CopyValue(e.Key, map, true, depth + 1)] = CopyValue(e.Value, map, true, depth + 1);
+                return d;
             }
-            return engine ? v : Skip;
+            bool engineClass = engine && t.Assembly == typeof(Object).Assembly;
+            bool serializableClass = !engine && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
+            if (!engineClass && !serializableClass) return engine ? v : Skip;
+            object obj = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+            map[v] = obj;
+            if (serializableClass) t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(obj, null);
+            for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
+                foreach (FieldInfo f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (serializableClass && !Serialized(f)) continue;
+                    object fv = CopyValue(f.GetValue(v), map, engine, depth + 1);
+                    if (fv != Skip) f.SetValue(obj, fv);
+                }
+            return obj;
         }
 
         // ---------------------------------------------------------------- messages
@@ -561,7 +569,9 @@ namespace UnityEngine
                     Collider a = cols[i], b = cols[j];
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if (a.go == b.go || (ra != null && ra == rb)) continue;
-                    if (!a.isTrigger && !b.isTrigger && ra == null && rb == null) continue;
+                    // As in Unity: a contact needs a Rigidbody; without a trigger it needs a non-kinematic one.
+                    if (ra == null && rb == null) continue;
+                    if (!a.isTrigger && !b.isTrigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
                     if (!bounds[i].Intersects(bounds[j])) continue;
                     (Collider, Collider) key = a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
                     now.Add(key);

@@ -40,7 +40,6 @@ namespace UnityEngine
         public bool activeSelf { get { return isActive; } }
         public bool activeInHierarchy { get { return isActive && (tr.parent == null || tr.parent.go.activeInHierarchy); } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {

@@ -7,8 +7,8 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int nextId;
-        readonly int instanceId = ++nextId;
+        internal static int nextId;
+        internal int instanceId = ++nextId;
         string objectName = "";
         internal bool destroyed;
 
@@ -17,8 +17,6 @@ namespace UnityEngine
             get { Component c = this as Component; return c != null && c.go != null ? c.go.name : objectName; }
             set { Component c = this as Component; if (c != null && c.go != null) c.go.name = value; else objectName = value; }
         }
-
-        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return instanceId; }
 
@@ -50,7 +48,6 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
 
         public static Object FindObjectOfType(Type type)
         {
@@ -74,8 +71,6 @@ namespace UnityEngine
             return list.ToArray();
         }
     }
-
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 
     public class Component : Object
     {
@@ -137,8 +132,6 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
@@ -146,7 +139,6 @@ namespace UnityEngine
             object r = Engine.Call(this, methodName, value == null ? Array.Empty<object>() : new[] { value }, true);
             return r is IEnumerator e ? Engine.StartCoroutine(this, e, methodName) : null;
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }

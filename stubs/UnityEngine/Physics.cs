@@ -10,7 +10,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Vector2 textureCoord { get; set; }
-        public int triangleIndex { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
         public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
@@ -133,7 +132,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
         public override Bounds bounds { get { return sharedMesh == null ? base.bounds : WorldBox(sharedMesh.bounds.center, sharedMesh.bounds.size); } }
 
         // Triangle raycast (both faces) with the texture coordinate interpolated from the mesh's uv.
@@ -166,7 +164,6 @@ namespace UnityEngine
                 hit.distance = t;
                 hit.point = ray.origin + ray.direction * t;
                 hit.normal = Vector3.Dot(n, ray.direction) > 0f ? -n : n;
-                hit.triangleIndex = i / 3;
                 if (uv.Length == v.Length)
                     hit.textureCoord = uv[tris[i]] * (1f - u - vv) + uv[tris[i + 1]] * u + uv[tris[i + 2]] * vv;
             }
@@ -183,7 +180,6 @@ namespace UnityEngine
         public float angularDrag { get; set; } = 0.05f;
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public bool freezeRotation { get; set; }
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
@@ -199,8 +195,6 @@ namespace UnityEngine
             }
         }
         public bool IsSleeping() { return isKinematic || (velocity.sqrMagnitude < 1e-6f && angularVelocity.sqrMagnitude < 1e-6f); }
-        public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
     }
 
     public class Collision
@@ -223,7 +217,6 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         public const int AllLayers = ~0;
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
         public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(new Ray(origin, direction), out _, Mathf.Infinity, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return Raycast(new Ray(origin, direction), out _, distance, DefaultRaycastLayers); }

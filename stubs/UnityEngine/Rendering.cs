@@ -6,7 +6,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] shared = new Material[0];
-        bool instanced;
 
         public bool enabled { get; set; } = true;
         public bool useLightProbes { get; set; }
@@ -22,26 +21,27 @@ namespace UnityEngine
         public Material sharedMaterial
         {
             get { return shared.Length > 0 ? shared[0] : null; }
-            set { if (shared.Length == 0) shared = new Material[1]; shared[0] = value; }
+            set { Material[] m = shared.Length == 0 ? new Material[1] : (Material[])shared.Clone(); m[0] = value; shared = m; }
         }
-        // Like Unity: the first access to material(s) gives this renderer its own copies; materials hands out a copied array.
+        // Like Unity: reading material(s) swaps in this renderer's own copies of materials it doesn't own yet;
+        // materials hands out a copied array.
         public Material material
         {
             get { Instance(); return sharedMaterial; }
-            set { sharedMaterial = value; instanced = true; }
+            set { sharedMaterial = value; }
         }
         public Material[] materials
         {
             get { Instance(); return (Material[])shared.Clone(); }
-            set { shared = value == null ? new Material[0] : (Material[])value.Clone(); instanced = true; }
+            set { shared = value == null ? new Material[0] : (Material[])value.Clone(); }
         }
         void Instance()
         {
-            if (instanced) return;
-            instanced = true;
-            for (int i = 0; i < shared.Length; i++)
-                if (shared[i] != null)
-                    shared[i] = new Material(shared[i]) { name = shared[i].name + " (Instance)" };
+            Material[] m = (Material[])shared.Clone();
+            for (int i = 0; i < m.Length; i++)
+                if (m[i] != null && m[i].owner != this)
+                    m[i] = new Material(m[i]) { name = m[i].name + " (Instance)", owner = this };
+            shared = m;
         }
     }
 
@@ -61,6 +61,7 @@ namespace UnityEngine
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
+        internal Renderer owner;
 
         public Material(Shader shader) { this.shader = shader; name = ""; }
         public Material(Material source)
@@ -106,8 +107,8 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public int width { get; set; }
+        public int height { get; set; }
         public TextureWrapMode wrapMode { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
@@ -143,19 +144,18 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        int[][] subMeshes = { new int[0] };
-
-        public Mesh() { name = ""; }
+        internal MeshFilter owner;
+        int[] tri = new int[0];
         Vector3[] v = new Vector3[0], n = new Vector3[0];
-        Vector4[] tan = new Vector4[0];
         Vector2[] t1 = new Vector2[0], t2 = new Vector2[0];
         Color[] col = new Color[0];
         BoneWeight[] bw = new BoneWeight[0];
+
+        public Mesh() { name = ""; }
         // Like Unity, the array properties hand out and take in copies.
         static T[] Copy<T>(T[] a) { return a == null ? new T[0] : (T[])a.Clone(); }
         public Vector3[] vertices { get { return Copy(v); } set { v = Copy(value); } }
         public Vector3[] normals { get { return Copy(n); } set { n = Copy(value); } }
-        public Vector4[] tangents { get { return Copy(tan); } set { tan = Copy(value); } }
         public Vector2[] uv { get { return Copy(t1); } set { t1 = Copy(value); } }
         public Vector2[] uv2 { get { return Copy(t2); } set { t2 = Copy(value); } }
         public Vector2[] uv1 { get { return uv2; } set { uv2 = value; } }
@@ -163,26 +163,14 @@ namespace UnityEngine
         public BoneWeight[] boneWeights { get { return Copy(bw); } set { bw = Copy(value); } }
         public Bounds bounds { get; set; }
         public int vertexCount { get { return v.Length; } }
-        public int subMeshCount
-        {
-            get { return subMeshes.Length; }
-            set { System.Array.Resize(ref subMeshes, value); for (int i = 0; i < value; i++) subMeshes[i] = subMeshes[i] ?? new int[0]; }
-        }
-        public int[] triangles
-        {
-            get { var all = new List<int>(); foreach (int[] s in subMeshes) all.AddRange(s); return all.ToArray(); }
-            set { subMeshes = new[] { (int[])value.Clone() }; }
-        }
-        public int[] GetTriangles(int submesh) { return (int[])subMeshes[submesh].Clone(); }
-        public void SetTriangles(int[] triangles, int submesh) { subMeshes[submesh] = (int[])triangles.Clone(); }
+        public int[] triangles { get { return Copy(tri); } set { tri = Copy(value); } }
         public void Clear()
         {
-            vertices = new Vector3[0]; normals = new Vector3[0]; tangents = new Vector4[0];
-            uv = new Vector2[0]; uv2 = new Vector2[0]; colors = new Color[0]; boneWeights = new BoneWeight[0]; subMeshes = new[] { new int[0] };
+            v = new Vector3[0]; n = new Vector3[0]; t1 = new Vector2[0]; t2 = new Vector2[0];
+            col = new Color[0]; bw = new BoneWeight[0]; tri = new int[0];
         }
         public void RecalculateBounds()
         {
-            Vector3[] v = vertices;
             if (v.Length == 0) { bounds = new Bounds(Vector3.zero, Vector3.zero); return; }
             Vector3 min = v[0], max = v[0];
             foreach (Vector3 p in v) { min = Vector3.Min(min, p); max = Vector3.Max(max, p); }
@@ -191,43 +179,35 @@ namespace UnityEngine
         // Area-weighted face normals summed per vertex, normalised.
         public void RecalculateNormals()
         {
-            Vector3[] v = vertices;
             Vector3[] n = new Vector3[v.Length];
-            int[] t = triangles;
+            int[] t = tri;
             for (int i = 0; i + 2 < t.Length; i += 3)
             {
                 Vector3 f = Vector3.Cross(v[t[i + 1]] - v[t[i]], v[t[i + 2]] - v[t[i]]);
                 n[t[i]] += f; n[t[i + 1]] += f; n[t[i + 2]] += f;
             }
             for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-            normals = n;
+            this.n = n;
         }
-        public void Optimize() { }
-        public void MarkDynamic() { }
     }
 
     public struct BoneWeight { }
 
     public class MeshFilter : Component
     {
-        Mesh own;
         public Mesh sharedMesh { get; set; }
-        // Like Unity: reading mesh gives this filter its own copy of the shared mesh.
+        // Like Unity: reading mesh gives this filter its own copy of a mesh it doesn't own (a new mesh if it has none).
         public Mesh mesh
         {
             get
             {
-                if (sharedMesh != null && own != sharedMesh)
-                {
-                    Mesh s = sharedMesh;
-                    own = new Mesh { name = s.name + " Instance", vertices = s.vertices, normals = s.normals, tangents = s.tangents, uv = s.uv, uv2 = s.uv2, colors = s.colors, boneWeights = s.boneWeights, bounds = s.bounds };
-                    own.subMeshCount = s.subMeshCount;
-                    for (int i = 0; i < s.subMeshCount; i++) own.SetTriangles(s.GetTriangles(i), i);
-                    sharedMesh = own;
-                }
-                return sharedMesh;
+                Mesh s = sharedMesh;
+                if (s != null && s.owner == this) return s;
+                Mesh m = s == null ? new Mesh() : new Mesh { name = s.name + " Instance", vertices = s.vertices, normals = s.normals, uv = s.uv, uv2 = s.uv2, colors = s.colors, boneWeights = s.boneWeights, triangles = s.triangles, bounds = s.bounds };
+                m.owner = this;
+                return sharedMesh = m;
             }
-            set { own = value; sharedMesh = value; }
+            set { if (value != null) value.owner = this; sharedMesh = value; }
         }
     }
 

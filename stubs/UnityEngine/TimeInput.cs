@@ -17,7 +17,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeSinceLevelLoad { get { return time - levelStart; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; private set; }
         public static float timeScale
         {
@@ -36,7 +35,7 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = step;
             unscaledTime += step;
-            frameDelta = Math.Min(step, maximumDeltaTime) * scale;
+            frameDelta = step * scale;
             time += frameDelta;
         }
 
@@ -60,7 +59,6 @@ namespace UnityEngine
         public static int height { get { return h; } }
         public static bool fullScreen { get; set; }
         public static bool showCursor { get; set; } = true;
-        public static float dpi { get { return 96f; } }
         public static Resolution currentResolution { get { return new Resolution { width = w, height = h }; } }
         public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
         public static Resolution[] GetResolution { get { return resolutions; } }
