@@ -26,18 +26,37 @@ public static partial class Scenes
         return cam.GetComponent<GuiManager>();
     }
 
+    static GameObject levelLoadProgress;
+
+    /// <summary>The scene's LevelLoader: it takes one load only, so each scene has its own. Its progress prefab starts the load itself.</summary>
+    static LevelLoader MakeLevelLoader()
+    {
+        if (levelLoadProgress == null)
+        {
+            levelLoadProgress = Engine.NewPrefab("LevelLoadProgress");
+            levelLoadProgress.AddComponent<LoadLevelAsync>().runAutomatically = true;
+        }
+        LevelLoader loader = Make("LevelLoader", null, typeof(LevelLoader)).GetComponent<LevelLoader>();
+        loader.LevelLoadProgressPrefab = levelLoadProgress;
+        return loader;
+    }
+
     static partial void BuildSplash()
     {
         MakeGuiCamera();
 
         // The persistent managers: each keeps its object with DontDestroyOnLoad.
-        Make("GameState", null, typeof(GameState), typeof(UserPreferences), typeof(LevelLoader));
+        Make("GameState", null, typeof(GameState), typeof(UserPreferences));
+        MakeLevelLoader();
         Make("PromotionCodeStore", null, typeof(PromotionCodeStore));
         Make("GameSaverParse", null, typeof(GameSaverParse));
         Make("FishVsCrabFormatter", null, typeof(FishVsCrabFormatter));
         Make("FontMapper", null, typeof(FontMapper));
         Make("NotificationManager", null, typeof(NotificationManager));
-        Make("PrefabInit", null, typeof(PrefabInit), typeof(PrefabManagement), typeof(MaterialManagement));
+        GameObject prefabs = Make("PrefabInit", null, typeof(PrefabInit), typeof(MaterialManagement));
+        prefabs.SetActive(false);
+        prefabs.AddComponent<PrefabManagement>().prefabList = new GameObject[0];
+        prefabs.SetActive(true);
         Make("TipManager", null, typeof(TipManager));
         Make("SelviroTutorial", null, typeof(SelviroTutorial));
         MakeDrawn("DarkScreenManager", null, typeof(DarkScreenManager));
@@ -47,5 +66,22 @@ public static partial class Scenes
         GameObject bar = MakeDrawn("ProgressBar", progress, typeof(ProgressBarMesh));
         GameObject splash = MakeDrawn("Splash", null, typeof(SelviroSplash));
         splash.GetComponent<SelviroSplash>().progressBar = bar.GetComponent<ProgressBarMesh>();
+    }
+
+    static partial void BuildSmallScreen(string name)
+    {
+        GameObject cam = Make("Main Camera", null, typeof(Camera));
+        cam.tag = "MainCamera";
+        cam.transform.position = new Vector3(0f, 0f, -10f);
+        MakeLevelLoader();
+        if (name == "PlayMovie")
+        {
+            // No movie data here: the trailer's clip has no frames, so it ends at once and the scene goes on to the menu.
+            PlayMovie movie = MakeDrawn("Movie", null, typeof(AudioSource), typeof(PlayMovie)).GetComponent<PlayMovie>();
+            movie.texture = new MovieTexture { name = "trailer" };
+            movie.clip = new AudioClip { name = "trailer" };
+            movie.source = movie.audio;
+            movie.length = 0f;
+        }
     }
 }

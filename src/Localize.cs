@@ -249,8 +249,10 @@ public class Localize
 			return "en";
 		}
 		// Only the low byte of the UI language id is kept, so regional variants of one language
-		// map to the same code.
-		int num = (int)Localize.GetUserDefaultUILanguage();
+		// map to the same code. Off Windows the native call throws: no system language ("iv").
+		int num;
+		try { num = (int)Localize.GetUserDefaultUILanguage(); }
+		catch (Exception) { return "iv"; }
 		num &= 255;
 		switch (num)
 		{
