@@ -2,6 +2,7 @@
 // reading typed commands from standard input.
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -31,9 +32,20 @@ public static class Program
     public static void Boot(string dataFolder)
     {
         Directory.CreateDirectory(dataFolder);
+        // A new start of the program: singletons the game kept from an earlier start in this process are dropped.
+        foreach (Type t in typeof(GameState).Assembly.GetTypes())
+        {
+            if (t.ContainsGenericParameters) continue;
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == t) f.SetValue(null, null);
+            }
+        }
         Engine.Reset();
         Engine.SetDataPath(dataFolder);
         Engine.SetScreen(1280, 720);
+        Billing.Register();
+        SocialStandIn.Register();
         Scenes.Install();
         Application.LoadLevel(Scenes.First);
         Engine.RunFrames(1);
@@ -105,7 +117,7 @@ public static class Program
             return "no active object named " + name + "\n";
         }
         Vector3 point = target.collider != null ? target.collider.bounds.center : target.transform.position;
-        Camera cam = CameraFor(target);
+        Camera cam = CameraFor(target, point);
         if (cam == null)
         {
             return "no camera sees " + name + "\n";
@@ -131,12 +143,15 @@ public static class Program
         return null;
     }
 
-    static Camera CameraFor(GameObject target)
+    // GUI objects and world objects can share layer 0, so the camera must also have the point in its view.
+    static Camera CameraFor(GameObject target, Vector3 point)
     {
         Camera best = null;
         foreach (Camera c in Camera.allCameras)
         {
-            if ((c.cullingMask & (1 << target.layer)) != 0 && (best == null || c.depth > best.depth))
+            Vector3 v = c.WorldToViewportPoint(point);
+            bool inView = v.z > 0f && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
+            if (inView && (c.cullingMask & (1 << target.layer)) != 0 && (best == null || c.depth > best.depth))
             {
                 best = c;
             }

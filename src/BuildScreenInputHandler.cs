@@ -646,6 +646,7 @@ public class BuildScreenInputHandler : MonoBehaviour
 		else if(navigationStarted && (Input.touches[0].phase == TouchPhase.Ended || Input.touches[0].phase == TouchPhase.Canceled))
 		{
 			navigationStarted = false;
+			dragging = false;
 			
 			momentumStarted = true;
 			// momentumStarted is set even when the queue is empty. The zero momentum then makes

@@ -77,11 +77,14 @@ public class GameSaver
     }
 
     /// <summary>
-    /// Passes restored data to every restore callback.
+    /// Passes restored data to every restore callback. A blank user save (the cloud's answer for an
+    /// account that holds none yet, as right after sign-up) has nothing to restore.
     /// </summary>
     public void NotifyRestore(string data, State state)
     {
         restored = true;
+        if (state == State.UserDataOnly && string.IsNullOrWhiteSpace(data))
+            return;
         foreach (Action<string, State> callback in restoreCallbacks.ToArray())
             callback(data, state);
     }

@@ -94,11 +94,12 @@ public class GuiTextEntry : GuiObject
     }
 
     /// <summary>
-    /// Backspace moves left first, so at position 0 it deletes the first character instead of doing
-    /// nothing.
+    /// Backspace deletes the character before the cursor; at position 0 nothing changes.
     /// </summary>
     public void Backspace()
     {
+        if (pos == 0)
+            return;
         MoveCursor(-1);
         DeleteCharacter();
     }

@@ -394,9 +394,8 @@ public class LevelSelectUI : MonoBehaviour
         }
         for (int i = 0; i < levelsInGame.Length; ++i)
         {
-            // Compares one-based SelectLevel numbers with zero-based indices, so it does not match
-            // the selected level by the same numbers.
-            if (levelsInGame[i].LevelNumber == currentLevel && levelsInGame[i].IslandNumber == currentIsland)
+            // The selected level is skipped; its flag is raised with animation by FinishInitialize.
+            if (levelsInGame[i].LevelNumber == currentLevel + 1 && levelsInGame[i].IslandNumber == currentIsland + 1)
             {
                 continue;
             }

@@ -130,8 +130,8 @@ public class StringFormatter {
               sb.Replace(key, replacement);
 
               // Skips past the inserted text so a percent sign in the replacement is not parsed
-              // again.
-              i += replacement.Length;
+              // again; the loop's ++i then lands on the character right after it.
+              i += replacement.Length - 1;
               foundMatch = true;
             }
           }
@@ -145,7 +145,7 @@ public class StringFormatter {
                 if (replacement != null) {
                   sb.Replace(key, replacement);
 
-                  i += replacement.Length;
+                  i += replacement.Length - 1;
                   foundMatch = true;
                   break;
                 }

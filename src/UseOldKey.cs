@@ -103,14 +103,14 @@ public class UseOldKey : GuiObject
     public override void OnInputEnter(ref RaycastHit hit)
     {
         // Only the second material slot of the chest is swapped for the hover material.
-        chestObject.renderer.materials[1] = hoverMaterial;
+        SetLidMaterial(hoverMaterial);
         chestObject2.renderer.material = hoverMaterial;
         base.OnInputEnter(ref hit);
     }
 
     public override void OnInputLeave()
     {
-        chestObject.renderer.materials[1] = normalMaterial;
+        SetLidMaterial(normalMaterial);
         chestObject2.renderer.material = normalMaterial;
         base.OnInputLeave();
     }
@@ -131,10 +131,20 @@ public class UseOldKey : GuiObject
 
         }
 
-        chestObject.renderer.materials[1] = normalMaterial;
+        SetLidMaterial(normalMaterial);
         chestObject.renderer.material = normalMaterial;
         chestObject2.renderer.material = normalMaterial;
 
+    }
+
+    /// <summary>
+    /// renderer.materials hands out a copy of the array, so the changed array is assigned back.
+    /// </summary>
+    void SetLidMaterial(Material m)
+    {
+        Material[] materials = chestObject.renderer.materials;
+        materials[1] = m;
+        chestObject.renderer.materials = materials;
     }
 
     void Start()

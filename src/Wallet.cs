@@ -34,7 +34,8 @@ public class Wallet
 	}
 
 	/// <summary>
-	/// Sand dollars. A change marks the game database for saving, which stores it with the user.
+	/// Sand dollars. A change is stored with the current user at once (so a switch of user before
+	/// the next save keeps it) and marks the game database for saving.
 	/// </summary>
 	public float PurchasedCoins
 	{
@@ -46,6 +47,7 @@ public class Wallet
 				return;
 			}
 			purchasedCoins = value;
+			GameDatabase.Instance.UserDB.SetFloatValue("yellowstripedgoatfish", value * GameDatabase.c_CurrencyConvert);
 			GameDatabase.Instance.Save(false);
 		}
 	}

@@ -92,7 +92,7 @@ namespace UnityEngine
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static List<Touch> touchList = new List<Touch>();
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static readonly bool[] buttons = new bool[3], buttonsDown = new bool[3], buttonsUp = new bool[3];
+        static readonly bool[] buttons = new bool[7], buttonsDown = new bool[7], buttonsUp = new bool[7]; // Unity's mouse buttons 0..6
         static readonly string[] frameAxes = { "Mouse X", "Mouse Y", "Mouse ScrollWheel", "Scroll" };
         static readonly string[] knownAxes = { "Horizontal", "Vertical", "Fire1", "Fire2", "Fire3", "Jump", "Submit", "Cancel", "Mouse X", "Mouse Y", "Mouse ScrollWheel", "Scroll" };
 
@@ -183,7 +183,7 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             down.Clear(); up.Clear();
-            Array.Clear(buttonsDown, 0, 3); Array.Clear(buttonsUp, 0, 3);
+            Array.Clear(buttonsDown, 0, 7); Array.Clear(buttonsUp, 0, 7);
             inputNow = "";
             foreach (string a in frameAxes) axes.Remove(a);
             List<Touch> next = new List<Touch>();
@@ -202,7 +202,7 @@ namespace UnityEngine
         {
             mousePos = accel = Vector3.zero; typed = inputNow = "";
             axes.Clear(); touchList.Clear(); held.Clear(); down.Clear(); up.Clear();
-            Array.Clear(buttons, 0, 3); Array.Clear(buttonsDown, 0, 3); Array.Clear(buttonsUp, 0, 3);
+            Array.Clear(buttons, 0, 7); Array.Clear(buttonsDown, 0, 7); Array.Clear(buttonsUp, 0, 7);
         }
     }
 }

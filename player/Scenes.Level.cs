@@ -1,0 +1,492 @@
+// The level select and the level scenes: the game's own components that their code looks up or dereferences, bare.
+// GUI buttons sit on layer 0: GuiManager's hit test masks with 1 << guiLayer, and guiLayer (1 << 8 = 256) shifts by
+// 256 % 32 = 0, so the mask is layer 0's.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Scenes
+{
+    /// <summary>Centre of a level scene's UI plane (z = 0): far above the map, where the world camera never looks.</summary>
+    static readonly Vector3 LevelUI = new Vector3(0f, 1000f, 0f);
+
+    /// <summary>An object at a world position, with a renderer carrying its own material.</summary>
+    static GameObject Shown(string name, GameObject parent, Vector3 position, params System.Type[] components)
+    {
+        GameObject g = Make(name, parent, typeof(MeshFilter), typeof(MeshRenderer));
+        g.transform.position = position;
+        g.renderer.sharedMaterial = new Material(Shader.Find("Diffuse")) { name = name };
+        foreach (System.Type t in components)
+        {
+            g.AddComponent(t);
+        }
+        return g;
+    }
+
+    /// <summary>A pressable GUI object of the given type on the UI plane, with the collider GuiManager's hit test finds.</summary>
+    static T Pressable<T>(string name, GameObject parent, Vector3 position) where T : Component
+    {
+        GameObject g = Shown(name, parent, position, typeof(BoxCollider), typeof(T));
+        g.GetComponent<BoxCollider>().size = new Vector3(2f, 1f, 1f);
+        return g.GetComponent<T>();
+    }
+
+    static LocalizeText Label(string name, GameObject parent, Vector3 position, string textID)
+    {
+        LocalizeText text = Shown(name, parent, position, typeof(LocalizeText)).GetComponent<LocalizeText>();
+        text.textID = textID;
+        return text;
+    }
+
+    /// <summary>An orthographic camera with the GUI manager, looking along +z at the UI plane through the given centre.</summary>
+    static GuiManager GuiCameraAt(Vector3 centre, params System.Type[] components)
+    {
+        GameObject cam = Make("GUI Camera", null, typeof(Camera), typeof(GuiManager));
+        cam.transform.position = centre + new Vector3(0f, 0f, -10f);
+        cam.camera.orthographic = true;
+        cam.camera.orthographicSize = 5f;
+        cam.camera.depth = 10f;
+        foreach (System.Type t in components)
+        {
+            cam.AddComponent(t);
+        }
+        return cam.GetComponent<GuiManager>();
+    }
+
+    static partial void BuildSelectLevel()
+    {
+        GuiCameraAt(Vector3.zero);
+        Make("SoundEffect", null, typeof(SoundEffect));
+        Make("CenterDialog", null, typeof(CenterDialogController));
+        MakeLevelLoader();
+
+        // One island object per island of the level database, its SelectLevel markers around it, each with a flag.
+        Database levels = GameState.Instance.LevelDB;
+        List<GameObject> islands = new List<GameObject>();
+        for (int i = 1; levels != null && levels.GetSubDB("island" + i, false) != null; i++)
+        {
+            GameObject island = Make("Island" + i, null);
+            island.transform.position = new Vector3((i - 1) * 100f, 0f, 0f);
+            Database islandDB = levels.GetSubDB("island" + i, false);
+            for (int l = 1; islandDB.GetSubDB("level" + l, false) != null; l++)
+            {
+                GameObject marker = Make("Level" + i + "_" + l, island, typeof(SelectLevel));
+                float angle = l * Mathf.PI / 5f;
+                marker.transform.position = island.transform.position + new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)) * 20f;
+                SelectLevel level = marker.GetComponent<SelectLevel>();
+                level.IslandNumber = i;
+                level.LevelNumber = l;
+                level.flag = Shown("Flag", marker, marker.transform.position, typeof(Flag), typeof(RaiseTheFlag)).GetComponent<RaiseTheFlag>();
+            }
+            islands.Add(island);
+        }
+
+        GameObject cine = Make("Cinematic Camera", null, typeof(Camera), typeof(CinematicCamera));
+        cine.transform.position = new Vector3(0f, 10f, -30f);
+        CinematicCamera cinematic = cine.GetComponent<CinematicCamera>();
+        cinematic.islandList = islands.ToArray();
+        cinematic.movePaths = new BSplineFollowObject[0];
+        cinematic.lookPaths = new BSplineFollowObject[0];
+        cinematic.pathNames = new string[0];
+
+        GameObject ui = Make("LevelSelectUI", null);
+        ui.SetActive(false);
+        LevelSelectUI select = ui.AddComponent<LevelSelectUI>();
+        select.reefName = Label("ReefName", ui, new Vector3(0f, 4f, 0f), null);
+        select.islandName = Label("IslandName", ui, new Vector3(0f, 3.3f, 0f), null);
+        select.UncollectedFlag = new Material(Shader.Find("Diffuse")) { name = "UncollectedFlag" };
+        select.OneStarFlag = new Material(Shader.Find("Diffuse")) { name = "OneStarFlag" };
+        select.TwoStarFlag = new Material(Shader.Find("Diffuse")) { name = "TwoStarFlag" };
+        select.ThreeStarFlag = new Material(Shader.Find("Diffuse")) { name = "ThreeStarFlag" };
+        Pressable<LevelSelectPushButton>("Play", ui, new Vector3(0f, -3.5f, 0f)).buttonAction = LevelSelectPushButton.ButtonAction.Play;
+        LevelSelectPushButton previous = Pressable<LevelSelectPushButton>("Previous", ui, new Vector3(-6f, 0f, 0f));
+        previous.buttonAction = LevelSelectPushButton.ButtonAction.MoveIslandPrevious;
+        LevelSelectPushButton next = Pressable<LevelSelectPushButton>("Next", ui, new Vector3(6f, 0f, 0f));
+        next.buttonAction = LevelSelectPushButton.ButtonAction.MoveIslandNext;
+        Pressable<LevelSelectPushButton>("MainMenu", ui, new Vector3(-7f, 4f, 0f)).buttonAction = LevelSelectPushButton.ButtonAction.MainMenu;
+        select.leftArrow = previous.gameObject;
+        select.rightArrow = next.gameObject;
+        ui.SetActive(true);
+
+        GameObject scores = Make("HighScores", null);
+        scores.SetActive(false);
+        scores.AddComponent<HighScoreLevelViewer>().plaqueList = new HighScoreFriendViewer[0];
+        scores.SetActive(true);
+
+        GameObject tip = Shown("Tip", null, new Vector3(5f, -3.5f, 0f), typeof(LocalizeText));
+        tip.SetActive(false);
+        tip.AddComponent<TipViewer>().imageIcon = Shown("TipIcon", tip, new Vector3(3f, -3.5f, 0f));
+        tip.SetActive(true);
+    }
+
+    /// <summary>The level database entry whose physicalscenename is the scene's name.</summary>
+    static Database FindLevelDB(string scene)
+    {
+        Database levels = GameState.Instance.LevelDB;
+        for (int i = 0; levels != null && i < levels.NumSubDB; i++)
+        {
+            Database island = levels.GetSubDB(i);
+            for (int l = 0; l < island.NumSubDB; l++)
+            {
+                if (island.GetSubDB(l).GetStringValue("physicalscenename", string.Empty) == scene)
+                {
+                    return island.GetSubDB(l);
+                }
+            }
+        }
+        return null;
+    }
+
+    /// <summary>Number of emitters the level's waves name (the highest emitter index plus one).</summary>
+    static int EmitterCount(Database level)
+    {
+        int count = 1;
+        for (int w = 1; level.GetSubDB("wave" + w, false) != null; w++)
+        {
+            Database wave = level.GetSubDB("wave" + w, false);
+            for (int g = 0; g < wave.NumSubDB; g++)
+            {
+                Database group = wave.GetSubDB(g);
+                count = Mathf.Max(count, group.GetIntValue("emitter", 0) + 1);
+                for (int k = 0; group.GetSubDB("Group" + k, false) != null; k++)
+                {
+                    count = Mathf.Max(count, group.GetSubDB("Group" + k, false).GetIntValue("emitter", 0) + 1);
+                }
+            }
+        }
+        return count;
+    }
+
+    /// <summary>
+    /// The path graph as PathFinding.serializeData (the format SaveNodeList writes), one-way links: emitters → hub →
+    /// patches → return hub → emitters. States: per patch hub → patch (eggs floating home), then per emitter its
+    /// way to its patch and back.
+    /// </summary>
+    static string PathData(Vector3[] emitters, Vector3 hub, Vector3[] patches, Vector3 back, out int[][] emitterStates)
+    {
+        List<Vector3> pos = new List<Vector3>(emitters);
+        int hubIndex = pos.Count;
+        pos.Add(hub);
+        pos.AddRange(patches);
+        int backIndex = pos.Count;
+        pos.Add(back);
+        Database db = new Database();
+        Database nodes = db.CreateSubDB("Nodes");
+        for (int i = 0; i < pos.Count; i++)
+        {
+            Database node = nodes.CreateSubDB("Node" + i);
+            SerializeData p = new SerializeData();
+            p.SetVector3(pos[i]);
+            node.AddIntEntry("WaypointID", 0);
+            node.SetStringValue("Position", p.ToString());
+            node.AddFloatEntry("Weight", 1f);
+            List<int> links = new List<int>();
+            if (i < hubIndex) links.Add(hubIndex);
+            else if (i == hubIndex) for (int k = 0; k < patches.Length; k++) links.Add(hubIndex + 1 + k);
+            else if (i == backIndex) for (int e = 0; e < emitters.Length; e++) links.Add(e);
+            else links.Add(backIndex);
+            Database connections = node.CreateSubDB("Connections");
+            for (int j = 0; j < links.Count; j++)
+            {
+                connections.AddIntEntry("Connect" + j, links[j]);
+            }
+        }
+        Database states = db.CreateSubDB("States");
+        List<int[]> list = new List<int[]>();
+        for (int k = 0; k < patches.Length; k++)
+        {
+            list.Add(new[] { hubIndex, hubIndex + 1 + k });
+        }
+        emitterStates = new int[emitters.Length][];
+        for (int e = 0; e < emitters.Length; e++)
+        {
+            int patch = hubIndex + 1 + e % patches.Length;
+            emitterStates[e] = new[] { list.Count, list.Count + 1 };
+            list.Add(new[] { e, patch });
+            list.Add(new[] { patch, e });
+        }
+        for (int s = 0; s < list.Count; s++)
+        {
+            Database state = states.CreateSubDB("State " + s);
+            state.AddIntEntry("Start", list[s][0]);
+            state.AddIntEntry("Stop", list[s][1]);
+            state.AddStringEntry("Weight", new SerializeData().ToString());
+        }
+        return db.ToString();
+    }
+
+    /// <summary>A blank prefab with a tower component, its three stage models holding the named parts the towers look up.</summary>
+    static T TowerPrefab<T>(string name) where T : Tower
+    {
+        GameObject prefab = Engine.NewPrefab(name);
+        T tower = prefab.AddComponent<T>();
+        tower.fishObjectName1 = tower.fishObjectName2 = tower.fishObjectName3 = "fish";
+        for (int s = 0; s < 3; s++)
+        {
+            GameObject stage = Engine.NewPrefab(name + (s + 1));
+            stage.AddComponent<Animation>();
+            GameObject fish = Shown("fish", stage, Vector3.zero);
+            Make("attach", fish);
+            foreach (string part in new[] { "attach_crab_left", "attach_crab_middle", "attach_crab_right", "starfish_left", "starfish_right", "mouth_attach" })
+            {
+                Make(part, stage);
+            }
+            tower.towerStages[s] = stage;
+        }
+        return tower;
+    }
+
+    /// <summary>A blank prefab carrying the given components (a collider first, for those that require one).</summary>
+    static GameObject Part(string name, params System.Type[] components)
+    {
+        GameObject prefab = Engine.NewPrefab(name);
+        foreach (System.Type t in components)
+        {
+            prefab.AddComponent(t);
+        }
+        return prefab;
+    }
+
+    /// <summary>The five tower prefabs, with the effect prefabs their attacks instantiate, for every build pad.</summary>
+    static void TowerPrefabs(TowerBuilder[] builders)
+    {
+        Grouper grouper = TowerPrefab<Grouper>("Grouper");
+        grouper.wallPrefab = Part("Wall", typeof(MeshFilter), typeof(MeshRenderer), typeof(BlockingWall));
+        Octopus octopus = TowerPrefab<Octopus>("Octopus");
+        octopus.inkObject = Part("Ink", typeof(SphereCollider), typeof(Ink));
+        octopus.seaStarObject = Part("SeaStar", typeof(SphereCollider), typeof(SeaStar));
+        Puffer puffer = TowerPrefab<Puffer>("Puffer");
+        puffer.bubbleEffect = Part("BubbleEffect");
+        puffer.singleBubble = Part("Bubble");
+        puffer.needleEffect = Part("NeedleEffect");
+        puffer.cannonRock = Part("CannonRock", typeof(SphereCollider), typeof(PufferCannon));
+        Longnose longnose = TowerPrefab<Longnose>("Longnose");
+        longnose.rockObject = Part("Rock", typeof(SphereCollider), typeof(RockProjectile));
+        longnose.urchinBomb = Part("UrchinBomb", typeof(SphereCollider), typeof(UrchinBomb));
+        Lionfish lionfish = TowerPrefab<Lionfish>("Lionfish");
+        lionfish.poisonPrefab = Part("Poison", typeof(Poison));
+        foreach (TowerBuilder builder in builders)
+        {
+            builder.grouper = grouper;
+            builder.octopus = octopus;
+            builder.puffer = puffer;
+            builder.longnose = longnose;
+            builder.lionfish = lionfish;
+        }
+    }
+
+    /// <summary>A dialog that stays in the scene, opened by the code at a point of the UI plane; closed, it slides out of view.</summary>
+    static DialogController Dialog(string name, GameObject parent, Vector3 position)
+    {
+        GameObject g = Make(name, parent);
+        g.transform.position = position;
+        g.SetActive(false);
+        DialogController dialog = g.AddComponent<DialogController>();
+        dialog.persistent = true;
+        dialog.animationStyle = DialogController.AnimationEffect.SlideDown;
+        dialog.landscapePos = position;
+        dialog.start = position + Vector3.up * dialog.distance;
+        g.SetActive(true);
+        return dialog;
+    }
+
+    /// <summary>The price and description bar on a build or upgrade dialog (UserInterface reads it from the dialog's object).</summary>
+    static void InfoBar(DialogController dialog)
+    {
+        Vector3 at = dialog.landscapePos + new Vector3(0f, -1.5f, 0f);
+        PurchaseInfoBar bar = dialog.gameObject.AddComponent<PurchaseInfoBar>();
+        bar.itemImage = (MeshRenderer)Shown("ItemImage", dialog.gameObject, at + new Vector3(-6f, 0f, 0f)).renderer;
+        bar.normalCost = Label("Cost", dialog.gameObject, at + new Vector3(-4f, 0f, 0f), "%currentHoverNormalCost%");
+        bar.description = Label("Description", dialog.gameObject, at, null);
+    }
+
+    static GamePushButton GameButton(string name, GameObject parent, Vector3 position, GamePushButton.ButtonAction action)
+    {
+        GamePushButton button = Pressable<GamePushButton>(name, parent, position);
+        button.buttonAction = action;
+        return button;
+    }
+
+    static partial void BuildLevel(string name)
+    {
+        Database levelDB = FindLevelDB(name);
+        if (levelDB == null)
+        {
+            Debug.LogError("Scene " + name + " is not a physicalscenename of the level database");
+            return;
+        }
+
+        // The sea floor (Terrain layer) that tower pads and the camera find below them, and the playable area.
+        GameObject ground = Make("Ground", null, typeof(BoxCollider));
+        ground.layer = Layer.Terrain;
+        ground.transform.position = new Vector3(0f, -0.5f, 0f);
+        ground.GetComponent<BoxCollider>().size = new Vector3(80f, 1f, 80f);
+        Make("MapBounds", null, typeof(MapBounds)).GetComponent<MapBounds>().playableBounds = new Bounds(Vector3.zero, new Vector3(60f, 20f, 60f));
+
+        // UI camera and its managers; the UI plane is far above the map.
+        GuiManager gui = GuiCameraAt(LevelUI, typeof(CameraUI));
+        Make("SoundEffect", null, typeof(SoundEffect));
+        Make("CheckpointSave", null, typeof(CheckpointSave));
+        Make("SelviroAchievements", null, typeof(SelviroAchievements));
+        Make("CenterDialog", null, typeof(CenterDialogController)).transform.position = LevelUI;
+        MakeLevelLoader();
+        Make("RangeFinder", null, typeof(Projector), typeof(RangeFinder));
+        Shown("ShellPathTarget", null, LevelUI + new Vector3(7f, 4f, 0f), typeof(ShellPathTarget));
+        GameObject viewer = Shown("EnemyViewer", null, LevelUI + new Vector3(6f, -2f, 0f));
+        viewer.SetActive(false);
+        viewer.AddComponent<EnemyViewer>().description = Label("EnemyName", viewer, viewer.transform.position, null);
+        viewer.SetActive(true);
+        Label("Eggs", null, LevelUI + new Vector3(-7f, 4.5f, 0f), "%curEggs%/%maxEggs%").gameObject.AddComponent<UpdateEggCounter>();
+        GameObject timeline = Make("Timeline", null);
+        timeline.transform.position = LevelUI + new Vector3(0f, 4.5f, 0f);
+        timeline.SetActive(false);
+        TimelineController waves = timeline.AddComponent<TimelineController>();
+        waves.waveIcons = new GameObject[waves.maxIcons];
+        for (int i = 0; i < waves.maxIcons; i++) waves.waveIcons[i] = Shown("WaveIcon" + i, timeline, timeline.transform.position);
+        timeline.SetActive(true);
+        GameObject tutorial = Make("TutorialUI", null, typeof(TutorialUI));
+        Dialog("TutorialDialog", tutorial, LevelUI + new Vector3(0f, 2f, 0f)).isModal = false;
+
+        // The world camera rig: map navigation and input on the pivot, the perspective camera (CameraWorld) below it.
+        GameObject rig = Make("MapNavigation", null);
+        rig.SetActive(false);
+        GameObject cam3D = Make("Camera3D", rig, typeof(Camera), typeof(CameraWorld));
+        GameObject cam2D = Make("Camera2D", rig, typeof(Camera));
+        cam2D.camera.orthographic = true;
+        MapNavigation navigation = rig.AddComponent<MapNavigation>();
+        navigation.camera3D = cam3D.camera;
+        navigation.camera2D = cam2D.camera;
+        navigation.lookAtPoint = rig.transform;
+        navigation.is3DView = true;
+        navigation.zoomLevel = 0.5f;
+        rig.AddComponent<InputHandler>();
+        rig.SetActive(true);
+        gui.auxCamera = cam3D.camera;
+
+        // The path graph and the emitters that walk it, the egg patches at its far end.
+        int emitterCount = EmitterCount(levelDB);
+        Database patchDB = levelDB.GetSubDB("eggpatches", false);
+        int patchCount = Mathf.Max(1, patchDB != null ? patchDB.NumSubDB : 0);
+        Vector3[] emitterPos = new Vector3[emitterCount];
+        Vector3[] patchPos = new Vector3[patchCount];
+        for (int e = 0; e < emitterCount; e++) emitterPos[e] = new Vector3(-20f, 1f, (e - (emitterCount - 1) / 2f) * 8f);
+        for (int k = 0; k < patchCount; k++) patchPos[k] = new Vector3(15f, 1f, (k - (patchCount - 1) / 2f) * 8f);
+        int[][] emitterStates;
+        GameObject pathObject = Make("Path", null);
+        pathObject.SetActive(false);
+        PathFinding path = pathObject.AddComponent<PathFinding>();
+        path.serializeData = PathData(emitterPos, new Vector3(0f, 1f, -2f), patchPos, new Vector3(0f, 1f, 2f), out emitterStates);
+        pathObject.SetActive(true);
+
+        EnemyEmitter[] emitters = new EnemyEmitter[emitterCount];
+        for (int e = 0; e < emitterCount; e++)
+        {
+            GameObject g = Make("Emitter" + e, null);
+            g.transform.position = emitterPos[e];
+            g.SetActive(false);
+            emitters[e] = g.AddComponent<EnemyEmitter>();
+            emitters[e].path = path;
+            emitters[e].pathStateList = emitterStates[e];
+            g.SetActive(true);
+        }
+
+        GameObject egg = Engine.NewPrefab("Egg");
+        egg.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.one * -0.3f, Vector3.one * 0.3f } };
+        egg.GetComponent<MeshFilter>().sharedMesh.RecalculateBounds();
+        egg.AddComponent<MeshRenderer>();
+        egg.AddComponent<SphereCollider>();
+        egg.AddComponent<FishBehavior>();
+        egg.AddComponent<Egg>();
+        for (int k = 0; k < patchCount; k++)
+        {
+            string patchName = patchDB != null && k < patchDB.NumSubDB ? patchDB.GetSubDB(k).GetStringValue("name", "EggPatch") : "EggPatch";
+            GameObject g = Make(patchName, null);
+            g.transform.position = patchPos[k];
+            g.SetActive(false);
+            EggPatch patch = g.AddComponent<EggPatch>();
+            g.GetComponent<SphereCollider>().radius = 2f;
+            patch.egg = egg;
+            patch.path = path;
+            patch.returnEggPathState = k;
+            g.SetActive(true);
+        }
+
+        // The level's controllers.
+        GameObject shell = Engine.NewPrefab("Shell");
+        shell.AddComponent<Shell>().shellFollowObj = Engine.NewPrefab("ShellFollow");
+        shell.AddComponent<SphereCollider>().isTrigger = true;
+        GameObject controller = Make("EnemyController", null);
+        controller.SetActive(false);
+        EnemyController enemies = controller.AddComponent<EnemyController>();
+        enemies.emitterList = emitters;
+        enemies.Shell = shell;
+        string[] types = System.Enum.GetNames(typeof(EnemyController.enemyType));
+        enemies.enemyPrefabs = new GameObject[types.Length];
+        for (int t = 0; t < types.Length; t++)
+        {
+            // The model under the emitted enemy: its animation and the point it carries eggs at.
+            GameObject model = Engine.NewPrefab(types[t]);
+            model.AddComponent<Animation>();
+            Make("egg_attach", model);
+            enemies.enemyPrefabs[t] = model;
+        }
+        controller.SetActive(true);
+        Make("LevelState", null, typeof(LevelState));
+        Make("MetaGameController", null, typeof(MetaGameController));
+
+        // Build pads along the path and one out of reach of it, each with its hot-key marker.
+        Vector3[] pads = { new Vector3(-10f, 0f, 5f), new Vector3(-5f, 0f, -5f), new Vector3(5f, 0f, 5f), new Vector3(8f, 0f, -5f), new Vector3(-18f, 0f, 18f) };
+        TowerBuilder[] builders = new TowerBuilder[pads.Length];
+        for (int p = 0; p < pads.Length; p++)
+        {
+            GameObject pad = Shown("BuildPad" + p, null, pads[p], typeof(BoxCollider));
+            pad.GetComponent<BoxCollider>().size = new Vector3(3f, 1f, 3f);
+            Shown("HotKeyStone", pad, pads[p]);
+            pad.SetActive(false);
+            TowerBuilder builder = builders[p] = pad.AddComponent<TowerBuilder>();
+            builder.towerID = p;
+            builder.hotKeyStone = pad.transform.Find("HotKeyStone").gameObject;
+            pad.SetActive(true);
+        }
+        TowerPrefabs(builders);
+
+        // The in-level interface: build and upgrade menus the pads open, the end-of-level screen.
+        GameObject hud = Make("UserInterface", null);
+        hud.transform.position = LevelUI;
+        hud.SetActive(false);
+        UserInterface ui = hud.AddComponent<UserInterface>();
+        ui.BuildDialog = Dialog("BuildMenu", hud, LevelUI);
+        GameButton("BuildGrouper", ui.BuildDialog.gameObject, LevelUI + new Vector3(-6f, -3f, 0f), GamePushButton.ButtonAction.CreateGrouper);
+        GameButton("BuildOctopus", ui.BuildDialog.gameObject, LevelUI + new Vector3(-3f, -3f, 0f), GamePushButton.ButtonAction.CreateOctopus);
+        GameButton("BuildPuffer", ui.BuildDialog.gameObject, LevelUI + new Vector3(0f, -3f, 0f), GamePushButton.ButtonAction.CreatePuffer);
+        GameButton("BuildLongnose", ui.BuildDialog.gameObject, LevelUI + new Vector3(3f, -3f, 0f), GamePushButton.ButtonAction.CreateLongnose);
+        GameButton("BuildLionfish", ui.BuildDialog.gameObject, LevelUI + new Vector3(6f, -3f, 0f), GamePushButton.ButtonAction.CreateLionfish);
+        GameButton("Buy", ui.BuildDialog.gameObject, LevelUI + new Vector3(6f, -1.5f, 0f), GamePushButton.ButtonAction.Buy);
+        InfoBar(ui.BuildDialog);
+        ui.UpgradeDialog = Dialog("UpgradeMenu", hud, LevelUI);
+        InfoBar(ui.UpgradeDialog);
+        GameButton("Upgrade", ui.UpgradeDialog.gameObject, LevelUI + new Vector3(-3f, -3f, 0f), GamePushButton.ButtonAction.UpgradeTower);
+        GameButton("Sell", ui.UpgradeDialog.gameObject, LevelUI + new Vector3(3f, -3f, 0f), GamePushButton.ButtonAction.SellTower);
+        ui.StoreUIPrefab = Engine.NewPrefab("StoreUI");
+        ui.MetaGameView = Engine.NewPrefab("MetaGameView");
+        ui.EndGamePrefab = EndGamePrefab();
+        hud.SetActive(true);
+    }
+
+    /// <summary>The end-of-level screen: title, score and award pages and the buttons its code toggles.</summary>
+    static GameObject EndGamePrefab()
+    {
+        GameObject prefab = Engine.NewPrefab("EndGame");
+        EndGameUI end = prefab.AddComponent<EndGameUI>();
+        end.title = Label("Title", prefab, new Vector3(0f, 3f, 0f), null);
+        end.scoreBackground = Make("Scores", prefab);
+        end.awardBackground = Make("Awards", prefab);
+        end.nextButton = GameButton("Next", prefab, new Vector3(4f, -3f, 0f), GamePushButton.ButtonAction.EndGameNextTab).gameObject;
+        end.resetButton = GameButton("Replay", prefab, new Vector3(-4f, -3f, 0f), GamePushButton.ButtonAction.Replay).gameObject;
+        end.reefButton = GameButton("HomeReef", prefab, new Vector3(0f, -1.5f, 0f), GamePushButton.ButtonAction.HomeReef).gameObject;
+        end.facebookButton = Make("Post", prefab);
+        end.secondPageControllerFocus = GameButton("Continue", prefab, new Vector3(0f, -3f, 0f), GamePushButton.ButtonAction.MainMenu).gameObject;
+        end.align = prefab.AddComponent<AutoAlign>();
+        end.awards = new AwardViewer[0];
+        return prefab;
+    }
+}

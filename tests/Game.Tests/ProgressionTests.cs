@@ -1,0 +1,532 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Achievements, objectives, metagame collectibles, tutorial, tips and notifications, driven through the game's own
+// components as the splash's persistent managers and a level scene hold them.
+public class ProgressionTests : IDisposable
+{
+    static StringWriter log;
+    public void Dispose() { Console.Out.Flush(); File.WriteAllText("/tmp/j14-last.log", log?.ToString() ?? ""); }
+
+    /// <summary>A new start of the program on the data folder: the game's singletons are gone, as in a new process.</summary>
+    static string NewProcess(string data = null)
+    {
+        foreach (Type t in typeof(GameState).Assembly.GetTypes())
+        {
+            if (t.ContainsGenericParameters) continue;
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == t) f.SetValue(null, null);
+            }
+        }
+        Engine.Reset();
+        log = new StringWriter();
+        Console.SetOut(log);
+        data ??= Path.Combine(Path.GetTempPath(), "j14-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(data);
+        Engine.SetDataPath(data);
+        Engine.SetScreen(1280, 720);
+        return data;
+    }
+
+    static GameObject Make(string name, GameObject parent, params Type[] components)
+    {
+        GameObject g = new GameObject(name);
+        if (parent != null) g.transform.parent = parent.transform;
+        foreach (Type t in components) g.AddComponent(t);
+        return g;
+    }
+
+    static GameObject MakeDrawn(string name, GameObject parent, params Type[] components)
+    {
+        GameObject g = Make(name, parent, typeof(MeshFilter), typeof(MeshRenderer));
+        g.renderer.sharedMaterial = new Material(Shader.Find("Diffuse")) { name = name };
+        foreach (Type t in components) g.AddComponent(t);
+        return g;
+    }
+
+    /// <summary>The splash scene's persistent managers that these jobs use (they stay through scene loads), and the
+    /// scene's own GUI camera; saved is what an earlier run left in the player's profile.</summary>
+    static void StartGame(Action<Database> saved = null)
+    {
+        Make("PlayerProfile", null, typeof(PlayerProfile));
+        saved?.Invoke(GameDatabase.Instance.UserDB);
+        SelviroObjectives objectives = Make("GameState", null, typeof(GameState), typeof(UserPreferences), typeof(SelviroAchievements), typeof(SelviroObjectives)).GetComponent<SelviroObjectives>();
+        Material[] stars = new Material[9];
+        for (int i = 0; i < stars.Length; i++)
+        {
+            stars[i] = new Material(Shader.Find("Diffuse")) { name = "seastar" + (i + 1) };
+        }
+        objectives.seaStarMat1 = stars[0]; objectives.seaStarMat2 = stars[1]; objectives.seaStarMat3 = stars[2];
+        objectives.seaStarMat4 = stars[3]; objectives.seaStarMat5 = stars[4]; objectives.seaStarMat6 = stars[5];
+        objectives.seaStarMat7 = stars[6]; objectives.seaStarMat8 = stars[7]; objectives.seaStarMat9 = stars[8];
+        Make("NotificationManager", null, typeof(NotificationManager));
+        GameObject prefabs = Make("PrefabInit", null, typeof(PrefabInit), typeof(MaterialManagement));
+        prefabs.SetActive(false);
+        prefabs.AddComponent<PrefabManagement>().prefabList = new GameObject[0];
+        prefabs.SetActive(true);
+        Make("TipManager", null, typeof(TipManager));
+        Make("SelviroTutorial", null, typeof(SelviroTutorial));
+        MakeGui();
+        Engine.RunFrames(3);
+    }
+
+    /// <summary>Every scene's GUI camera, sound effects and centre-dialog holder.</summary>
+    static void MakeGui()
+    {
+        GameObject cam = Make("GUI Camera", null, typeof(Camera), typeof(GuiManager), typeof(SoundEffect));
+        cam.transform.position = new Vector3(0f, 0f, -10f);
+        cam.camera.orthographic = true;
+        cam.camera.orthographicSize = 5f;
+        cam.camera.depth = 10f;
+        Make("CenterDialog", cam, typeof(CenterDialogController));
+    }
+
+    /// <summary>Loads a scene built by the given code, as Application.LoadLevel asks the player's scene hook.</summary>
+    static void LoadScene(string name, Action build)
+    {
+        Engine.SceneHook = scene => { MakeGui(); build(); };
+        Application.LoadLevel(name);
+        Engine.RunFrames(3);
+    }
+
+    /// <summary>Loads the level scene of the island and level: its LevelState, world camera, the collectibles, the
+    /// HUD collectible icons, the tutorial and notification dialogs.</summary>
+    static MetaGameController LoadLevel(int island, int level, params string[] collectibles)
+    {
+        GameState.Instance.CurrentIsland = island;
+        GameState.Instance.CurrentLevel = level;
+        Engine.SceneHook = name =>
+        {
+            MakeGui();
+            Art("objectives/collect_starfish");
+            GameObject world = Make("Main Camera", null, typeof(Camera), typeof(CameraWorld));
+            world.transform.position = new Vector3(0f, 10f, -20f);
+            Make("LevelState", null, typeof(LevelState));
+            foreach (string item in collectibles)
+            {
+                MetaGameCollectible collectible = MakeDrawn(item, null, typeof(MetaGameCollectible)).GetComponent<MetaGameCollectible>();
+                collectible.emptyMaterial = Art(item + "_empty");
+                collectible.collectedMaterial = Art(item);
+            }
+            GameObject hud = Make("MetaGame", null);
+            hud.SetActive(false);
+            MetaGameController meta = hud.AddComponent<MetaGameController>();
+            // Serialized in the scene as an empty list; the controller fills it once the level has started.
+            meta.sceneObjects = new MetaGameCollectible[0];
+            meta.spriteImages = new MetaGameIcon[3];
+            for (int i = 0; i < meta.slots.Length; i++)
+            {
+                meta.slots[i] = new MetaGameSlot(string.Empty, true);
+            }
+            for (int i = 0; i < meta.spriteImages.Length; i++)
+            {
+                MetaGameIcon icon = MakeDrawn("Icon" + i, hud, typeof(MetaGameIcon)).GetComponent<MetaGameIcon>();
+                icon.anim = MakeDrawn("Fly" + i, icon.gameObject, typeof(MultiStateAnimation)).GetComponent<MultiStateAnimation>();
+                meta.spriteImages[i] = icon;
+            }
+            hud.SetActive(true);
+            GameObject tutorial = Make("TutorialUI", null, typeof(TutorialUI));
+            tutorial.GetComponent<TutorialUI>().text = Text<LocalizeText>("TutorialText", tutorial);
+            Make("TutorialDialog", tutorial, typeof(DialogController)).GetComponent<DialogController>().persistent = true;
+            GameObject dialog = Make("NotificationDialog", null);
+            dialog.SetActive(false);
+            NotificationDialogController note = dialog.AddComponent<NotificationDialogController>();
+            note.persistent = true;
+            note.titleText = Text<LocalizeText>("Title", dialog);
+            note.description = Text<LocalizeText>("Description", dialog);
+            note.image = MakeDrawn("Icon", dialog);
+            dialog.SetActive(true);
+        };
+        SelviroObjectives.UpdateMissionList();
+        Application.LoadLevel("Island" + island + "Level" + level);
+        Engine.RunFrames(3);
+        return MetaGameController.Instance;
+    }
+
+    /// <summary>The game's material resource of that name (the album and objective icons are looked up by name).</summary>
+    static Material Art(string name)
+    {
+        Material m = Resources.Load(name, typeof(Material)) as Material;
+        if (m == null)
+        {
+            m = new Material(Shader.Find("Diffuse")) { name = name.Substring(name.LastIndexOf('/') + 1) };
+            Engine.RegisterResource(name, m);
+        }
+        return m;
+    }
+
+    static T Text<T>(string name, GameObject parent) where T : Component
+    {
+        return MakeDrawn(name, parent, typeof(T)).GetComponent<T>();
+    }
+
+    /// <summary>A scroll list of the main menu's dialogs: the list object with its aligner inside a virtual-window scroll area, and its item template.</summary>
+    static GameObject MakeScrollList(string name, out ScrollArea area)
+    {
+        if (RenderTargetManager.Instance == null)
+        {
+            Make("RenderTargetManager", null, typeof(RenderTargetManager));
+        }
+        GameObject scroll = MakeDrawn(name + "Scroll", null, typeof(MeshCollider));
+        scroll.SetActive(false);
+        area = scroll.AddComponent<ScrollArea>();
+        area.virtualWindow = true;
+        scroll.SetActive(true);
+        return Make(name, null, typeof(AutoAlign));
+    }
+
+    [Fact]
+    public void BoppingTheFifthEelAwardsItsAchievementOnceWithNotificationReefItemAndSave()
+    {
+        NewProcess();
+        // The saved game holds four eels bopped before.
+        StartGame(user => user.GetSubDB("ach", true).SetIntValue("eelbop", 4));
+        LoadLevel(1, 2);
+        NotificationDialogController note = NotificationDialogController.Instance;
+        EelBop eel = MakeEel();
+        Engine.RunFrames(2);
+        Assert.Equal(4, SelviroAchievements.Instance.EelBop.Count);
+        Assert.True(GameDatabase.Instance.IsReefItemLocked("F", "7", true));
+
+        eel.OnInputRelease(true);
+        Engine.RunFrames(30);
+
+        SelviroAchievementItem ach = SelviroAchievements.Instance.EelBop;
+        Assert.True(ach.IsAwarded);
+        Assert.Equal("achEelBoptitle", ach.Title);
+        List<SelviroAchievementItem> medals = new List<SelviroAchievementItem>();
+        LevelState.Instance.EnumAchievements(medals.Add);
+        Assert.Equal(new[] { ach }, medals);
+        // The zebra eel is unlocked with one in the inventory, and the narrator's two ships with it.
+        Assert.False(GameDatabase.Instance.IsReefItemLocked("F", "7", true));
+        Assert.Equal(1, GameDatabase.Instance.ReefItemCount("F", "7"));
+        Assert.False(GameDatabase.Instance.IsReefItemLocked("F", "8", true));
+        Assert.False(GameDatabase.Instance.IsReefItemLocked("F", "9", true));
+        Assert.True(note.IsThisDialogOpen);
+        Assert.Equal("achEelBoptitle", note.titleText.textID);
+        Assert.Equal("achEelBopdesc", note.description.textID);
+
+        // Leaving the game saves it; the count is in the saved data.
+        Engine.SetFocus(false);
+        Database saved = new Database();
+        saved.LoadDatabase(GameSaver.Instance.CurrentData);
+        Assert.Equal(5, saved.GetSubDB("user_Player").GetSubDB("ach").GetIntValue("eelbop", 0));
+
+        // An eel in the next level counts no more: no second award, notification or reef item.
+        Engine.SetFocus(true);
+        Time.timeScale = 1f;
+        Engine.RunFrames(120);
+        Assert.False(note.IsThisDialogOpen);
+        LoadLevel(1, 3);
+        note = NotificationDialogController.Instance;
+        MakeEel().OnInputRelease(true);
+        Engine.RunFrames(60);
+        Assert.Equal(5, ach.Count);
+        Assert.False(note.IsThisDialogOpen);
+        Assert.Equal(1, GameDatabase.Instance.ReefItemCount("F", "7"));
+    }
+
+    [Fact]
+    public void AchievementListShowsEachWithProgressAndTheButtonsFallBackWithoutPlatformFeatures()
+    {
+        NewProcess();
+        StartGame(user =>
+        {
+            user.GetSubDB("ach", true).SetIntValue("seastarcol", 12);
+            user.GetSubDB("ach", true).SetIntValue("treasure", 1);
+        });
+
+        // The achievements dialog of the main menu: the list in its scroll area, and the button that opens it.
+        GameObject dialog = Make("AchievementsDialog", null);
+        dialog.SetActive(false);
+        dialog.AddComponent<DialogController>().persistent = true;
+        dialog.SetActive(true);
+        GameObject list = MakeScrollList("AchievementList", out ScrollArea area);
+        list.transform.parent = dialog.transform;
+        GameObject template = Make("AchievementItem", list);
+        template.SetActive(false);
+        AchievementViewer viewer = template.AddComponent<AchievementViewer>();
+        viewer.image = MakeDrawn("Image", template);
+        viewer.title = Text<LocalizeText>("Title", template);
+        viewer.description = Text<LocalizeText>("Description", template);
+        viewer.progressCounter = Text<LocalizeText>("Counter", template);
+        viewer.progressCounter.textID = "achievecount";
+        viewer.progressBar = Text<ProgressBarMesh>("Bar", template);
+        template.SetActive(true);
+        list.SetActive(false);
+        AchievementListViewer listViewer = list.AddComponent<AchievementListViewer>();
+        listViewer.achievementItem = template;
+        listViewer.scrollArea = area;
+        list.SetActive(true);
+        OpenAchievementsButton open = MakeDrawn("Achievements", null, typeof(BoxCollider), typeof(OpenAchievementsButton)).GetComponent<OpenAchievementsButton>();
+        open.dialog = dialog;
+        Engine.RunFrames(3);
+
+        Assert.False(template.activeSelf);
+        AchievementViewer[] shown = Array.FindAll(list.GetComponentsInChildren<AchievementViewer>(), v => v.gameObject != template);
+        Assert.Equal(AchievementManager.Instance.GetNumAchievements(), shown.Length);
+        // Awarded first, then by progress: the treasure chest, then 12 of 30 sea stars.
+        Assert.Equal("achtreasuretitle", shown[0].title.textID);
+        Assert.Equal(1f, shown[0].progressBar.Progress);
+        Assert.Equal("achSeaStarCollockedtitle", shown[1].title.textID);
+        Assert.Equal(0.4f, shown[1].progressBar.Progress, 3);
+        Assert.Equal("achSeaStarCollockedDesc", shown[1].description.textID);
+
+        // No platform achievement screen: the button opens the game's own dialog.
+        Assert.False(dialog.GetComponent<DialogController>().IsThisDialogOpen);
+        open.OnInputRelease(true);
+        Engine.RunFrames(30);
+        Assert.True(dialog.GetComponent<DialogController>().IsThisDialogOpen);
+
+        // At a level's end the award can be posted; with no social network the post goes nowhere and the button
+        // turns off; without an award it stays on.
+        LoadLevel(1, 1);
+        PostAchievementButton post = MakeDrawn("Post", null, typeof(BoxCollider), typeof(PostAchievementButton)).GetComponent<PostAchievementButton>();
+        Engine.RunFrames(2);
+        post.OnInputRelease(true);
+        Assert.True(post.IsActive);
+        LevelState.Instance.AddAward(SelviroAchievements.Instance.TreasureChest);
+        post.OnInputRelease(true);
+        Assert.False(post.IsActive);
+    }
+
+    [Fact]
+    public void TheTenthSeaStarCompletesItsObjectiveWhichPaysNotifiesSavesAndActivatesTheNextSet()
+    {
+        NewProcess();
+        // Nine gold sea stars were found in earlier levels.
+        StartGame(user => user.GetSubDB("obj", true).SetIntValue("obj_collect10gold", 9));
+        MetaGameController meta = LoadLevel(1, 1, "seastar");
+        NotificationDialogController note = NotificationDialogController.Instance;
+        // The level's objectives dialog opens as the level starts and shows the active ones.
+        GameObject dialog = Make("Objectives", null);
+        dialog.SetActive(false);
+        ObjectiveViewer[] viewers = new ObjectiveViewer[3];
+        for (int i = 0; i < viewers.Length; i++)
+        {
+            viewers[i] = MakeDrawn("Objective" + i, dialog, typeof(ObjectiveViewer)).GetComponent<ObjectiveViewer>();
+            viewers[i].objectiveID = i;
+            viewers[i].description = Text<LocalizeText>("Text", viewers[i].gameObject);
+            viewers[i].image = MakeDrawn("Image", viewers[i].gameObject);
+        }
+        dialog.AddComponent<ShowObjectivesDialog>();
+        dialog.AddComponent<DialogController>();
+        dialog.SetActive(true);
+        Engine.RunFrames(30);
+
+        Assert.Equal(2, MissionManager.Instance.GetNumActiveMissions());
+        Assert.Same(SelviroObjectives.DefendEggs, MissionManager.Instance.GetActiveMissionByIndex(0));
+        Assert.Same(SelviroObjectives.Collect10Stars_1, MissionManager.Instance.GetActiveMissionByIndex(1));
+        Assert.Equal("obj_defendEggs", viewers[0].description.textID);
+        Assert.Equal("obj_collect10gold", viewers[1].description.textID);
+        Assert.False(viewers[2]);
+        Assert.True(dialog.GetComponent<DialogController>().IsThisDialogOpen);
+        dialog.GetComponent<DialogController>().CloseDialog();
+
+        float sandDollars = Wallet.Instance.PurchasedCoins;
+        GameObject.Find("seastar").GetComponent<MetaGameCollectible>().OnInputRelease(true);
+        Engine.RunFrames(45);
+
+        SelviroObjectiveItem gold = SelviroObjectives.Collect10Stars_1;
+        Assert.True(gold.IsCompleted);
+        Assert.Equal(10, gold.ProgressCount);
+        Assert.Equal(sandDollars + 100, Wallet.Instance.PurchasedCoins);
+        Assert.Equal(1, SelviroAchievements.Instance.SeaStarCollector.Count);
+        List<AwardItem> awards = new List<AwardItem>();
+        LevelState.Instance.EnumAwards(awards.Add);
+        Assert.Single(awards);
+        Assert.Equal("obj_collect10gold_complete", awards[0].description);
+        Assert.True(note.IsThisDialogOpen);
+        Assert.Equal("obj_collect10gold_complete", note.description.textID);
+        Engine.SetFocus(false);
+        Database saved = new Database();
+        saved.LoadDatabase(GameSaver.Instance.CurrentData);
+        Assert.Equal(10, saved.GetSubDB("user_Player").GetSubDB("obj").GetIntValue("obj_collect10gold", 0));
+
+        // A later level with a sea star lists the purple set, which waited on the gold one (after the level's own
+        // ship in a bottle and the eggs).
+        Engine.SetFocus(true);
+        LoadLevel(1, 3, "seastar");
+        Assert.False(gold.IsActive);
+        Assert.True(SelviroObjectives.Collect10Stars_2.IsActive);
+    }
+
+    [Fact]
+    public void TappedCollectiblesAreCountedForTheLevelSavedFlownToTheHudAndListedInTheAlbum()
+    {
+        NewProcess();
+        StartGame();
+        MetaGameController meta = LoadLevel(1, 2, "seastar", "cowry1", "giantclam");
+        // The HUD shows the sea star first, then the finds of the level's objectives.
+        Assert.Equal(new[] { "seastar", "cowry1", "giantclam" }, Array.ConvertAll(meta.spriteImages, i => i.collectedName));
+        Assert.Equal(3, meta.ObjectivesTotal);
+        float xp = GameDatabase.Instance.XP;
+
+        GameObject cowry = GameObject.Find("cowry1");
+        cowry.GetComponent<MetaGameCollectible>().OnInputRelease(true);
+        GameObject star = GameObject.Find("seastar");
+        star.GetComponent<MetaGameCollectible>().OnInputRelease(true);
+        Assert.False(cowry.activeSelf);
+        Assert.True(GameDatabase.Instance.IsMetagameItemCollected("cowry1"));
+        Assert.Equal(1, meta.LevelSaveDB.GetIntValue("cowry1_count", 0));
+        Assert.Equal(xp + 20, GameDatabase.Instance.XP);
+        Assert.Equal(2, meta.ObjectivesCompleted);
+        Assert.False(meta.AllItemsFound);
+        // The cowry's objective is met: its reef item is unlocked.
+        Assert.True(SelviroObjectives.FindObjective("obj_cowry1").IsCompleted);
+        Assert.False(GameDatabase.Instance.IsReefItemLocked("I", "11", true));
+        // Each icon flies to its HUD slot and then shows the collected picture.
+        MetaGameIcon starIcon = meta.spriteImages[0];
+        Assert.True(starIcon.anim.gameObject.activeSelf);
+        Engine.RunFrames(60);
+        Assert.False(starIcon.anim.gameObject.activeSelf);
+        Assert.Equal("collect_starfish", starIcon.renderer.sharedMaterial.name);
+        Assert.Equal("cowry1", meta.spriteImages[1].renderer.sharedMaterial.name);
+        Assert.Equal("giantclam_empty", meta.spriteImages[2].renderer.sharedMaterial.name);
+
+        // Saved: the next visit finds both taken, and the main menu's album shows the cowry as found.
+        Engine.SetFocus(false);
+        Engine.SetFocus(true);
+        Time.timeScale = 1f;
+        Assert.Contains("cowry1_count=1", GameSaver.Instance.CurrentData);
+        LoadLevel(1, 2, "seastar", "cowry1", "giantclam");
+        Assert.False(GameObject.Find("cowry1"));
+        Assert.False(GameObject.Find("seastar"));
+        Assert.True(GameObject.Find("giantclam"));
+        Assert.Equal(2, MetaGameController.Instance.ObjectivesCompleted);
+
+        Shader found = Shader.Find("Diffuse"), hidden = Shader.Find("Transparent/Diffuse");
+        GameObject album = null;
+        LoadScene("MainMenu", () =>
+        {
+            GameObject list = MakeScrollList("MetagameList", out ScrollArea area);
+            GameObject page = Make("MetagamePage", list);
+            page.SetActive(false);
+            MetagameViewer viewer = page.AddComponent<MetagameViewer>();
+            viewer.title = Text<LocalizeText>("Title", page);
+            viewer.reward = MakeDrawn("Reward", page);
+            viewer.image = new GameObject[5];
+            for (int i = 0; i < viewer.image.Length; i++)
+            {
+                viewer.image[i] = MakeDrawn("Image" + i, page);
+            }
+            viewer.collectedShader = found;
+            viewer.notCollectedShader = hidden;
+            page.SetActive(true);
+            list.SetActive(false);
+            MetagameListViewer lister = list.AddComponent<MetagameListViewer>();
+            lister.prefab = page;
+            lister.scrollArea = area;
+            list.SetActive(true);
+            album = list;
+            foreach (string art in new[] { "cowry_1", "cowry_2", "hermit_1", "hermit_2", "scallup", "key", "pirateflag" })
+            {
+                Art("objectives/collect_" + art);
+            }
+        });
+        MetagameViewer[] pages = Array.FindAll(album.GetComponentsInChildren<MetagameViewer>(), v => v.gameObject.activeSelf);
+        Assert.Equal(new[] { "metagame_conch_title", "metagame_treasure_title" }, Array.ConvertAll(pages, p => p.title.textID));
+        Assert.Same(found, pages[0].image[0].renderer.sharedMaterial.shader);
+        Assert.Same(hidden, pages[0].image[1].renderer.sharedMaterial.shader);
+        Assert.Same(hidden, pages[1].image[0].renderer.sharedMaterial.shader);
+    }
+
+    [Fact]
+    public void TheChestTheFlagAndTheSparklePayOutOnceAfterTheirItemsAreFound()
+    {
+        NewProcess();
+        // The key and the pirate flag were found on earlier islands.
+        StartGame(user =>
+        {
+            Database meta = user.GetSubDB("Meta", true);
+            meta.GetSubDB("Island3", true).GetSubDB("Level2", true).SetBoolValue("key", true);
+            meta.GetSubDB("Island2", true).GetSubDB("Level8", true).SetBoolValue("pirateflag", true);
+        });
+        LoadLevel(1, 1, "seastar");
+        GameObject shell = Engine.NewPrefab("Shell");
+        Make("EnemyController", null, typeof(EnemyController)).GetComponent<EnemyController>().Shell = shell;
+
+        Material lid = Art("chest_lid"), hover = Art("chest_hover");
+        GameObject chest = MakeDrawn("Chest", null, typeof(BoxCollider), typeof(Animator));
+        chest.renderer.materials = new[] { Art("chest_body"), lid };
+        UseOldKey key = chest.AddComponent<UseOldKey>();
+        key.anim = chest.GetComponent<Animator>();
+        key.chestObject = chest;
+        key.chestObject2 = MakeDrawn("ChestLock", chest);
+        key.normalMaterial = lid;
+        key.hoverMaterial = hover;
+        key.coinPrefab = Engine.NewPrefab("Coin");
+        key.coinPrefab.AddComponent<CoinBounce>();
+        key.emitPoint = chest;
+        key.numCoins = 10;
+
+        GameObject pole = MakeDrawn("FlagPole", null, typeof(BoxCollider));
+        UsePirateFlag flag = pole.AddComponent<UsePirateFlag>();
+        flag.flagObject = MakeDrawn("Flag", pole, typeof(RaiseTheFlag));
+        flag.PirateFlagMaterial = Art("pirate_flag");
+        flag.GhostFlagMaterial = Art("ghost_flag");
+        flag.HoverMaterial = Art("flag_hover");
+
+        MetaGameUseable sparkle = MakeDrawn("Sparkle", null, typeof(MetaGameUseable)).GetComponent<MetaGameUseable>();
+        sparkle.useableName = "sparkle";
+        sparkle.myID = 0;
+        Engine.RunFrames(3);
+
+        // Hovering lights the chest's lid.
+        RaycastHit hit = new RaycastHit();
+        key.OnInputEnter(ref hit);
+        Assert.StartsWith("chest_hover", chest.renderer.materials[1].name);
+        key.OnInputLeave();
+        Assert.StartsWith("chest_lid", chest.renderer.materials[1].name);
+
+        float sandDollars = Wallet.Instance.PurchasedCoins;
+        key.OnInputRelease(true);
+        Engine.RunFrames(30);
+        Assert.Equal(sandDollars + 10, Wallet.Instance.PurchasedCoins);
+        Assert.Equal(10, Array.FindAll((CoinBounce[])UnityEngine.Object.FindObjectsOfType(typeof(CoinBounce)), c => c.gameObject.activeInHierarchy).Length);
+        Assert.True(SelviroObjectives.FindObjective("obj_treasure").IsCompleted);
+        Assert.True(SelviroAchievements.Instance.TreasureChest.IsAwarded);
+        Assert.False(GameDatabase.Instance.IsReefItemLocked("D", "10", true));
+        key.OnInputRelease(true);
+        Engine.RunFrames(30);
+        Assert.Equal(sandDollars + 10, Wallet.Instance.PurchasedCoins);
+
+        flag.OnInputRelease(true);
+        Assert.True(SelviroAchievements.Instance.FlyColors.IsAwarded);
+        Assert.False(GameDatabase.Instance.IsReefItemLocked("F", "15", true));
+        Assert.Same(flag.PirateFlagMaterial, flag.flagObject.renderer.sharedMaterial);
+        flag.OnInputRelease(true);
+        Assert.Equal(1, GameDatabase.Instance.ReefItemCount("F", "15"));
+
+        sparkle.Use();
+        Engine.RunFrames(15);
+        Assert.Equal(5, CountShells(shell));
+        sparkle.Use();
+        Engine.RunFrames(15);
+        Assert.Equal(5, CountShells(shell));
+    }
+
+    static int CountShells(GameObject prefab)
+    {
+        int n = 0;
+        foreach (GameObject g in (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+        {
+            if (g.name.StartsWith(prefab.name + "(Clone)")) n++;
+        }
+        return n;
+    }
+
+    static EelBop MakeEel()
+    {
+        GameObject eel = MakeDrawn("Eel", null, typeof(BoxCollider), typeof(EelBop));
+        EelBop bop = eel.GetComponent<EelBop>();
+        bop.coinPrefab = Engine.NewPrefab("Coin");
+        bop.emitPoint = eel;
+        return bop;
+    }
+}
