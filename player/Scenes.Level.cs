@@ -57,7 +57,7 @@ public static partial class Scenes
         GuiCameraAt(Vector3.zero);
         Make("SoundEffect", null, typeof(SoundEffect));
         Make("CenterDialog", null, typeof(CenterDialogController));
-        MakeLevelLoader();
+        MakeLevelLoader().LevelLoadProgressPrefab = LoadingScreen();
 
         // One island object per island of the level database, its SelectLevel markers around it, each with a flag.
         Database levels = GameState.Instance.LevelDB;
@@ -97,7 +97,9 @@ public static partial class Scenes
         select.OneStarFlag = new Material(Shader.Find("Diffuse")) { name = "OneStarFlag" };
         select.TwoStarFlag = new Material(Shader.Find("Diffuse")) { name = "TwoStarFlag" };
         select.ThreeStarFlag = new Material(Shader.Find("Diffuse")) { name = "ThreeStarFlag" };
-        Pressable<LevelSelectPushButton>("Play", ui, new Vector3(0f, -3.5f, 0f)).buttonAction = LevelSelectPushButton.ButtonAction.Play;
+        LevelSelectPushButton play = Pressable<LevelSelectPushButton>("Play", ui, new Vector3(0f, -3.5f, 0f));
+        play.buttonAction = LevelSelectPushButton.ButtonAction.Play;
+        play.replayDialog = ReplayDialog();
         LevelSelectPushButton previous = Pressable<LevelSelectPushButton>("Previous", ui, new Vector3(-6f, 0f, 0f));
         previous.buttonAction = LevelSelectPushButton.ButtonAction.MoveIslandPrevious;
         LevelSelectPushButton next = Pressable<LevelSelectPushButton>("Next", ui, new Vector3(6f, 0f, 0f));
@@ -112,10 +114,41 @@ public static partial class Scenes
         scores.AddComponent<HighScoreLevelViewer>().plaqueList = new HighScoreFriendViewer[0];
         scores.SetActive(true);
 
-        GameObject tip = Shown("Tip", null, new Vector3(5f, -3.5f, 0f), typeof(LocalizeText));
-        tip.SetActive(false);
-        tip.AddComponent<TipViewer>().imageIcon = Shown("TipIcon", tip, new Vector3(3f, -3.5f, 0f));
-        tip.SetActive(true);
+        // The play modes in a row above the Play button, the Reverse and Slack Tide options beside it.
+        LocalizeText modeText = Label("ModeDescription", null, new Vector3(0f, -1.3f, 0f), "ClearSailingDesc");
+        System.Array modes = System.Enum.GetValues(typeof(GameState.PlayMode));
+        for (int m = 0; m < modes.Length; m++)
+        {
+            PlayStyleButton style = Pressable<PlayStyleButton>("Mode" + modes.GetValue(m), null, new Vector3((m - (modes.Length - 1) / 2f) * 2.2f, -2.3f, 0f));
+            style.playMode = (GameState.PlayMode)modes.GetValue(m);
+            style.description = modeText;
+            style.icon = Shown("Icon", style.gameObject, style.transform.position);
+            style.lockedIcon = new Material(Shader.Find("Diffuse")) { name = "Locked" };
+        }
+        Pressable<ReverseCheckbox>("Reverse", null, new Vector3(-4f, -3.5f, 0f)).description = modeText;
+        Pressable<SlackTideCheckbox>("SlackTide", null, new Vector3(4f, -3.5f, 0f)).description = modeText;
+    }
+
+    /// <summary>The loading screen the LevelLoader shows: the load's progress text and a tip (TipViewer) with its picture.</summary>
+    static GameObject LoadingScreen()
+    {
+        GameObject prefab = Engine.NewPrefab("LoadingScreen");
+        LoadLevelAsync load = prefab.AddComponent<LoadLevelAsync>();
+        load.runAutomatically = true;
+        load.delay = 0.5f;
+        load.text = Label("LoadingText", prefab, new Vector3(0f, 1f, -0.5f), null);
+        GameObject tip = Shown("Tip", prefab, new Vector3(1f, -1f, -0.5f), typeof(LocalizeText));
+        tip.AddComponent<TipViewer>().imageIcon = Shown("TipIcon", prefab, new Vector3(-4f, -1f, -0.5f));
+        return prefab;
+    }
+
+    /// <summary>Asked on Play where the level has a checkpoint: go on from it, or restart the level afresh.</summary>
+    static GameObject ReplayDialog()
+    {
+        GameObject dialog = NewDialog("ReplayDialog", "continue");
+        MakeButton<LevelSelectPushButton>("ContinueLevel", dialog, -1.5f, -1f, "continue").buttonAction = LevelSelectPushButton.ButtonAction.Play;
+        MakeButton<ResetLevelButton>("RestartLevel", dialog, 1.5f, -1f, "restart");
+        return dialog;
     }
 
     /// <summary>The level database entry whose physicalscenename is the scene's name.</summary>
@@ -445,6 +478,8 @@ public static partial class Scenes
             TowerBuilder builder = builders[p] = pad.AddComponent<TowerBuilder>();
             builder.towerID = p;
             builder.hotKeyStone = pad.transform.Find("HotKeyStone").gameObject;
+            builder.hasHotKey = true;
+            builder.HotKeyAssigned = p + 1;
             pad.SetActive(true);
         }
         TowerPrefabs(builders);
@@ -466,10 +501,65 @@ public static partial class Scenes
         InfoBar(ui.UpgradeDialog);
         GameButton("Upgrade", ui.UpgradeDialog.gameObject, LevelUI + new Vector3(-3f, -3f, 0f), GamePushButton.ButtonAction.UpgradeTower);
         GameButton("Sell", ui.UpgradeDialog.gameObject, LevelUI + new Vector3(3f, -3f, 0f), GamePushButton.ButtonAction.SellTower);
+        GameButton("Special2", ui.UpgradeDialog.gameObject, LevelUI + new Vector3(-3f, -4.2f, 0f), GamePushButton.ButtonAction.SpecialAttack2);
+        GameButton("Special3", ui.UpgradeDialog.gameObject, LevelUI + new Vector3(3f, -4.2f, 0f), GamePushButton.ButtonAction.SpecialAttack3);
         ui.StoreUIPrefab = Engine.NewPrefab("StoreUI");
         ui.MetaGameView = Engine.NewPrefab("MetaGameView");
         ui.EndGamePrefab = EndGamePrefab();
+        ui.EscMenuPrefab = PauseMenu();
+        OpenDialogButton pause = Pressable<OpenDialogButton>("Pause", hud, LevelUI + new Vector3(-7.5f, 3f, 0f));
+        pause.dialog = ui.EscMenuPrefab;
+        pause.create = true;
+        Pressable<SpeedControlButton>("Speed", hud, LevelUI + new Vector3(-7.5f, 1.8f, 0f));
+        SpeedDial(hud, LevelUI + new Vector3(7.5f, 2.3f, 0f));
         hud.SetActive(true);
+
+        LobsterTrap(new Vector3(-15f, 0f, -12f));
+        // Where the trap may be dropped (the layer TrapIndicator looks for): around the crabs' way home.
+        GameObject zone = Make("TrapZone", null, typeof(BoxCollider));
+        zone.layer = LayerMask.NameToLayer("AllowTraps");
+        zone.transform.position = new Vector3(0f, -0.4f, 2f);
+        zone.GetComponent<BoxCollider>().size = new Vector3(6f, 0.2f, 6f);
+    }
+
+    /// <summary>The pause menu (Escape, the pause button, focus loss): it pauses the game while open; Resume closes it.</summary>
+    static GameObject PauseMenu()
+    {
+        GameObject prefab = Engine.NewPrefab("PauseMenu");
+        // DialogAutoPause first: it listens for the open the dialog does at its own start.
+        prefab.AddComponent<DialogAutoPause>();
+        prefab.AddComponent<DialogController>();
+        MakeLabel(prefab, "options").transform.localPosition = new Vector3(0f, 2f, -0.5f);
+        MakeButton<CloseDialogButton>("Resume", prefab, -1.5f, -1f, "continue");
+        MakeButton<GamePushButton>("Quit", prefab, 1.5f, -1f, "mainmenu").buttonAction = GamePushButton.ButtonAction.MainMenu;
+        return prefab;
+    }
+
+    /// <summary>The speed dial: a quad whose touched point (texture coordinate) sets the speed, and its needle.</summary>
+    static void SpeedDial(GameObject parent, Vector3 position)
+    {
+        GameObject dial = Shown("SpeedDial", parent, position, typeof(MeshCollider));
+        dial.GetComponent<MeshFilter>().sharedMesh = dial.GetComponent<MeshCollider>().sharedMesh = Quad(1.5f, 1.5f);
+        GameObject needle = Shown("SpeedNeedle", dial, position + new Vector3(0f, 0f, -0.1f), typeof(SpeedController));
+        dial.AddComponent<SpeedControl>().controller = needle.GetComponent<SpeedController>();
+    }
+
+    /// <summary>
+    /// The lobster trap beside the path: its indicator is pressed, dragged and released to drop it; the waypoint under
+    /// the trap takes the crabs that walk into it.
+    /// </summary>
+    static void LobsterTrap(Vector3 position)
+    {
+        GameObject indicator = Shown("TrapIndicator", null, position + Vector3.up, typeof(BoxCollider));
+        indicator.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+        indicator.SetActive(false);
+        GameObject trap = Shown("LobsterTrap", indicator, position + Vector3.up, typeof(BoxCollider), typeof(Rigidbody));
+        GameObject waypoint = Make("TrapWaypoint", trap, typeof(SphereCollider), typeof(Rigidbody), typeof(Waypoint));
+        waypoint.transform.position = position + Vector3.up;
+        waypoint.GetComponent<SphereCollider>().radius = 1.5f;
+        trap.AddComponent<LobsterTrap>().waypoints = new[] { waypoint.GetComponent<Waypoint>() };
+        indicator.AddComponent<TrapIndicator>().trap = trap;
+        indicator.SetActive(true);
     }
 
     /// <summary>The end-of-level screen: title, score and award pages and the buttons its code toggles.</summary>
@@ -479,11 +569,15 @@ public static partial class Scenes
         EndGameUI end = prefab.AddComponent<EndGameUI>();
         end.title = Label("Title", prefab, new Vector3(0f, 3f, 0f), null);
         end.scoreBackground = Make("Scores", prefab);
+        Label("Score", end.scoreBackground, new Vector3(0f, 1.5f, 0f), "%TotalPoints%");
+        Label("HighScore", end.scoreBackground, new Vector3(0f, 0.5f, 0f), "%HighScore%");
+        Label("CoinAward", end.scoreBackground, new Vector3(0f, -0.5f, 0f), "coinaward");
         end.awardBackground = Make("Awards", prefab);
         end.nextButton = GameButton("Next", prefab, new Vector3(4f, -3f, 0f), GamePushButton.ButtonAction.EndGameNextTab).gameObject;
         end.resetButton = GameButton("Replay", prefab, new Vector3(-4f, -3f, 0f), GamePushButton.ButtonAction.Replay).gameObject;
         end.reefButton = GameButton("HomeReef", prefab, new Vector3(0f, -1.5f, 0f), GamePushButton.ButtonAction.HomeReef).gameObject;
         end.facebookButton = Make("Post", prefab);
+        GameButton("KeepSearching", prefab, new Vector3(4f, -1.5f, 0f), GamePushButton.ButtonAction.KeepSearching);
         end.secondPageControllerFocus = GameButton("Continue", prefab, new Vector3(0f, -3f, 0f), GamePushButton.ButtonAction.MainMenu).gameObject;
         end.align = prefab.AddComponent<AutoAlign>();
         end.awards = new AwardViewer[0];

@@ -118,9 +118,13 @@ public static partial class Scenes
         ui.StoreUIPrefab = NewDialog("StoreUI", "Store");
         MakeButton<CloseDialogButton>("Back", ui.StoreUIPrefab, 0f, -1f, "back");
 
-        // One button per reef item that has a prefab and a material: its texts are set from the item database.
+        // One button per reef item that has a prefab and a material: its texts are set from the item database. It is a
+        // 3 x 3 quad on the layer the build window's camera draws (10), so the scroll area's recast finds it.
         GameObject button = Engine.NewPrefab("BuildButton");
-        button.AddComponent<BoxCollider>();
+        button.layer = 10;
+        button.AddComponent<MeshFilter>().sharedMesh = Quad(3f, 3f);
+        button.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { name = "BuildButton" };
+        button.AddComponent<BoxCollider>().size = new Vector3(3f, 3f, 0.2f);
         ReefBuilderPushButton b = button.AddComponent<ReefBuilderPushButton>();
         b.nameText = MakeLabel(button, string.Empty);
         b.premiumText = MakeLabel(button, string.Empty);
@@ -129,33 +133,113 @@ public static partial class Scenes
         b.hatchText = MakeLabel(button, "hatch");
         b.costText = MakeDrawn("Cost", button, typeof(CCText)).GetComponent<CCText>();
         ui.buildButtonPrefab = button;
+        ui.validCostMaterial = new Material(Shader.Find("Diffuse")) { name = "ValidCost" };
+        ui.invalidCostMaterial = new Material(Shader.Find("Diffuse")) { name = "InvalidCost" };
+
+        // Selling a placed item asks first (MainMenuUI.SellConfirmation instantiates the prompt itself).
+        ui.sellPromptPrefab = NewDialog("SellPrompt", "selldescription");
+        MakeButton<MainMenuPushButton>("Confirm", ui.sellPromptPrefab, -1.5f, -1f, "ok").buttonAction = MainMenuPushButton.ButtonAction.ConfirmPrompt;
+        MakeButton<MainMenuPushButton>("Deny", ui.sellPromptPrefab, 1.5f, -1f, "cancel").buttonAction = MainMenuPushButton.ButtonAction.DenyPrompt;
+
+        // Escape's menu: back to the reef, or leave the game.
+        ui.EscMenuPrefab = NewDialog("EscMenu", "options");
+        MakeButton<CloseDialogButton>("Resume", ui.EscMenuPrefab, -1.5f, -1f, "back");
+        MakeButton<MainMenuPushButton>("Quit", ui.EscMenuPrefab, 1.5f, -1f, "exit").buttonAction = MainMenuPushButton.ButtonAction.Exit;
     }
+
+    /// <summary>A flat w x h quad facing the GUI camera, with texture coordinates (the scroll area's recast reads them).</summary>
+    static Mesh Quad(float w, float h)
+    {
+        Mesh m = new Mesh();
+        m.vertices = new[] { new Vector3(-w / 2, -h / 2, 0), new Vector3(w / 2, -h / 2, 0), new Vector3(w / 2, h / 2, 0), new Vector3(-w / 2, h / 2, 0) };
+        m.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
+        m.triangles = new[] { 0, 2, 1, 0, 3, 2 };
+        m.RecalculateBounds();
+        return m;
+    }
+
+    /// <summary>
+    /// The reef items of the catalogue (ReefItemData): a blank prefab per prefabName ("prefabs/<name>") carrying the
+    /// components the reef code reads (ReefBuildObject, a collider; FishBehavior for the swimmers of tabs F and S), and a
+    /// blank material per materialName ("materials/<name>") for the button pictures. Registered once per start.
+    /// </summary>
+    static void RegisterReefItems()
+    {
+        for (int t = 0; t < ReefItemData.DB.NumSubDB; t++)
+        {
+            Database tab = ReefItemData.DB.GetSubDB(t);
+            bool swims = tab.Name.ToUpper() == "F" || tab.Name.ToUpper() == "S";
+            for (int i = 0; i < tab.NumSubDB; i++)
+            {
+                string prefabName = tab.GetSubDB(i).GetStringValue("prefabName", string.Empty);
+                string materialName = tab.GetSubDB(i).GetStringValue("materialName", string.Empty);
+                if (Resources.Load("prefabs/" + prefabName, typeof(GameObject)) == null)
+                {
+                    GameObject item = Engine.NewPrefab(prefabName);
+                    item.AddComponent<ReefBuildObject>();
+                    item.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+                    if (swims)
+                    {
+                        item.AddComponent<FishBehavior>();
+                    }
+                    Engine.RegisterResource("prefabs/" + prefabName, item);
+                }
+                if (Resources.Load("materials/" + materialName, typeof(Material)) == null)
+                {
+                    Engine.RegisterResource("materials/" + materialName, new Material(Shader.Find("Diffuse")) { name = materialName });
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Where the home reef lies: away from the UI plane, so that the GUI camera's rays (which the reef builder casts to
+    /// tell a drop on the UI from a drop on the reef) never meet the reef, and the reef camera never sees the UI.
+    /// </summary>
+    public static readonly Vector3 Reef = new Vector3(200f, 0f, 0f);
+
+    /// <summary>Where the build window's contents lie (one column per tab), seen only by the scroll area's own camera.</summary>
+    public static readonly Vector3 BuildWindow = new Vector3(-200f, 0f, 0f);
 
     static partial void BuildMainMenu()
     {
+        RegisterReefItems();
         GuiManager gui = MakeGuiCamera();
         gui.gameObject.AddComponent<RenderTargetManager>();
         Make("Dialogs", gui.gameObject, typeof(CenterDialogController)).transform.localPosition = new Vector3(0f, 0f, 10f);
         MakeLevelLoader();
         Make("LevelState", null, typeof(LevelState));
+        Make("SoundEffect", null, typeof(SoundEffect));
+        Make("SelviroAchievements", null, typeof(SelviroAchievements));
 
-        // The home reef: a rig moved by the map navigation and the build-screen input, with the 3D and the top-down
-        // camera under it, inside the playable bounds; the camera snaps to the drone fish while no point of interest is near.
+        // The home reef: its sea floor (the ground layer the reef builder drops items on and the cameras stay above),
+        // the playable bounds, and a rig moved by the map navigation and the build-screen input, with the 3D and the
+        // top-down camera under it looking at the rig's look-at point; the camera follows the drone fish while the
+        // player is not building.
+        GameObject ground = Make("ReefFloor", null, typeof(BoxCollider));
+        ground.layer = Layer.Terrain;
+        ground.transform.position = Reef + new Vector3(0f, -0.5f, 0f);
+        ground.GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
+        Make("MapBounds", null, typeof(MapBounds)).GetComponent<MapBounds>().playableBounds = new Bounds(Reef, new Vector3(100f, 20f, 100f));
         GameObject rig = Make("CameraRig", null);
         rig.SetActive(false);
+        rig.transform.position = Reef;
         GameObject cam3D = Make("Main Camera", rig, typeof(Camera), typeof(CameraWorld));
         cam3D.tag = "MainCamera";
         cam3D.transform.localPosition = new Vector3(0f, 20f, -30f);
         GameObject cam2D = Make("2D Camera", rig, typeof(Camera), typeof(CameraWorld));
         cam2D.camera.orthographic = true;
+        cam2D.transform.localPosition = new Vector3(0f, 50f, 0f);
         MapNavigation nav = rig.AddComponent<MapNavigation>();
         nav.camera3D = cam3D.camera;
         nav.camera2D = cam2D.camera;
         nav.is3DView = true;
-        rig.AddComponent<BuildScreenInputHandler>().droneFish = Make("DroneFish", null, typeof(FishBehavior)).GetComponent<FishBehavior>();
-        Make("MapBounds", null, typeof(MapBounds)).GetComponent<MapBounds>().playableBounds = new Bounds(Vector3.zero, new Vector3(100f, 20f, 100f));
+        nav.lookAtPoint = Make("LookAt", rig).transform;
+        GameObject drone = Make("DroneFish", null, typeof(FishBehavior));
+        drone.transform.position = Reef + new Vector3(0f, 5f, 0f);
+        rig.AddComponent<BuildScreenInputHandler>().droneFish = drone.GetComponent<FishBehavior>();
         rig.SetActive(true);
-        Make("ReefBuilder", null, typeof(ReefBuilder));
+        ReefBuilder builder = Make("ReefBuilder", null, typeof(ReefBuilder)).GetComponent<ReefBuilder>();
 
         // The tutorial hint window: it stays up beside the buttons it points at, so it is not modal.
         GameObject tutorial = Make("TutorialUI", null);
@@ -168,6 +252,18 @@ public static partial class Scenes
         tutorialUI.imageIcon = MakeDrawn("Icon", tutorial);
         tutorialUI.text = MakeLabel(tutorial, string.Empty);
         tutorial.SetActive(true);
+
+        // The notification window (the screen saver's message among others): it closes itself, so it is not modal.
+        GameObject note = Make("Notification", null);
+        note.SetActive(false);
+        NotificationDialogController notification = note.AddComponent<NotificationDialogController>();
+        notification.landscapePos = new Vector3(0f, 4f, -1f);
+        notification.persistent = true;
+        notification.isModal = false;
+        notification.titleText = MakeLabel(note, string.Empty);
+        notification.description = MakeLabel(note, string.Empty);
+        notification.image = MakeDrawn("Icon", note);
+        note.SetActive(true);
 
         GameObject menu = Make("MainMenuUI", null);
         menu.SetActive(false);
@@ -182,28 +278,55 @@ public static partial class Scenes
         MakeButton<MainMenuPushButton>("Options", bar, 3f, -4f, "options").buttonAction = MainMenuPushButton.ButtonAction.Options;
         MakeButton<MainMenuPushButton>("Exit", bar, 6f, -4f, "exit").buttonAction = MainMenuPushButton.ButtonAction.Exit;
 
-        // The build page (opened by Build, modal, left by ExitBuild): a scroll window whose own camera shows one tab of
-        // build buttons at a time.
+        // The build page (opened by Build, left by ExitBuild; not modal, so the reef stays in play): the tab row, and on
+        // the left the build window, a quad showing what the scroll area's own camera sees of the current tab's
+        // column of build buttons. The right side of the screen is left to the reef.
         GameObject build = Make("BuildDialog", menu, typeof(DialogController));
         ui.buildDialog = build.GetComponent<DialogController>();
         ui.buildDialog.persistent = true;
-        MakeButton<MainMenuPushButton>("ExitBuild", build, 7f, 4f, "done").buttonAction = MainMenuPushButton.ButtonAction.ExitBuildMode;
+        ui.buildDialog.isModal = false;
+        MakeButton<MainMenuPushButton>("ExitBuild", build, 7.5f, 4.2f, "done").buttonAction = MainMenuPushButton.ButtonAction.ExitBuildMode;
+        MainMenuPushButton.ButtonAction[] tabActions =
+        {
+            MainMenuPushButton.ButtonAction.BuildTab_Decor, MainMenuPushButton.ButtonAction.BuildTab_Fish,
+            MainMenuPushButton.ButtonAction.BuildTab_Crabs, MainMenuPushButton.ButtonAction.BuildTab_Coral,
+            MainMenuPushButton.ButtonAction.BuildTab_Inv, MainMenuPushButton.ButtonAction.BuildTab_Extras,
+        };
+        for (int i = 0; i < tabActions.Length; i++)
+        {
+            MakeButton<MainMenuPushButton>(tabActions[i].ToString(), build, -8.1f + 1.1f * i, 4.4f, string.Empty).buttonAction = tabActions[i];
+        }
         GameObject scroll = MakeDrawn("BuildScroll", build, typeof(MeshCollider));
+        scroll.transform.localPosition = new Vector3(-5.5f, -0.3f, 0f);
+        scroll.GetComponent<MeshFilter>().sharedMesh = Quad(6f, 8f);
+        scroll.GetComponent<MeshCollider>().sharedMesh = scroll.GetComponent<MeshFilter>().sharedMesh;
         scroll.SetActive(false);
         ui.buildScroll = scroll.AddComponent<ScrollArea>();
         ui.buildScroll.virtualWindow = true;
         scroll.SetActive(true);
-        ui.buildTabAligns = new AutoAlign[6];
+        builder.scrollArea = ui.buildScroll;
+        GameObject window = Make("BuildWindow", null);
+        window.transform.position = BuildWindow;
+        ui.buildTabAligns = new AutoAlign[tabActions.Length];
         for (int i = 0; i < ui.buildTabAligns.Length; i++)
         {
-            GameObject tab = Make("BuildTab" + i, build);
+            GameObject tab = Make("BuildTab" + i, window);
+            tab.transform.localPosition = new Vector3(-50f * i, 0f, 0f);
             tab.SetActive(false);
-            ui.buildTabAligns[i] = tab.AddComponent<AutoAlign>();
-            ui.buildTabAligns[i].gameObjects = new GameObject[0];
+            AutoAlign align = tab.AddComponent<AutoAlign>();
+            align.align = AutoAlign.Alignment.BoxDown;
+            align.verticalAnchor = AutoAlign.VAnchor.Top;
+            align.gameObjects = new GameObject[0];
+            ui.buildTabAligns[i] = align;
             tab.SetActive(true);
         }
         MakeMenuPrefabs(ui);
+
+        // The selected item's controls: turn it either way, or sell it.
         ui.selectionCursor = Make("SelectionCursor", menu);
+        MakeButton<MainMenuPushButton>("RotateClockwise", ui.selectionCursor, 7.5f, 1.5f, string.Empty).buttonAction = MainMenuPushButton.ButtonAction.RotateObjectClockwise;
+        MakeButton<MainMenuPushButton>("RotateCounterClockwise", ui.selectionCursor, 7.5f, 0f, string.Empty).buttonAction = MainMenuPushButton.ButtonAction.RotateObjectCounterClockwise;
+        MakeButton<MainMenuPushButton>("Sell", ui.selectionCursor, 7.5f, -1.5f, "sell").buttonAction = MainMenuPushButton.ButtonAction.SellObject;
         ui.selectionCursor.SetActive(false);
         menu.SetActive(true);
     }

@@ -176,7 +176,7 @@ public class AutoAlign : MonoBehaviour
         // Support a minimum size for each object.
         if( objBounds.size.x < minWidth || objBounds.size.y < minHeight )
         {
-            Bounds minSizeBounds = new Bounds(obj.transform.position, new Vector3(minWidth/2.0f, minHeight/2.0f, 0));
+            Bounds minSizeBounds = new Bounds(obj.transform.position, new Vector3(minWidth, minHeight, 0));
             objBounds.Encapsulate(minSizeBounds);
         }
 

@@ -83,11 +83,11 @@ public class EggPatch : Waypoint
         for (int i = 0; i < eggpatch_db_size; i++)
         {
             Database egg_element = eggpatch_db.GetSubDB(i);
-            this.name = egg_element.GetStringValue("name", string.Empty);
+            string patchName = egg_element.GetStringValue("name", string.Empty);
 
             // Patches are matched to database entries by case-insensitive name; with no match,
             // totalEggs keeps its current value.
-            if (System.String.Equals(this.name.ToLower(), gameObject.name.ToLower()))
+            if (System.String.Equals(patchName.ToLower(), gameObject.name.ToLower()))
             {
                 totalEggs = egg_element.GetIntValue("numbereggs", 1);
                 dbIndexElement = i;

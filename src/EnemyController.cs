@@ -262,8 +262,8 @@ public class EnemyController : MonoBehaviour {
     }
 
     public void PlaySoundEffect(object data) {
-        SoundEffect.Effect effect = (SoundEffect.Effect)((int)data);
-        SoundEffect.Instance.Play(effect, .8f, AudioManager.AudioPriority.High);
+        // The effect is played by its own enum (its name finds the clip), not renumbered into SoundEffect.Effect.
+        SoundEffect.Instance.Play((System.Enum)data, .8f, AudioManager.AudioPriority.High);
     }
 
     /// <summary>

@@ -67,8 +67,8 @@ class FishSchool : MonoBehaviour {
 
         FishSchool fishSchool = this;
 
-        // When this school is full, a nearby school with room or a new empty school at this
-        // position is found, but the fish is still added to this school's list below.
+        // When this school is full, the fish joins a nearby school with room or a new empty school
+        // at this position.
         if (DoesFishHaveRoom == false) {
             fishSchool = FishSchool.FindClosestSchool(hotSpotType, this.gameObject.transform.position, true);
             
@@ -86,7 +86,7 @@ class FishSchool : MonoBehaviour {
         }
 
         if (fishSchool != null) {
-            AddFish(fishBehavior);
+            fishSchool.AddFish(fishBehavior);
         }
 
         return fishBehavior;

@@ -154,7 +154,7 @@ public class Grouper : Tower
 	{
 		base.TowerBuilt ();
 		lastPos = transform.position + Vector3.up * 3;
-		lastRot = Quaternion.EulerAngles(-90, 0, 0);
+		lastRot = Quaternion.Euler(-90, 0, 0);
 	}	
 	
 	#region BuildWall

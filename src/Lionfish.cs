@@ -196,7 +196,7 @@ public class Lionfish : Tower
 
         // This is the resting pose before the fish has moved, 3 units above the tower.
         lastPos = transform.position + Vector3.up * 3.0f;
-        lastRot = Quaternion.EulerAngles (-90, 0, 0);
+        lastRot = Quaternion.Euler (-90, 0, 0);
     }
 
     private void Start ()

@@ -54,9 +54,11 @@ public class ReefDayNight : MonoBehaviour
 		else
 			T -= Time.deltaTime * dayNightRate;
 		
-		// T can overshoot by one frame's step; the clamp below keeps depth in 45..200.
+		// T turns at either end and is kept in 0..1, so the cycle goes on after build mode has
+		// held it at 0.
 		if(T > 1 || T < 0)
 			dir = !dir;
+		T = Mathf.Clamp01(T);
 		
 		EnvironmentManager.Instance.sceneDepth = Mathf.Lerp(45, 200, Mathf.Clamp01(T));
 	}

@@ -270,9 +270,10 @@ public class SelviroObjectives : MonoBehaviour {
     Collect10Stars_4 = new SelviroObjectiveItem("obj_collect10lava", objectives_matid.collect_starfish_4, 0, 10, Collect10Stars_3, 0, 0, "star", 100);
     Collect10Stars_5 = new SelviroObjectiveItem("obj_collect10spec", objectives_matid.collect_starfish_5, 0, 10, Collect10Stars_4, 0, 0, "star", 100);
     Collect10Stars_6 = new SelviroObjectiveItem("obj_collect10Choc", objectives_matid.collect_starfish_6, 0, 10, Collect10Stars_5, 0, 0, "star", 100);
-    Collect10Stars_7 = new SelviroObjectiveItem("obj_collect10Choc", objectives_matid.collect_starfish_6, 0, 10, Collect10Stars_6, 0, 0, "star", 100);
-    Collect10Stars_8 = new SelviroObjectiveItem("obj_collect10Choc", objectives_matid.collect_starfish_6, 0, 10, Collect10Stars_7, 0, 0, "star", 100);
-    Collect10Stars_9 = new SelviroObjectiveItem("obj_collect10Choc", objectives_matid.collect_starfish_6, 0, 10, Collect10Stars_8, 0, 0, "star", 100);
+    // Sets 7 to 9 have no icon of their own and reuse set 6's; each keeps its progress under its own title.
+    Collect10Stars_7 = new SelviroObjectiveItem("obj_collect10star7", objectives_matid.collect_starfish_6, 0, 10, Collect10Stars_6, 0, 0, "star", 100);
+    Collect10Stars_8 = new SelviroObjectiveItem("obj_collect10star8", objectives_matid.collect_starfish_6, 0, 10, Collect10Stars_7, 0, 0, "star", 100);
+    Collect10Stars_9 = new SelviroObjectiveItem("obj_collect10star9", objectives_matid.collect_starfish_6, 0, 10, Collect10Stars_8, 0, 0, "star", 100);
         
 		// Ship, pirate, shell and coral objectives take an achievement found by key. The lookups
 		// need SelviroAchievements to be set up by the time DelayStart runs.
@@ -334,14 +335,16 @@ public class SelviroObjectives : MonoBehaviour {
     Temp = new SelviroObjectiveItem("obj_pirateflag", objectives_matid.collect_pirateflag, 0, 1, null, 3, 7, null, 0, 0, null, null, (AchievementItemProgressive)SelviroAchievements.Instance.FlyColors);
     
     
-    // Star materials are applied after construction, so every set above must already exist. Only
-    // sets 1 to 6 receive a material here.
+    // Star materials are applied after construction, so every set above must already exist.
     Collect10Stars_1.AuxillaryMaterial = seaStarMat1;
     Collect10Stars_2.AuxillaryMaterial = seaStarMat2;
     Collect10Stars_3.AuxillaryMaterial = seaStarMat3;
     Collect10Stars_4.AuxillaryMaterial = seaStarMat4;
     Collect10Stars_5.AuxillaryMaterial = seaStarMat5;
     Collect10Stars_6.AuxillaryMaterial = seaStarMat6;
+    Collect10Stars_7.AuxillaryMaterial = seaStarMat7;
+    Collect10Stars_8.AuxillaryMaterial = seaStarMat8;
+    Collect10Stars_9.AuxillaryMaterial = seaStarMat9;
     
     // The ornate objective is created only for premium players, or for freemium players whose game
     // is marked premium. For everyone else, FindObjective("obj_ornate") returns null.

@@ -1,7 +1,11 @@
 using UnityEngine;
 
 public class SpeedController : MonoBehaviour {
+    /// <summary>
+    /// The inverse of UpdateControl: the dial's T of 0 to 1 sets the time scale 0 to 2.
+    /// </summary>
     public void SetSpeedControl(float T) {
+        Time.timeScale = Mathf.Clamp01(T) * 2;
     }
 
     void UpdateControl() {

@@ -206,4 +206,37 @@ public class CloudTests
         Assert.False(GameDatabase.Instance.UserDB.GetBoolValue(GameDatabase.GetLevelCompleteString(1, 2)));
         Assert.Null(GameSaverParse.Instance.GetUserData("hammerhead", "spinylumpsucker"));
     }
+
+    [Fact]
+    public void SwitchingToALocalProfileOrLoggingOutDropsTheCloudUser()
+    {
+        ParseLoginButton cloud = StartDevice();
+        CreateAccount(cloud, "coralfan5", "pearl42");
+        WaitForCloud(DialogsClosed);
+
+        // A new local profile, made in the profiles dialog: the cloud user is detached from the game.
+        PlayerSession.OpenProfiles();
+        CreateProfileButton create = PlayerSession.Find<SwitchUsersButton>().transform.parent.GetComponentInChildren<CreateProfileButton>();
+        PlayerSession.ClearField(create.textEntry);
+        PlayerSession.Type("Marina");
+        PlayerSession.Tap(create);
+        PlayerSession.WaitForReload();
+        PlayerSession.DismissWelcome();
+        Assert.False(GameSaverParse.Instance.IsLoggedIn);
+        Assert.False(GameDatabase.Instance.IsParseUser);
+
+        // Back to the account's profile: it logs in again with what the profile keeps.
+        UserListViewer list = PlayerSession.OpenProfiles();
+        PlayerSession.Tap(PlayerSession.Entry(list, "Player"));
+        PlayerSession.Tap(PlayerSession.Find<SwitchUsersButton>());
+        WaitForCloud(() => PlayerSession.Find<MainMenuUI>() != null && GameSaverParse.Instance.IsLoggedIn && GameSaverParse.Instance.IsDataSetLoaded);
+        Assert.Equal("coralfan5", ParseUser.CurrentUser.Username);
+        Assert.Equal("coralfan5", GameDatabase.Instance.CurrentParseUser);
+
+        // The cloud button, while connected, logs out: the profile keeps the account no more.
+        cloud = AddCloudButton();
+        PlayerSession.Tap(cloud);
+        Assert.False(GameDatabase.Instance.IsParseUser);
+        Assert.Equal(string.Empty, GameDatabase.Instance.CurrentParseUser);
+    }
 }

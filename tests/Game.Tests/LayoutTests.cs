@@ -67,4 +67,79 @@ public class LayoutTests
         Assert.Equal(2.5f, items[1].transform.position.x - items[0].transform.position.x, 3);
         Assert.Equal(2.5f, items[2].transform.position.x - items[1].transform.position.x, 3);
     }
+
+    [Fact]
+    public void ReefSceneryRunsAndTheDayNightCycleGoesOnAfterBuilding()
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            Program.Boot(Path.Combine(Path.GetTempPath(), "j15env-" + Guid.NewGuid().ToString("N")));
+            for (int i = 0; i < 3000 && Application.loadedLevelName != "MainMenu"; i++)
+            {
+                Engine.RunFrames(1);
+            }
+            Engine.RunFrames(60);
+            Program.Tap("OK");
+            Engine.RunFrames(30);
+            Program.Tap("Cancel");
+            Engine.RunFrames(30);
+
+            // The reef's ambient objects, as the home reef scene holds them.
+            UiRig.Make("Sun", null, typeof(Light)).light.type = LightType.Directional;
+            EnvironmentManager environment = UiRig.Make("Environment", null, typeof(EnvironmentManager), typeof(ReefDayNight)).GetComponent<EnvironmentManager>();
+            GameObject surface = UiRig.Make("Surface", null, typeof(WaterMovement));
+            UiRig.Drawn("Caustics", null, typeof(AnimateCaustic));
+            ChooseWater water = UiRig.Make("Water", null, typeof(ChooseWater)).GetComponent<ChooseWater>();
+            water.standaloneWater = UiRig.Make("StandaloneWater", null);
+            water.mobileWater = UiRig.Make("MobileWater", null);
+            water.standaloneSky = UiRig.Make("StandaloneSky", null);
+            water.mobileSky = UiRig.Make("MobileSky", null);
+            UiRig.Drawn("Sunbeams", null, typeof(Sunbeam));
+            GameObject fish = Engine.NewPrefab("Damsel");
+            fish.AddComponent<FishBehavior>();
+            for (int i = 0; i < 2; i++)
+            {
+                UiRig.Make("Hotspot" + i, null, typeof(FishHotspot)).GetComponent<FishHotspot>().type = FishHotspot.FishType.Damsel;
+            }
+            GameObject schools = new GameObject("Schools");
+            schools.SetActive(false);
+            FishSchool full = schools.AddComponent<FishSchool>();
+            full.hotSpotType = FishHotspot.FishType.Damsel;
+            full.fishPrefab = fish;
+            full.maxFishInSchool = 1;
+            FishSchool other = UiRig.Make("OtherSchool", schools, typeof(FishSchool)).GetComponent<FishSchool>();
+            other.hotSpotType = FishHotspot.FishType.Damsel;
+            other.fishPrefab = fish;
+            schools.SetActive(true);
+            Engine.RunFrames(60);
+            Assert.True(water.standaloneWater);
+            Assert.False(water.mobileWater);
+            Assert.InRange(surface.transform.position.y, 0f, 0.4f);
+
+            // A fish hatched in the full school joins the other one.
+            FishBehavior hatched = full.CreateFish(fish);
+            Assert.Contains(hatched, other.fishList);
+            Assert.Single(full.fishList);
+
+            // Building speeds the cycle back to day; afterwards it goes on.
+            GameObject.Find("BuildDialog").GetComponent<DialogController>().isModal = false;
+            MainMenuPushButton done = UiRig.Button<MainMenuPushButton>("Done", GameObject.Find("BuildDialog"), 6f, 3f);
+            done.buttonAction = MainMenuPushButton.ButtonAction.ExitBuildMode;
+            Program.Tap("Build");
+            Engine.RunFrames(300);
+            Assert.Equal(45f, environment.sceneDepth, 3);
+            Program.Tap("Done");
+            Engine.RunFrames(300);
+            Assert.False(BuildScreenInputHandler.Instance.BuildMode);
+            Assert.True(environment.sceneDepth > 50f, "depth " + environment.sceneDepth);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        string text = log.ToString(); int at = text.IndexOf("Exception"); Assert.True(at < 0, at < 0 ? "" : text.Substring(at, Math.Min(1500, text.Length - at)));
+    }
 }

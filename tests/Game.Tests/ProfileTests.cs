@@ -388,7 +388,7 @@ public class ProfileTests
     {
         string folder = PlayerSession.NewDataFolder();
         PlayerSession.Start(folder);
-        CreateProfile("Marina");
+        CreateProfile("Anne Marie");
         // What a won level leaves: sand dollars awarded and the level marked complete.
         Wallet.Instance.PurchasedCoins += 250;
         GameDatabase.Instance.UserDB.SetBoolValue(GameDatabase.GetLevelCompleteString(1, 1), true);
@@ -396,7 +396,7 @@ public class ProfileTests
 
         PlayerSession.Start(folder);
 
-        Assert.Equal("Marina", GameDatabase.Instance.CurrentUser);
+        Assert.Equal("Anne Marie", GameDatabase.Instance.CurrentUser);
         Assert.Equal(1250f, Wallet.Instance.PurchasedCoins);
         Assert.True(GameDatabase.Instance.UserDB.GetBoolValue(GameDatabase.GetLevelCompleteString(1, 1)));
         Assert.Null(PlayerSession.Find<CloseWelcomeScreen>());
@@ -472,19 +472,27 @@ public class ProfileTests
         string folder = PlayerSession.NewDataFolder();
         PlayerSession.Start(folder);
         CreateProfile("Marina");
+        Screen.fullScreen = true;   // a standalone player starts full screen
 
+        // Full screen is off among the options until chosen: saving the options gives a 1280x720 window.
         GameObject options = PlayerSession.OpenOptions();
+        Assert.False(PlayerSession.Control<FullScreenStateButton>(options, "FullScreen").ClickState);
         PlayerSession.Tap(PlayerSession.Control<UserOptionCheckbox>(options, "ShowObjectives"));
         PlayerSession.Tap(PlayerSession.Control<UserOptionCheckbox>(options, "Default3D"));
         PlayerSession.Slide(PlayerSession.Control<SliderBar>(options, "MouseSensitivity"), 0.8f);
         PlayerSession.Slide(PlayerSession.Control<SliderBar>(options, "Quality"), 0.2f);
+        PlayerSession.Tap(PlayerSession.Control<SaveUserOptions>(options, "SaveOptions"));
+        PlayerSession.RunUntil(() => options == null);
+        Assert.False(Screen.fullScreen);
+        Assert.Equal(1, QualitySettings.GetQualityLevel());
+
+        // Full screen chosen with a display mode.
+        options = PlayerSession.OpenOptions();
         PlayerSession.Tap(PlayerSession.Control<FullScreenStateButton>(options, "FullScreen"));
         PlayerSession.Tap(PlayerSession.Find<DisplayViewer>());
         PlayerSession.Tap(PlayerSession.Control<SaveUserOptions>(options, "SaveOptions"));
         PlayerSession.RunUntil(() => options == null);
         Assert.True(Screen.fullScreen);
-        Assert.Equal(1, QualitySettings.GetQualityLevel());
-        Assert.False(MapNavigation.Instance.is3DView);
         WaitForSave();
 
         PlayerSession.Start(folder);
@@ -499,6 +507,7 @@ public class ProfileTests
         options = PlayerSession.OpenOptions();
         Assert.False(PlayerSession.Control<UserOptionCheckbox>(options, "ShowObjectives").ClickState);
         Assert.True(PlayerSession.Control<Toggle2DButton>(options, "View2D").ClickState);
+        Assert.False(MapNavigation.Instance.is3DView);
         Assert.Equal(0.8f, PlayerSession.Control<SliderBar>(options, "MouseSensitivity").Percentage, 2);
         Assert.Equal(0.2f, PlayerSession.Control<SliderBar>(options, "Quality").Percentage, 2);
         PlayerSession.Tap(PlayerSession.Control<SaveUserOptions>(options, "SaveOptions"));

@@ -521,6 +521,188 @@ public class ProgressionTests : IDisposable
         return n;
     }
 
+    /// <summary>The main menu's tutorial hint: TutorialUI with its text and its dialog holding the close button.</summary>
+    static CloseTutorial MakeTutorialUI()
+    {
+        GameObject tutorial = Make("TutorialUI", null);
+        tutorial.SetActive(false);
+        TutorialUI ui = tutorial.AddComponent<TutorialUI>();
+        ui.text = Text<LocalizeText>("TutorialText", tutorial);
+        ui.imageIcon = MakeDrawn("TutorialIcon", tutorial);
+        DialogController dialog = Make("TutorialDialog", tutorial, typeof(DialogController)).GetComponent<DialogController>();
+        dialog.persistent = true;
+        CloseTutorial close = MakeDrawn("CloseTutorial", dialog.gameObject, typeof(BoxCollider), typeof(CloseTutorial)).GetComponent<CloseTutorial>();
+        close.controller = dialog;
+        tutorial.SetActive(true);
+        return close;
+    }
+
+    /// <summary>What the main menu does two seconds after it opens (MainMenuUI.ShowTutorial).</summary>
+    static void ShowTutorialAsTheMenuDoes()
+    {
+        SelviroTutorial.Instance.UpdateTutorialSettings();
+        SelviroTutorial.Instance.ShowTutorial();
+        Engine.RunFrames(30);
+    }
+
+    [Fact]
+    public void TutorialShowsTheStepsOfTheInputStyleCompletesThemOnTheirActionsAndKeepsItsPlaceAcrossRestarts()
+    {
+        string data = NewProcess();
+        StartGame();
+        CloseTutorial close = null;
+        LoadScene("MainMenu", () => close = MakeTutorialUI());
+        ShowTutorialAsTheMenuDoes();
+        // Mouse and keyboard: the first mouse step, not the controller's or the touch screen's.
+        Assert.Equal("tut_m1", TutorialUI.Instance.text.textID);
+        Assert.True(TutorialUI.Instance.DlgController.IsThisDialogOpen);
+        Assert.True(SelviroTutorial.Instance.InTutorial);
+
+        // Rotating the camera reports m2, which is not the current step; panning reports m1.
+        SelviroTutorial.Instance.TutorialComplete("m2");
+        Assert.Equal("m1", SelviroTutorial.Instance.GetCurrent().Name);
+        SelviroTutorial.Instance.TutorialComplete("m1");
+        Assert.Equal("m2", SelviroTutorial.Instance.GetCurrent().Name);
+        Assert.True(SelviroTutorial.Instance.IsCompleted("m1"));
+
+        // The game saves on its own within 15 seconds; the next start goes on at m2.
+        Engine.RunFrames(16 * 30);
+        NewProcess(data);
+        StartGame();
+        LoadScene("MainMenu", () => close = MakeTutorialUI());
+        Assert.Equal("m2", SelviroTutorial.Instance.GetCurrent().Name);
+        ShowTutorialAsTheMenuDoes();
+        Assert.Equal("tut_m2", TutorialUI.Instance.text.textID);
+
+        // The hint's close button completes the step and closes it; the next one shows next time.
+        close.OnInputRelease(true);
+        Engine.RunFrames(30);
+        Assert.False(TutorialUI.Instance.DlgController.IsThisDialogOpen);
+        Assert.True(SelviroTutorial.Instance.IsCompleted("m2"));
+        Assert.Equal("m3", SelviroTutorial.Instance.GetCurrent().Name);
+        ShowTutorialAsTheMenuDoes();
+        Assert.Equal("tut_m3", TutorialUI.Instance.text.textID);
+    }
+
+    [Fact]
+    public void TimedTipsComeThroughTheCentreDialogWithTheirPrefabAndSkipTipsThatDoNotApply()
+    {
+        NewProcess();
+        // The tip interval of an earlier run has run out.
+        PlayerPrefs.SetString("showtips", DateTime.UtcNow.AddSeconds(-1).Ticks.ToString());
+        GameObject prefab = Engine.NewPrefab("TipInformation");
+        Make("Title", prefab, typeof(LocalizeText));
+        TipShowInformation info = prefab.AddComponent<TipShowInformation>();
+        info.title = Text<LocalizeText>("Title", prefab);
+        info.description = Text<LocalizeText>("Description", prefab);
+        info.image = MakeDrawn("Image", prefab);
+        prefab.AddComponent<DialogController>();
+        Engine.RegisterResource("prefabs/TipInformation", prefab);
+        // The dolphins have been seen, so their tip is done; no fish is named, so the feeding tip waits.
+        StartGame(user => user.GetSubDB("ach", true).SetIntValue("dolphins", 75));
+        LoadScene("MainMenu", () => { });
+
+        TipManager.Instance.ShowTip();
+        Engine.RunFrames(2);
+        TipShowInformation[] shown = (TipShowInformation[])UnityEngine.Object.FindObjectsOfType(typeof(TipShowInformation));
+        Assert.Single(shown);
+        Assert.Same(CenterDialogController.Instance.transform, shown[0].transform.parent);
+        Assert.Equal("DidYouknow", shown[0].title.textID);
+        Assert.Equal(TipManager.Instance.CurrentTip.Description, shown[0].description.textID);
+        // The next tip waits for the interval.
+        TipManager.Instance.ShowTip();
+        Engine.RunFrames(2);
+        Assert.Single((TipShowInformation[])UnityEngine.Object.FindObjectsOfType(typeof(TipShowInformation)));
+
+        HashSet<string> seen = new HashSet<string> { TipManager.Instance.CurrentTip.Description };
+        // Each interval brings one not shown before, until every tip that applies has been shown.
+        for (int i = 0; i < 5; i++)
+        {
+            PlayerPrefs.SetString("showtips", DateTime.UtcNow.AddSeconds(-1).Ticks.ToString());
+            TipManager.Instance.ShowTip();
+            seen.Add(TipManager.Instance.CurrentTip.Description);
+        }
+        Assert.Equal(new HashSet<string> { "tip0", "tip1", "tip3", "tip4", "tip2_1", "tip2_4" }, seen);
+    }
+
+    [Fact]
+    public void LoadingScreenTipIsTheLevelsOwnOrARandomOneTheDeviceCanUse()
+    {
+        NewProcess();
+        StartGame();
+        TipViewer Loading(int island, int level)
+        {
+            GameState.Instance.CurrentIsland = island;
+            GameState.Instance.CurrentLevel = level;
+            TipViewer viewer = Make("Loading", null, typeof(TipViewer)).GetComponent<TipViewer>();
+            viewer.text = Text<LocalizeText>("Tip", viewer.gameObject);
+            viewer.imageIcon = MakeDrawn("TipIcon", viewer.gameObject);
+            Engine.RunFrames(2);
+            UnityEngine.Object.Destroy(viewer.gameObject);
+            return viewer;
+        }
+        Assert.Equal("tip1_1", Loading(1, 1).text.textID);
+
+        // Without a store, friend invites or posts, the tips about them are not drawn.
+        HashSet<string> shown = new HashSet<string>();
+        for (int i = 0; i < 60; i++)
+        {
+            shown.Add(Loading(1, 3).text.textID);
+        }
+        Assert.DoesNotContain("tip13", shown);
+        Assert.DoesNotContain("tip5", shown);
+        Assert.DoesNotContain("tip6", shown);
+        Assert.Contains("tip0", shown);
+        Assert.All(shown, tip => Assert.True(Localize.HasString(tip)));
+    }
+
+    [Fact]
+    public void NotificationsQueueAndShowOneAfterAnother()
+    {
+        NewProcess();
+        StartGame();
+        LoadLevel(1, 1);
+        NotificationDialogController note = NotificationDialogController.Instance;
+        NotificationManager.Instance.AddNotification("achtreasuretitle", "achtreasuredesc", null);
+        NotificationManager.Instance.AddNotification(null, "obj_treasure_complete", null);
+        Engine.RunFrames(30);
+        Assert.True(note.IsThisDialogOpen);
+        Assert.Equal("achtreasuredesc", note.description.textID);
+        // Shown for two seconds, then closed; the next one follows.
+        Engine.RunFrames(40);
+        Assert.False(note.IsThisDialogOpen);
+        Assert.Equal("achtreasuredesc", note.description.textID);
+        Engine.RunFrames(45);
+        Assert.True(note.IsThisDialogOpen);
+        Assert.Equal("obj_treasure_complete", note.description.textID);
+        Engine.RunFrames(120);
+        Assert.False(note.IsThisDialogOpen);
+    }
+
+    [Fact]
+    public void TheSeventhSeaStarSetHasItsOwnProgressAndStarAfterTheSixth()
+    {
+        NewProcess();
+        StartGame(user =>
+        {
+            foreach (string set in new[] { "gold", "purple", "blue", "lava", "spec", "Choc" })
+            {
+                user.GetSubDB("obj", true).SetIntValue("obj_collect10" + set, 10);
+            }
+        });
+        MetaGameController meta = LoadLevel(1, 1, "seastar");
+        SelviroObjectiveItem seventh = SelviroObjectives.Collect10Stars_7;
+        Assert.False(seventh.IsCompleted);
+        Assert.True(seventh.IsActive);
+        GameObject star = GameObject.Find("seastar");
+        Assert.Equal("seastar7", star.renderer.sharedMaterial.name);
+
+        star.GetComponent<MetaGameCollectible>().OnInputRelease(true);
+        Assert.Equal(1, seventh.ProgressCount);
+        Assert.Equal(10, SelviroObjectives.FindObjective("obj_collect10Choc").ProgressCount);
+        Assert.Same(SelviroObjectives.Collect10Stars_6, SelviroObjectives.FindObjective("obj_collect10Choc"));
+    }
+
     static EelBop MakeEel()
     {
         GameObject eel = MakeDrawn("Eel", null, typeof(BoxCollider), typeof(EelBop));

@@ -211,7 +211,7 @@ public class StoreTests
         Assert.True(removed == null);
     }
 
-    /// <summary>Loads the first level and selects a build pad (tap), so its build menu shows.</summary>
+    /// <summary>Selects a build pad (tap), so its build menu opens.</summary>
     static void SelectPad(string pad)
     {
         Assert.Equal(string.Empty, Program.Tap(pad));
@@ -303,7 +303,8 @@ public class StoreTests
         Assert.Contains("PROMOCODE", OpenStore());
         Program.Tap("PROMOCODE");
         Engine.RunFrames(40);
-        Program.Tap("Code");
+        // The code entry opens; the billing plug-in leaves promotional items alone.
+        Assert.Equal(string.Empty, Program.Tap("Code"));
         Program.Execute("text ABCDEFGHJKLMNPQR");
         Assert.Equal("ABCD-EFGH-JKLM-NPQR", UnityEngine.Object.FindObjectOfType<GuiTextEntry>().FormattedText);
         Program.Tap("Redeem");
