@@ -556,6 +556,7 @@ public static partial class Scenes
         GameObject trap = Shown("LobsterTrap", indicator, position + Vector3.up, typeof(BoxCollider), typeof(Rigidbody));
         GameObject waypoint = Make("TrapWaypoint", trap, typeof(SphereCollider), typeof(Rigidbody), typeof(Waypoint));
         waypoint.transform.position = position + Vector3.up;
+        waypoint.layer = 2; // Ignore Raycast: a press finds the indicator, not the waypoint around it
         waypoint.GetComponent<SphereCollider>().radius = 1.5f;
         trap.AddComponent<LobsterTrap>().waypoints = new[] { waypoint.GetComponent<Waypoint>() };
         indicator.AddComponent<TrapIndicator>().trap = trap;

@@ -127,7 +127,7 @@ public static partial class Scenes
         button.AddComponent<BoxCollider>().size = new Vector3(3f, 3f, 0.2f);
         ReefBuilderPushButton b = button.AddComponent<ReefBuilderPushButton>();
         b.nameText = MakeLabel(button, string.Empty);
-        b.premiumText = MakeLabel(button, string.Empty);
+        b.premiumText = MakeLabel(button, "unlocknow");
         b.findText = MakeLabel(button, "FindInGame");
         b.unlockText = MakeLabel(button, "UnlockInGame");
         b.hatchText = MakeLabel(button, "hatch");
@@ -235,6 +235,7 @@ public static partial class Scenes
         nav.camera2D = cam2D.camera;
         nav.is3DView = true;
         nav.lookAtPoint = Make("LookAt", rig).transform;
+        nav.lookAtPoint.localPosition = Vector3.zero;
         GameObject drone = Make("DroneFish", null, typeof(FishBehavior));
         drone.transform.position = Reef + new Vector3(0f, 5f, 0f);
         rig.AddComponent<BuildScreenInputHandler>().droneFish = drone.GetComponent<FishBehavior>();
@@ -268,10 +269,16 @@ public static partial class Scenes
         GameObject menu = Make("MainMenuUI", null);
         menu.SetActive(false);
         MainMenuUI ui = menu.AddComponent<MainMenuUI>();
+        // The title and the button bar slide in from the top and the bottom edge, and out again when hidden.
         ui.currentTitleObject = Make("Title", menu, typeof(SimpleAnimations)).GetComponent<SimpleAnimations>();
+        ui.currentTitleObject.transform.localPosition = new Vector3(0f, 3.5f, 0f);
+        ui.currentTitleObject.animationType = SimpleAnimations.AnimationType.Slide;
+        ui.currentTitleObject.slideOriginOffset = new Vector3(0f, 3f, 0f);
         MakeLabel(ui.currentTitleObject.gameObject, "mainmenu");
         GameObject bar = Make("ButtonBar", menu, typeof(SimpleAnimations));
         ui.currentNormalButtonBar = bar.GetComponent<SimpleAnimations>();
+        ui.currentNormalButtonBar.animationType = SimpleAnimations.AnimationType.Slide;
+        ui.currentNormalButtonBar.slideOriginOffset = new Vector3(0f, -3f, 0f);
         MakeButton<MainMenuPushButton>("Play", bar, -6f, -4f, "play").buttonAction = MainMenuPushButton.ButtonAction.Play;
         MakeButton<MainMenuPushButton>("Build", bar, -3f, -4f, "Build").buttonAction = MainMenuPushButton.ButtonAction.Build;
         MakeButton<MainMenuPushButton>("Store", bar, 0f, -4f, "Store").buttonAction = MainMenuPushButton.ButtonAction.OpenStore;

@@ -158,7 +158,7 @@ public class ReefBuilderPushButton : PushButton
 			}
 			else
 			{
-				premiumText.enabled = !findText && !unlockText && !hatchText;
+				premiumText.renderer.enabled = !findText.renderer.enabled && !unlockText.renderer.enabled && !hatchText.renderer.enabled;
 			}
 			
 			costText.renderer.enabled = false;

@@ -186,8 +186,7 @@ public class CloudTests
         // The game saves every 15 s from its main loop; the account's copy goes to the cloud with each save.
         for (int i = 0; i < 3; i++)
         {
-            GameDatabase.Instance.Save();
-            PlayerSession.RunUntil(() => !GameDatabase.Instance.IsDirty, 900);
+            PlayerSession.WaitForSave();
         }
         WaitForCloud(() => ParseObject.GetQuery("hammerhead").WhereEqualTo("user", "coralfan3").FindAsync().Result.Any());
 
@@ -229,7 +228,8 @@ public class CloudTests
         UserListViewer list = PlayerSession.OpenProfiles();
         PlayerSession.Tap(PlayerSession.Entry(list, "Player"));
         PlayerSession.Tap(PlayerSession.Find<SwitchUsersButton>());
-        WaitForCloud(() => PlayerSession.Find<MainMenuUI>() != null && GameSaverParse.Instance.IsLoggedIn && GameSaverParse.Instance.IsDataSetLoaded);
+        PlayerSession.WaitForReload();
+        WaitForCloud(() => GameSaverParse.Instance.IsLoggedIn && GameSaverParse.Instance.IsDataSetLoaded);
         Assert.Equal("coralfan5", ParseUser.CurrentUser.Username);
         Assert.Equal("coralfan5", GameDatabase.Instance.CurrentParseUser);
 

@@ -90,6 +90,8 @@ public class LayoutTests
             // The reef's ambient objects, as the home reef scene holds them.
             UiRig.Make("Sun", null, typeof(Light)).light.type = LightType.Directional;
             EnvironmentManager environment = UiRig.Make("Environment", null, typeof(EnvironmentManager), typeof(ReefDayNight)).GetComponent<EnvironmentManager>();
+            environment.materialUpdateList = new[] { new Material(Shader.Find("Diffuse")) };
+            environment.materialTransUpdateList = new Material[0];
             GameObject surface = UiRig.Make("Surface", null, typeof(WaterMovement));
             UiRig.Drawn("Caustics", null, typeof(AnimateCaustic));
             ChooseWater water = UiRig.Make("Water", null, typeof(ChooseWater)).GetComponent<ChooseWater>();
@@ -140,6 +142,6 @@ public class LayoutTests
         {
             Console.SetOut(console);
         }
-        string text = log.ToString(); int at = text.IndexOf("Exception"); Assert.True(at < 0, at < 0 ? "" : text.Substring(at, Math.Min(1500, text.Length - at)));
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 }

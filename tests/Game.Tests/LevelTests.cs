@@ -62,15 +62,17 @@ public class LevelTests
     // ---------------------------------------------------------------- playing a level (issue 12)
 
     /// <summary>A new start of the program, then the level loaded as the level select does it (island and level set first).</summary>
-    static void LoadLevel(int level)
+    static string LoadLevel(int level, string data = null)
     {
-        Program.Boot(Path.Combine(Path.GetTempPath(), "j12-" + Guid.NewGuid().ToString("N")));
+        data = data ?? Path.Combine(Path.GetTempPath(), "j12-" + Guid.NewGuid().ToString("N"));
+        Program.Boot(data);
         Engine.RunFrames(5);
         GameState.Instance.CurrentIsland = 1;
         GameState.Instance.CurrentLevel = level;
         Application.LoadLevel("Island1Level" + level);
         Engine.RunFrames(60);
         Assert.Equal("Island1Level" + level, Application.loadedLevelName);
+        return data;
     }
 
     static TowerBuilder Pad(int p)
@@ -95,47 +97,172 @@ public class LevelTests
         float shells = Wallet.Instance.InGameCoins;
         Assert.Equal(2000f, shells);
 
-        string[] fish = { "Grouper", "Octopus", "Puffer", "Longnose", "Lionfish" };
-        int[] cost = { 150, 200, 175, 125, 225 };
-        for (int p = 0; p < fish.Length; p++)
-        {
-            TapPad(p, "Build" + fish[p]);
-            shells -= cost[p];
-            Assert.Equal(shells, Wallet.Instance.InGameCoins);
-            Assert.Equal(fish[p], Pad(p).TowerType.ToString());
-            // The first fish built starts the game.
-            Assert.True(LevelState.Instance.IsGameStarted);
-        }
-        Engine.RunFrames(220);
-        Assert.Equal(Tower.TowerState.Ready, Pad(0).CurrentTower.state);
+        // A grouper on the pad out of the crabs' reach (so no kill pays in): the first fish starts the game.
+        TapPad(4, "BuildGrouper", 220);
+        Assert.True(LevelState.Instance.IsGameStarted);
+        Assert.Equal(shells -= 150, Wallet.Instance.InGameCoins);
+        Assert.Equal(Tower.TowerState.Ready, Pad(4).CurrentTower.state);
 
-        // Upgrade the grouper (cost2 200): stage 2 once its rebuild is over.
-        TapPad(0, "Upgrade", 450);
-        shells -= 200;
-        Assert.Equal(shells, Wallet.Instance.InGameCoins);
-        Assert.Equal(2, Pad(0).TowerStage);
+        // Upgraded (cost2 200): stage 2 once its rebuild is over; its stage-2 special (tail slam, 100).
+        TapPad(4, "Upgrade", 430);
+        Assert.Equal(shells -= 200, Wallet.Instance.InGameCoins);
+        Assert.Equal(2, Pad(4).TowerStage);
+        TapPad(4, "Special2", 60);
+        Assert.Equal(shells -= 100, Wallet.Instance.InGameCoins);
 
-        // Its stage-2 special (tail slam, 100), then sold at stage 2 for sellback2 (175).
-        TapPad(0, "Special2");
-        shells -= 100;
-        Assert.Equal(shells, Wallet.Instance.InGameCoins);
-        Engine.RunFrames(60);
-        TapPad(0, "Sell", 240);
-        shells += 175;
-        Assert.Equal(shells, Wallet.Instance.InGameCoins);
-        Assert.Null(Pad(0).CurrentTower);
+        // Sold at stage 2 for its sell-back (175).
+        TapPad(4, "Sell", 240);
+        Assert.Equal(shells += 175, Wallet.Instance.InGameCoins);
+        Assert.Null(Pad(4).CurrentTower);
 
         // Without the shells nothing is built.
         Wallet.Instance.InGameCoins = 100;
         TapPad(0, "BuildGrouper");
         Assert.Null(Pad(0).CurrentTower);
         Assert.Equal(100f, Wallet.Instance.InGameCoins);
+        Wallet.Instance.InGameCoins = shells;
 
-        // Hot key 2 selects the second pad: the octopus's upgrade menu opens.
-        Program.Execute("key Escape");
-        Program.Execute("key Alpha2");
+        // The other four fish, each for its cost1.
+        string[] fish = { "Octopus", "Puffer", "Longnose", "Lionfish" };
+        int[] cost = { 200, 175, 125, 225 };
+        for (int p = 0; p < fish.Length; p++)
+        {
+            TapPad(p, "Build" + fish[p]);
+            Assert.Equal(shells -= cost[p], Wallet.Instance.InGameCoins);
+            Assert.Equal(fish[p], Pad(p).TowerType.ToString());
+        }
+
+        // Hot key 5 selects the fifth pad: its build menu opens.
+        Program.Execute("key Alpha5");
         Engine.RunFrames(20);
-        Assert.Same(Pad(1), TowerBuilder.Current);
-        Assert.True(UserInterface.Instance.UpgradeDialog.IsThisDialogOpen);
+        Assert.Same(Pad(4), TowerBuilder.Current);
+        Assert.True(UserInterface.Instance.BuildDialog.IsThisDialogOpen);
+    }
+
+    [Fact]
+    public void TowersKillTheCrabsOfTheWavesWhoPayIntoTheWalletAtTheChosenSpeed()
+    {
+        LoadLevel(1);
+        Engine.RegisterResource("soundeffects/NewWave", new AudioClip { name = "NewWave" });
+        TapPad(1, "BuildOctopus");
+        Octopus octopus = (Octopus)Pad(1).CurrentTower;
+
+        // The speed button steps the game speed 1, 2, 3.
+        Assert.Equal(1f, GameState.Instance.GameSpeed);
+        Program.Tap("Speed");
+        Assert.Equal(2f, GameState.Instance.GameSpeed);
+        Program.Tap("Speed");
+        Assert.Equal(3f, GameState.Instance.GameSpeed);
+
+        CCText eggs = GameObject.Find("Eggs").GetComponent<CCText>();
+        Assert.Equal("10/10", eggs.Text);
+        GameObject icon = Array.Find(TimelineController.Instance.waveIcons, i => i.activeSelf);
+        Assert.NotNull(icon);
+        float iconX = icon.transform.position.x;
+
+        // The first wave: its sound, then a crab in the octopus's reach is hit, dies and pays its coins.
+        bool cooling = false;
+        float shells = Wallet.Instance.InGameCoins;
+        for (int i = 0; i < 1500 && LevelState.Instance.NumberCrabsKilled == 0; i++)
+        {
+            Engine.RunFrames(1);
+            cooling |= CooldownManager.Instance.IsOnCooldown(octopus, 0);
+        }
+        Assert.Equal(1, EnemyController.Instance.currentWave);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(AudioManager)));
+        Assert.Equal(1, LevelState.Instance.NumberCrabsKilled);
+        Assert.True(cooling);
+        Assert.True(Wallet.Instance.InGameCoins >= shells + 20, shells + " -> " + Wallet.Instance.InGameCoins);
+        Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType(typeof(Shell)));
+        Assert.NotEqual(iconX, icon.transform.position.x);
+
+        // Crabs that get by carry eggs off; the counter follows.
+        for (int i = 0; i < 3000 && LevelState.Instance.RemainingEggs == 10; i++)
+        {
+            Engine.RunFrames(1);
+        }
+        Engine.RunFrames(2);
+        Assert.Equal(LevelState.Instance.RemainingEggs + "/10", eggs.Text);
+    }
+
+    [Fact]
+    public void TheLobsterTrapDraggedOntoTheCrabsWayHomeCatchesThem()
+    {
+        LoadLevel(1);
+        TapPad(4, "BuildGrouper", 90);
+        Camera cam = MapNavigation.Instance.camera3D;
+        Transform indicator = TrapIndicator.Instance.transform;
+        Vector3 zone = GameObject.Find("TrapZone").transform.position;
+
+        // Drag: the indicator follows the mouse's moves on the camera's ground plane (15 below the sea floor's origin).
+        Vector3 from = cam.WorldToScreenPoint(indicator.position);
+        Ray ray = cam.ScreenPointToRay(from);
+        float along;
+        new Plane(Vector3.up, Vector3.down * 15f).Raycast(ray, out along);
+        Vector3 move = zone - indicator.position;
+        move.y = 0f;
+        Vector3 to = cam.WorldToScreenPoint(ray.GetPoint(along) + move);
+        Engine.SetMousePosition(from);
+        Engine.RunFrames(1);
+        Engine.SetMouseButton(0, true);
+        Engine.RunFrames(2);
+        for (int k = 1; k <= 10; k++)
+        {
+            Engine.SetMousePosition(Vector3.Lerp(from, to, k / 10f));
+            Engine.RunFrames(1);
+        }
+        Engine.SetMouseButton(0, false);
+        Engine.RunFrames(2);
+
+        LobsterTrap trap = LobsterTrap.Instance;
+        Assert.True(TrapIndicator.Instance == null, indicator.position + " from " + from + " to " + to + " zone " + zone + " over " + CameraWorld.ActiveWorldCamera.CursorOverObject + " cam " + cam.transform.position);
+        Assert.True(Vector2.Distance(new Vector2(zone.x, zone.z), new Vector2(trap.transform.position.x, trap.transform.position.z)) < 0.5f, trap.transform.position.ToString());
+
+        // A crab carrying eggs home walks into it: taken out of play, its eggs float back.
+        Enemy caught = null;
+        for (int i = 0; i < 3000 && caught == null; i++)
+        {
+            Engine.RunFrames(1);
+            caught = trap.GetComponentInChildren<Enemy>();
+        }
+        Assert.NotNull(caught);
+        Assert.Equal(Enemy.enemyState.Removed, caught.state);
+        Assert.Equal(1, LevelState.Instance.NumberCrabsKilled);
+        Assert.Equal(10, LevelState.Instance.RemainingEggs);
+    }
+
+    [Fact]
+    public void ALevelStartedAgainResumesFromTheCheckpointOfItsWave()
+    {
+        string data = LoadLevel(1);
+        TapPad(4, "BuildGrouper");
+        GameState.Instance.GameSpeed = 3f;
+
+        // The second wave's checkpoint (2 s into it); crabs have carried eggs off by then.
+        Database save = null;
+        for (int i = 0; i < 1500 && (save == null || save.GetIntValue("wave", 0) < 2); i++)
+        {
+            Engine.RunFrames(1);
+            save = GameDatabase.Instance.LevelSaveDB;
+        }
+        Assert.Equal(2, save.GetIntValue("wave", 0));
+        int shells = save.GetIntValue("shells", -1);
+        float time = save.GetFloatValue("gametime", 0f);
+        int eggs = LevelState.Instance.RemainingEggs;
+        int savedEggs = 0;
+        while (save.GetStringValue("egg" + savedEggs, null) != null) savedEggs++;
+        Assert.Equal(eggs, savedEggs);
+        Assert.NotEmpty(Array.FindAll((Egg[])UnityEngine.Object.FindObjectsOfType(typeof(Egg)), e => e.transform.parent != null && e.transform.parent.GetComponent<Enemy>() != null));
+
+        // The program starts again and the level is loaded: it goes on from the checkpoint.
+        LoadLevel(1, data);
+        Assert.True(EnemyController.Instance.IsGameRestored);
+        Assert.True(LevelState.Instance.IsGameStarted);
+        Assert.Equal(2, EnemyController.Instance.currentWave);
+        Assert.Equal(Tower.TowerType.Grouper, Pad(4).TowerType);
+        Assert.Equal((float)shells, Wallet.Instance.InGameCoins);
+        Assert.True(LevelState.Instance.GameTime >= time, LevelState.Instance.GameTime + " < " + time);
+        Assert.Equal(eggs, LevelState.Instance.RemainingEggs);
+        Assert.Equal(eggs, UnityEngine.Object.FindObjectsOfType(typeof(Egg)).Length);
     }
 }

@@ -336,6 +336,18 @@ static class PlayerSession
         return null;
     }
 
+    /// <summary>
+    /// The player stays in the menu until the game has saved: it saves from its main loop (GameState.Update) at most
+    /// every 15 s of real time, so the idle frames are long ones (a quarter second each).
+    /// </summary>
+    public static void WaitForSave()
+    {
+        GameDatabase.Instance.Save();
+        Engine.FrameStep = 0.25f;
+        RunUntil(() => !GameDatabase.Instance.IsDirty, 120);
+        Engine.FrameStep = 1f / 30f;
+    }
+
     /// <summary>Runs frames until the scene loaded at the time of the call has been replaced by a new load of it.</summary>
     public static void WaitForReload()
     {
@@ -376,13 +388,6 @@ public class ProfileTests
         PlayerSession.DismissWelcome();
     }
 
-    /// <summary>The game saves from its main loop (GameState.Update, at most every 15 s): frames until nothing is left unsaved.</summary>
-    static void WaitForSave()
-    {
-        GameDatabase.Instance.Save();
-        PlayerSession.RunUntil(() => !GameDatabase.Instance.IsDirty, 900);
-    }
-
     [Fact]
     public void CurrentProfileCoinsAndProgressComeBackAfterARestart()
     {
@@ -392,7 +397,7 @@ public class ProfileTests
         // What a won level leaves: sand dollars awarded and the level marked complete.
         Wallet.Instance.PurchasedCoins += 250;
         GameDatabase.Instance.UserDB.SetBoolValue(GameDatabase.GetLevelCompleteString(1, 1), true);
-        WaitForSave();
+        PlayerSession.WaitForSave();
 
         PlayerSession.Start(folder);
 
@@ -412,7 +417,7 @@ public class ProfileTests
         GameDatabase.Instance.UserDB.SetIntValue("mudhen", 2);
         GameDatabase.Instance.UserDB.SetIntValue("passengerpigeon", 3);
         GameDatabase.Instance.UserDB.SetBoolValue(GameDatabase.GetLevelCompleteString(1, 1), true);
-        WaitForSave();
+        PlayerSession.WaitForSave();
 
         UserListViewer list = PlayerSession.OpenProfiles();
         Assert.Equal(2, list.users.Length);
@@ -450,7 +455,7 @@ public class ProfileTests
     {
         PlayerSession.Start(PlayerSession.NewDataFolder());
         CreateProfile("Marina");
-        WaitForSave();
+        PlayerSession.WaitForSave();
         Wallet.Instance.PurchasedCoins += 500;
 
         UserListViewer list = PlayerSession.OpenProfiles();
@@ -493,7 +498,7 @@ public class ProfileTests
         PlayerSession.Tap(PlayerSession.Control<SaveUserOptions>(options, "SaveOptions"));
         PlayerSession.RunUntil(() => options == null);
         Assert.True(Screen.fullScreen);
-        WaitForSave();
+        PlayerSession.WaitForSave();
 
         PlayerSession.Start(folder);
 

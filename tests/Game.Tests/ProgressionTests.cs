@@ -7,11 +7,8 @@ using Xunit;
 
 // Achievements, objectives, metagame collectibles, tutorial, tips and notifications, driven through the game's own
 // components as the splash's persistent managers and a level scene hold them.
-public class ProgressionTests : IDisposable
+public class ProgressionTests
 {
-    static StringWriter log;
-    public void Dispose() { Console.Out.Flush(); File.WriteAllText("/tmp/j14-last.log", log?.ToString() ?? ""); }
-
     /// <summary>A new start of the program on the data folder: the game's singletons are gone, as in a new process.</summary>
     static string NewProcess(string data = null)
     {
@@ -24,8 +21,6 @@ public class ProgressionTests : IDisposable
             }
         }
         Engine.Reset();
-        log = new StringWriter();
-        Console.SetOut(log);
         data ??= Path.Combine(Path.GetTempPath(), "j14-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         Engine.SetDataPath(data);
@@ -142,6 +137,7 @@ public class ProgressionTests : IDisposable
             note.image = MakeDrawn("Icon", dialog);
             dialog.SetActive(true);
         };
+        // As LevelLoader does before it loads a level.
         SelviroObjectives.UpdateMissionList();
         Application.LoadLevel("Island" + island + "Level" + level);
         Engine.RunFrames(3);
@@ -304,19 +300,7 @@ public class ProgressionTests : IDisposable
         MetaGameController meta = LoadLevel(1, 1, "seastar");
         NotificationDialogController note = NotificationDialogController.Instance;
         // The level's objectives dialog opens as the level starts and shows the active ones.
-        GameObject dialog = Make("Objectives", null);
-        dialog.SetActive(false);
-        ObjectiveViewer[] viewers = new ObjectiveViewer[3];
-        for (int i = 0; i < viewers.Length; i++)
-        {
-            viewers[i] = MakeDrawn("Objective" + i, dialog, typeof(ObjectiveViewer)).GetComponent<ObjectiveViewer>();
-            viewers[i].objectiveID = i;
-            viewers[i].description = Text<LocalizeText>("Text", viewers[i].gameObject);
-            viewers[i].image = MakeDrawn("Image", viewers[i].gameObject);
-        }
-        dialog.AddComponent<ShowObjectivesDialog>();
-        dialog.AddComponent<DialogController>();
-        dialog.SetActive(true);
+        GameObject dialog = MakeObjectivesDialog(out ObjectiveViewer[] viewers);
         Engine.RunFrames(30);
 
         Assert.Equal(2, MissionManager.Instance.GetNumActiveMissions());
@@ -354,6 +338,31 @@ public class ProgressionTests : IDisposable
         LoadLevel(1, 3, "seastar");
         Assert.False(gold.IsActive);
         Assert.True(SelviroObjectives.Collect10Stars_2.IsActive);
+
+        // With the option turned off, the level's objectives dialog removes itself.
+        GameDatabase.Instance.SetUserOption("showobjectives", false);
+        dialog = MakeObjectivesDialog(out viewers);
+        Engine.RunFrames(2);
+        Assert.False(dialog);
+    }
+
+    /// <summary>The level's objectives dialog (the user interface's Objectives) with its three objective slots.</summary>
+    static GameObject MakeObjectivesDialog(out ObjectiveViewer[] viewers)
+    {
+        GameObject dialog = Make("Objectives", null);
+        dialog.SetActive(false);
+        viewers = new ObjectiveViewer[3];
+        for (int i = 0; i < viewers.Length; i++)
+        {
+            viewers[i] = MakeDrawn("Objective" + i, dialog, typeof(ObjectiveViewer)).GetComponent<ObjectiveViewer>();
+            viewers[i].objectiveID = i;
+            viewers[i].description = Text<LocalizeText>("Text", viewers[i].gameObject);
+            viewers[i].image = MakeDrawn("Image", viewers[i].gameObject);
+        }
+        dialog.AddComponent<ShowObjectivesDialog>();
+        dialog.AddComponent<DialogController>();
+        dialog.SetActive(true);
+        return dialog;
     }
 
     [Fact]

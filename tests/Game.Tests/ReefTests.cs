@@ -35,7 +35,7 @@ public class ReefTests
             }
         }
         Program.Boot(folder);
-        RunUntil(() => MainMenuUI.Instance != null && GameObject.Find("MainMenuUI") != null, 900);
+        RunUntil(() => Find<MainMenuUI>() != null, 900);
     }
 
     static void RunUntil(Func<bool> done, int maxFrames = 600)
@@ -79,7 +79,9 @@ public class ReefTests
     /// <summary>The screen point of a world point seen by the GUI camera.</summary>
     static Vector3 Screen(Vector3 uiPoint)
     {
-        return GuiManager.Instance.camera.WorldToScreenPoint(uiPoint);
+        Vector3 p = GuiManager.Instance.camera.WorldToScreenPoint(uiPoint);
+        p.z = 0f;
+        return p;
     }
 
     /// <summary>The screen point at which the build window shows the button (the scroll area's quad, by its texture coordinate).</summary>
@@ -103,19 +105,49 @@ public class ReefTests
         {
             Engine.SetMousePosition(Vector3.Lerp(from, to, i / 5f));
             Engine.RunFrames(1);
-            GameObject d = ReefBuilder.Instance.CurrentDragObject;
-            Log?.Invoke("drag " + i + " " + (d != null ? d.transform.position.ToString() : "none") + " pressed " + Input.GetMouseButton(0));
-            foreach (RaycastHit h in Physics.RaycastAll(CameraUI.Instance.camera.ScreenPointToRay(Input.mousePosition))) Log?.Invoke("  ui hit " + h.collider.name + " " + h.point);
-            foreach (RaycastHit h in Physics.RaycastAll(CameraWorld.ActiveWorldCamera.camera.ScreenPointToRay(Input.mousePosition))) Log?.Invoke("  world hit " + h.collider.name + " " + h.point + " layer " + h.collider.gameObject.layer);
-            Log?.Invoke("  cam " + CameraWorld.ActiveWorldCamera.transform.position + " fwd " + CameraWorld.ActiveWorldCamera.transform.forward + " rig " + MapNavigation.Instance.transform.position);
-            { var mn = MapNavigation.Instance; var bf = BindingFlags.NonPublic | BindingFlags.Instance; Log?.Invoke("  look " + mn.lookAtPoint.position + " h " + mn.LookAtHeightInterp + " cur " + typeof(MapNavigation).GetField("currentLookAtPoint", bf).GetValue(mn) + " tgt " + typeof(MapNavigation).GetField("targetLookAtPoint", bf).GetValue(mn) + " use " + typeof(MapNavigation).GetField("useCurrentLookAtPoint", bf).GetValue(mn) + " mode " + mn.Mode); }
-            if (d != null) { ReefBuilder.Instance.SetObjectPosition(d, Input.mousePosition); Log?.Invoke("  manual " + d.transform.position + " mouse " + Input.mousePosition + " world " + CameraWorld.ActiveWorldCamera.name); }
         }
         Engine.SetMouseButton(0, false);
         Engine.RunFrames(1);
     }
 
     static Action<string> Log;
+
+    /// <summary>The screen point where the reef camera shows the object.</summary>
+    static Vector3 OnReef(GameObject g)
+    {
+        Vector3 p = CameraWorld.ActiveWorldCamera.camera.WorldToScreenPoint(g.collider.bounds.center);
+        p.z = 0f;
+        return p;
+    }
+
+    /// <summary>A finger on the screen (a touch device reports it as the mouse too).</summary>
+    static void Finger(Vector3 at, TouchPhase phase, bool down)
+    {
+        Engine.SetMousePosition(at);
+        Engine.SetMouseButton(0, down);
+        Engine.SetTouches(new Touch { fingerId = 0, position = at, phase = phase, tapCount = 1 });
+    }
+
+    static void TouchTap(Vector3 at)
+    {
+        Finger(at, TouchPhase.Began, true);
+        Engine.RunFrames(1);
+        Finger(at, TouchPhase.Ended, false);
+        Engine.RunFrames(1);
+    }
+
+    static void TouchDrag(Vector3 from, Vector3 to)
+    {
+        Finger(from, TouchPhase.Began, true);
+        Engine.RunFrames(1);
+        for (int i = 1; i <= 5; i++)
+        {
+            Finger(Vector3.Lerp(from, to, i / 5f), TouchPhase.Moved, true);
+            Engine.RunFrames(1);
+        }
+        Finger(to, TouchPhase.Ended, false);
+        Engine.RunFrames(1);
+    }
     static ReefBuilderPushButton BuildButton(string prefabName)
     {
         foreach (ReefBuilderPushButton b in (ReefBuilderPushButton[])UnityEngine.Object.FindObjectsOfType(typeof(ReefBuilderPushButton)))
@@ -163,5 +195,16 @@ public class ReefTests
         float coins = Wallet.Instance.PurchasedCoins;
         GameObject barrel = Place("Barrel", ReefSpot);
         output.WriteLine("coins " + coins + " -> " + Wallet.Instance.PurchasedCoins + " placed " + barrel + " at " + (barrel != null ? barrel.transform.position.ToString() : ""));
+        Engine.SetMouseButton(1, true); Engine.RunFrames(1); Engine.SetMouseButton(1, false); Engine.RunFrames(2);
+        output.WriteLine("after deselect sel " + ReefBuilder.Instance.CurrentSelectedObject + " reefdb " + GameDatabase.Instance.CurrentReefDB.NumSubDB + " layer " + barrel.layer);
+        UserPreferences.Instance.InputType = UserPreferences.InputStyle.RealTouch;
+        Engine.RunFrames(2);
+        TouchTap(OnReef(barrel));
+        output.WriteLine("after touch sel " + ReefBuilder.Instance.CurrentSelectedObject + " cursor " + MainMenuUI.Instance.selectionCursor.activeSelf);
+        Engine.RunFrames(60);
+        Vector3 before = barrel.transform.position;
+        TouchDrag(OnReef(barrel), OnReef(barrel) + new Vector3(-150f, 0f, 0f));
+        Engine.RunFrames(2);
+        output.WriteLine("moved " + before + " -> " + (barrel == null ? "gone" : barrel.transform.position.ToString()) + " sel " + ReefBuilder.Instance.CurrentSelectedObject);
     }
 }
