@@ -938,6 +938,7 @@ public class BuildScreenInputHandler : MonoBehaviour
 						if(obj == ReefBuilder.Instance.CurrentSelectedObject)
 						{
 							ReefBuilder.Instance.CurrentDragObject = buildObj.gameObject;
+							ReefBuilder.Instance.IsDragObjectOld = true;
 						}
 						else //click
 						{

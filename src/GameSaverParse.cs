@@ -237,10 +237,12 @@ public class GameSaverParse : MonoBehaviour
         }
 
         // Reached on a fault, a cancel or an exception. With createOnFail set, the same
-        // credentials are tried as a new account.
+        // credentials are tried as a new account; otherwise the caller hears of the failure.
         if (createOnFail) {
             Debug.Log ("Failed to authenticate. Attempt to create");
             CreateNewUser (userName, userPassword, string.Empty, loginCallback);
+        } else if (loginCallback != null) {
+            loginCallback();
         }
     }
 

@@ -135,7 +135,7 @@ public class KeyBuilder
 
 	public static ValidateResult IsKeyValid(string productID, string key)
 	{
-		if (string.IsNullOrEmpty(key) || key.Length != 19)
+		if (string.IsNullOrEmpty(key) || key.Length != 19 || string.IsNullOrEmpty(productID))
 		{
 			return ValidateResult.Invalid;
 		}

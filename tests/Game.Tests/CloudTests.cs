@@ -10,25 +10,23 @@ using Xunit;
 public class CloudTests
 {
     /// <summary>
-    /// The cloud dialog the options' cloud button opens (the menu scene holds none): profile name, log-in name, password
-    /// twice and e-mail, the create and log-in buttons, and the dialogs they show.
+    /// The cloud dialog that the cloud button (ParseLoginButton) opens; the menu scene holds none: profile name, log-in
+    /// name, password twice and e-mail, the create and log-in buttons, and the dialogs they show.
     /// </summary>
     static GameObject CloudDialogPrefab()
     {
-        GameObject dialog = Engine.NewPrefab("CloudDialog");
-        dialog.AddComponent<DialogController>();
-        GuiTextEntry profile = Field(dialog, "CloudProfileName", 3f, false);
-        GuiTextEntry login = Field(dialog, "CloudLogin", 2f, false);
-        GuiTextEntry password = Field(dialog, "CloudPassword", 1f, true);
-        GuiTextEntry verify = Field(dialog, "CloudPasswordVerify", 0f, true);
-        GuiTextEntry email = Field(dialog, "CloudEmail", -1f, false);
+        GameObject dialog = PlayerSession.DialogPrefab("CloudDialog");
+        GuiTextEntry password = PlayerSession.Field(dialog, "CloudPassword", 0f, 1f);
+        GuiTextEntry verify = PlayerSession.Field(dialog, "CloudPasswordVerify", 0f, 0f);
+        password.password = true;
+        verify.password = true;
 
-        CreateParseProfile create = Button<CreateParseProfile>(dialog, "CreateAccount", -2f);
-        create.textEntry = profile;
-        create.loginID = login;
+        CreateParseProfile create = PlayerSession.Button<CreateParseProfile>(dialog, "CreateAccount", -2f, -2.5f);
+        create.textEntry = PlayerSession.Field(dialog, "CloudProfileName", 0f, 3f);
+        create.loginID = PlayerSession.Field(dialog, "CloudLogin", 0f, 2f);
         create.password = password;
         create.passwordVerify = verify;
-        create.email = email;
+        create.email = PlayerSession.Field(dialog, "CloudEmail", 0f, -1f);
         create.invalidNamePrefab = SmallDialog("InvalidName");
         create.invalidLoginNamePrefab = SmallDialog("InvalidLogin");
         create.invalidPasswordPrefab = SmallDialog("InvalidPassword");
@@ -36,8 +34,8 @@ public class CloudTests
         create.connectServerPrefab = Engine.NewPrefab("Connecting");
         create.serverErrorPrefab = Engine.NewPrefab("ServerError");
 
-        LoginParseProfile logIn = Button<LoginParseProfile>(dialog, "LogIn", 2f);
-        logIn.loginID = login;
+        LoginParseProfile logIn = PlayerSession.Button<LoginParseProfile>(dialog, "LogIn", 2f, -2.5f);
+        logIn.loginID = create.loginID;
         logIn.password = password;
         logIn.invalidLoginNamePrefab = create.invalidLoginNamePrefab;
         logIn.invalidPasswordPrefab = create.invalidPasswordPrefab;
@@ -46,30 +44,10 @@ public class CloudTests
         return dialog;
     }
 
-    static GuiTextEntry Field(GameObject dialog, string name, float y, bool password)
-    {
-        GameObject g = Scenes.Make(name, dialog, typeof(MeshFilter), typeof(MeshRenderer), typeof(CCText), typeof(BoxCollider), typeof(GuiTextEntry));
-        g.transform.localPosition = new Vector3(0f, y, -0.5f);
-        g.transform.localScale = new Vector3(4f, 0.8f, 1f);
-        g.GetComponent<GuiTextEntry>().password = password;
-        return g.GetComponent<GuiTextEntry>();
-    }
-
-    static T Button<T>(GameObject parent, string name, float x) where T : PushButton
-    {
-        GameObject g = Scenes.Make(name, parent, typeof(T), typeof(BoxCollider));
-        g.transform.localPosition = new Vector3(x, -2.5f, -0.5f);
-        GameObject label = Scenes.Make("Label", g, typeof(MeshFilter), typeof(MeshRenderer));
-        label.renderer.sharedMaterial = new Material(Shader.Find("Diffuse"));
-        label.AddComponent<LocalizeText>();
-        return g.GetComponent<T>();
-    }
-
     static GameObject SmallDialog(string name)
     {
-        GameObject dialog = Engine.NewPrefab(name);
-        dialog.AddComponent<DialogController>();
-        Button<CloseDialogButton>(dialog, name + "Close", 0f);
+        GameObject dialog = PlayerSession.DialogPrefab(name);
+        PlayerSession.Button<CloseDialogButton>(dialog, name + "Close", 0f, -1f);
         return dialog;
     }
 
@@ -83,7 +61,7 @@ public class CloudTests
 
     static ParseLoginButton AddCloudButton()
     {
-        ParseLoginButton button = Button<ParseLoginButton>(PlayerSession.Find<MainMenuUI>().gameObject, "Cloud", 0f);
+        ParseLoginButton button = PlayerSession.Button<ParseLoginButton>(PlayerSession.Find<MainMenuUI>().gameObject, "Cloud", 7f, 3f);
         button.transform.position = new Vector3(7f, 3f, 0f);
         button.dialog = CloudDialogPrefab();
         button.create = true;
@@ -155,7 +133,9 @@ public class CloudTests
         Assert.Equal("coralfan1", ParseUser.CurrentUser.Username);
         Assert.True(GameDatabase.Instance.IsParseUser);
         Assert.Equal("coralfan1", GameDatabase.Instance.CurrentParseUser);
+        // The new account has no saved profile yet: the device's profile stays as it was.
         Assert.Equal("Player", GameDatabase.Instance.UserDB.GetStringValue("playername"));
+        Assert.Equal(1000f, Wallet.Instance.PurchasedCoins);
     }
 
     [Fact]
@@ -167,8 +147,10 @@ public class CloudTests
 
         cloud = StartDevice();
         LogIn(cloud, "coralfan2", "oyster7");
-        WaitForCloud(() => PlayerSession.Find<GameSaverParse>() != null && GameObject.Find("Connecting(Clone)") != null);
-        for (int i = 0; i < 30; i++) { Engine.RunFrames(1); System.Threading.Thread.Sleep(2); }
+        // The refusal reaches the dialog: the server error shows in place of "connecting".
+        WaitForCloud(() => GameObject.Find("ServerError(Clone)") != null);
+        Engine.RunFrames(1);
+        Assert.Null(GameObject.Find("Connecting(Clone)"));
 
         Assert.Null(ParseUser.CurrentUser);
         Assert.False(GameSaverParse.Instance.IsLoggedIn);
@@ -183,12 +165,13 @@ public class CloudTests
         WaitForCloud(DialogsClosed);
         Wallet.Instance.PurchasedCoins += 321;
         GameDatabase.Instance.UserDB.SetBoolValue(GameDatabase.GetLevelCompleteString(1, 2), true);
-        // The game saves every 15 s from its main loop; the account's copy goes to the cloud with each save.
+        // The account's copy goes to the cloud with each save. Another device takes it only when its save counter is 2 or
+        // more away from that device's own, hence a few saves.
         for (int i = 0; i < 3; i++)
         {
             PlayerSession.WaitForSave();
         }
-        WaitForCloud(() => ParseObject.GetQuery("hammerhead").WhereEqualTo("user", "coralfan3").FindAsync().Result.Any());
+        WaitForCloud(() => ParseObject.GetQuery("hammerhead").WhereEqualTo("user", "coralfan3").FindAsync().Result.Any());   // on the server
 
         // Another device: a new player logs in to the account and gets its profile.
         cloud = StartDevice();

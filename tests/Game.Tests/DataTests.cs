@@ -85,6 +85,8 @@ public class DataTests
     {
         Assert.Equal(KeyBuilder.ValidateResult.Invalid, KeyBuilder.IsKeyValid("unlock", "AAAA-BBBB-CCCC-DDDD"));
         Assert.Equal(KeyBuilder.ValidateResult.Invalid, KeyBuilder.IsKeyValid("unlock", ""));
+        // Reef items without a store key have an empty product ID: a full-length code must not hang on them.
+        Assert.Equal(KeyBuilder.ValidateResult.Invalid, KeyBuilder.IsKeyValid("", "AAAA-BBBB-CCCC-DDDD"));
     }
 
     [Fact]

@@ -66,6 +66,7 @@ public class LevelTests
     {
         data = data ?? Path.Combine(Path.GetTempPath(), "j12-" + Guid.NewGuid().ToString("N"));
         Program.Boot(data);
+        UnityEngine.Random.seed = 1;
         Engine.RunFrames(5);
         GameState.Instance.CurrentIsland = 1;
         GameState.Instance.CurrentLevel = level;
@@ -252,9 +253,11 @@ public class LevelTests
         int savedEggs = 0;
         while (save.GetStringValue("egg" + savedEggs, null) != null) savedEggs++;
         Assert.Equal(eggs, savedEggs);
-        Assert.NotEmpty(Array.FindAll((Egg[])UnityEngine.Object.FindObjectsOfType(typeof(Egg)), e => e.transform.parent != null && e.transform.parent.GetComponent<Enemy>() != null));
+        Assert.NotEmpty(Array.FindAll((Enemy[])UnityEngine.Object.FindObjectsOfType(typeof(Enemy)), e => e.eggs.Count > 0));
 
-        // The program starts again and the level is loaded: it goes on from the checkpoint.
+        // The player leaves (focus lost: the save is flushed); the program starts again and the level is loaded: it goes
+        // on from the checkpoint.
+        Engine.SetFocus(false);
         LoadLevel(1, data);
         Assert.True(EnemyController.Instance.IsGameRestored);
         Assert.True(LevelState.Instance.IsGameStarted);
@@ -264,5 +267,64 @@ public class LevelTests
         Assert.True(LevelState.Instance.GameTime >= time, LevelState.Instance.GameTime + " < " + time);
         Assert.Equal(eggs, LevelState.Instance.RemainingEggs);
         Assert.Equal(eggs, UnityEngine.Object.FindObjectsOfType(typeof(Egg)).Length);
+    }
+
+    /// <summary>Runs the level at the given game speed until it is over.</summary>
+    static void PlayToTheEnd(float speed)
+    {
+        GameState.Instance.GameSpeed = speed;
+        for (int i = 0; i < 4000 && !LevelState.Instance.IsGameDone; i++)
+        {
+            Engine.RunFrames(1);
+        }
+        Assert.True(LevelState.Instance.IsGameDone);
+        Engine.RunFrames(5);
+    }
+
+    static string Text(string name)
+    {
+        return GameObject.Find(name).GetComponent<CCText>().Text;
+    }
+
+    [Fact]
+    public void AWonLevelIsScoredMarkedCompleteWithItsStarsAndTheSelectMovesOn()
+    {
+        LoadLevel(1);
+        TapPad(1, "BuildOctopus");
+        TapPad(2, "BuildOctopus");
+        PlayToTheEnd(3f);
+
+        LevelState level = LevelState.Instance;
+        Assert.Equal(LevelState.WinState.Won, level.winState);
+        Assert.Equal("Congratulations", Text("Title"));
+        Assert.True(level.TotalPoints > 0);
+        Assert.Equal(level.EggsRemainingValue + level.CrabsKilledValue + level.SandDollarsRemainingValue + level.TowerValue, level.TotalPoints);
+        Assert.Equal(level.TotalPoints.ToString(), Text("Score"));
+        Assert.Equal(level.TotalPoints.ToString(), Text("HighScore"));
+        Assert.Equal(level.TotalPoints, GameDatabase.Instance.GetHighLevelScore(1, 1, GameState.PlayMode.Standard));
+        Assert.True(GameDatabase.Instance.UserDB.GetBoolValue(GameDatabase.GetLevelCompleteString(1, 1), false));
+        Assert.Null(GameDatabase.Instance.LevelSaveDB);
+        int stars = level.RemainingEggs == level.StartingEggs ? 3 : (level.RemainingEggs * 2 >= level.StartingEggs ? 2 : 1);
+
+        // Continue: the flag's stars are saved, the level select raises the flag and moves on to level 2.
+        Assert.Equal(string.Empty, Program.Tap("Continue"));
+        Engine.RunFrames(120);
+        Assert.Equal("SelectLevel", Application.loadedLevelName);
+        Assert.Equal(stars, GameDatabase.Instance.UserDB.GetIntValue(GameDatabase.GetLevelFlagString(1, 1), 0));
+        Transform flag = GameObject.Find("Level1_1").GetComponent<SelectLevel>().flag.transform;
+        Assert.Equal(5f, flag.localPosition.y, 3);
+        Assert.Equal(2, LevelSelectUI.Instance.CurrentLevel.LevelNumber);
+        Assert.Equal("Level 2", Text("ReefName"));
+
+        // Back to the main menu and to the level select again: the flag shows its stars.
+        Assert.Equal(string.Empty, Program.Tap("MainMenu"));
+        Engine.RunFrames(120);
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.Equal(string.Empty, Program.Tap("Play"));
+        Engine.RunFrames(120);
+        Assert.Equal("SelectLevel", Application.loadedLevelName + Program.Dump());
+        string[] flags = { null, "OneStarFlag", "TwoStarFlag", "ThreeStarFlag" };
+        Assert.Equal(flags[stars], GameObject.Find("Level1_1").GetComponent<SelectLevel>().flag.renderer.sharedMaterial.name);
+        Assert.Equal("Level 2", Text("ReefName"));
     }
 }

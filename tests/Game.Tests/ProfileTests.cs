@@ -134,7 +134,7 @@ static class PlayerSession
         return m;
     }
 
-    /// <summary>An object drawn with its own blank material, optionally with a quad of the given size.</summary>
+    /// <summary>An object drawn with its own blank material, at a point of its parent in front of it.</summary>
     public static GameObject Drawn(string name, GameObject parent, float x, float y, params Type[] components)
     {
         GameObject g = Scenes.Make(name, parent, typeof(MeshFilter), typeof(MeshRenderer));
@@ -486,6 +486,7 @@ public class ProfileTests
         PlayerSession.Tap(PlayerSession.Control<UserOptionCheckbox>(options, "Default3D"));
         PlayerSession.Slide(PlayerSession.Control<SliderBar>(options, "MouseSensitivity"), 0.8f);
         PlayerSession.Slide(PlayerSession.Control<SliderBar>(options, "Quality"), 0.2f);
+        UserPreferences.Instance.InputType = UserPreferences.InputStyle.RealTouch;   // no control of the code sets it
         PlayerSession.Tap(PlayerSession.Control<SaveUserOptions>(options, "SaveOptions"));
         PlayerSession.RunUntil(() => options == null);
         Assert.False(Screen.fullScreen);
@@ -506,6 +507,7 @@ public class ProfileTests
         Assert.False(GameDatabase.Instance.GetUserOption("showobjectives"));
         Assert.False(GameDatabase.Instance.GetUserOption("default3d"));
         Assert.Equal(0.8f, UserPreferences.Instance.MouseSensetivity, 2);
+        Assert.Equal(UserPreferences.InputStyle.RealTouch, UserPreferences.Instance.InputType);
         Assert.Equal(1, QualitySettings.GetQualityLevel());
         Assert.True(GameDatabase.Instance.GetUserOption("fullscreen"));
         Assert.True(ScreenManager.IsFullScreen);

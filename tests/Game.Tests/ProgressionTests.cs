@@ -272,6 +272,15 @@ public class ProgressionTests
         Assert.Equal("achSeaStarCollockedtitle", shown[1].title.textID);
         Assert.Equal(0.4f, shown[1].progressBar.Progress, 3);
         Assert.Equal("achSeaStarCollockedDesc", shown[1].description.textID);
+        // Each bar shows its picture unstretched: with caps as wide on the picture as on the bar, u follows x.
+        foreach (AchievementViewer bar in new[] { shown[0], shown[1] })
+        {
+            Mesh mesh = bar.progressBar.GetComponent<MeshFilter>().sharedMesh;
+            for (int i = 0; i < mesh.vertexCount; i++)
+            {
+                Assert.Equal(mesh.vertices[i].x, mesh.uv[i].x, 4);
+            }
+        }
 
         // No platform achievement screen: the button opens the game's own dialog.
         Assert.False(dialog.GetComponent<DialogController>().IsThisDialogOpen);

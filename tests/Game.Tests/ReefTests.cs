@@ -1,9 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>
 /// The main menu and the home reef, played through the player: a start on a data folder, taps on the menu's objects
@@ -11,9 +11,6 @@ using Xunit.Abstractions;
 /// </summary>
 public class ReefTests
 {
-    readonly ITestOutputHelper output;
-    public ReefTests(ITestOutputHelper output) { this.output = output; }
-
     // ---------------------------------------------------------------- the player at the keyboard
 
     static string NewFolder()
@@ -24,14 +21,18 @@ public class ReefTests
     /// <summary>A new start of the program on the folder, as a new process, up to the main menu.</summary>
     static void Start(string folder)
     {
-        // The game's static state (singletons, the reef catalogue it writes lock flags into) belongs to the process.
+        // The old process ends first (its objects' OnDisable still reach the old singletons, as reef items saving
+        // themselves do); the game's static state (singletons, the reef catalogue it writes lock flags into) goes with it.
+        Engine.Reset();
         Assembly game = typeof(GameDatabase).Assembly;
         foreach (Type t in game.GetTypes())
         {
             if (t.ContainsGenericParameters) continue;
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (!f.IsLiteral && !f.IsInitOnly && !f.Name.Contains("<") && f.FieldType.Assembly == game && !f.FieldType.IsValueType) f.SetValue(null, null);
+                if (f.IsLiteral || f.IsInitOnly || f.Name.Contains("<")) continue;
+                if (f.FieldType.Assembly == game && !f.FieldType.IsValueType) f.SetValue(null, null);
+                else if (f.FieldType.IsPrimitive) f.SetValue(null, Activator.CreateInstance(f.FieldType));
             }
         }
         Program.Boot(folder);
@@ -54,6 +55,13 @@ public class ReefTests
         foreach (GameObject g in (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
             if (g.name == name && g.activeInHierarchy) return g;
         return null;
+    }
+
+    /// <summary>True once there is such an object and its dialog has finished opening.</summary>
+    static bool Shown<T>() where T : Component
+    {
+        T c = Find<T>();
+        return c != null && Open(DialogController.GetParentDialog(c.gameObject));
     }
 
     static bool Open(DialogController d)
@@ -110,8 +118,6 @@ public class ReefTests
         Engine.RunFrames(1);
     }
 
-    static Action<string> Log;
-
     /// <summary>The screen point where the reef camera shows the object.</summary>
     static Vector3 OnReef(GameObject g)
     {
@@ -136,6 +142,13 @@ public class ReefTests
         Engine.RunFrames(1);
     }
 
+    /// <summary>A finger's tap on a button of the screen, once it is there.</summary>
+    static void TouchButton(string name)
+    {
+        RunUntil(() => Named(name) != null && (DialogController.GetParentDialog(Named(name)) == null || Open(DialogController.GetParentDialog(Named(name)))));
+        TouchTap(Screen(Named(name).collider.bounds.center));
+    }
+
     static void TouchDrag(Vector3 from, Vector3 to)
     {
         Finger(from, TouchPhase.Began, true);
@@ -158,7 +171,7 @@ public class ReefTests
     /// <summary>Build mode with the build page open and every build button loaded.</summary>
     static void EnterBuildMode()
     {
-        RunUntil(() => BuildButton("BlacktipReefShark") != null);
+        RunUntil(() => BuildButton("BlacktipReefShark") != null && MainMenuUI.Instance.CanToggle);
         Tap("Build");
         RunUntil(() => Open(MainMenuUI.Instance.buildDialog) && GuiManager.Instance.InteractionMode == GuiManager.UIInteractionMode.GameInteraction);
     }
@@ -181,30 +194,260 @@ public class ReefTests
         return ReefBuilder.Instance.CurrentSelectedObject;
     }
 
-    [Fact]
-    public void Scratch()
+    /// <summary>Waits until the game database has written its changes to the data folder.</summary>
+    static void Flush()
     {
-        Log = output.WriteLine;
+        GameDatabase.Instance.Save(true);
+        RunUntil(() => !GameDatabase.Instance.IsDirty, 900);
+    }
+
+    /// <summary>The player chooses the touch style (a touch device's input) and starts again with it.</summary>
+    static void UseTouch(string folder)
+    {
+        UserPreferences.Instance.InputType = UserPreferences.InputStyle.RealTouch;
+        Flush();
+        Start(folder);
+        EnterBuildMode();
+    }
+
+    /// <summary>A right click lets go of the selected item (which saves it if it was changed).</summary>
+    static void Deselect()
+    {
+        Engine.SetMouseButton(1, true);
+        Engine.RunFrames(1);
+        Engine.SetMouseButton(1, false);
+        Engine.RunFrames(1);
+    }
+
+    static ReefBuildObject[] Placed()
+    {
+        return (ReefBuildObject[])UnityEngine.Object.FindObjectsOfType(typeof(ReefBuildObject));
+    }
+
+    static int CatalogueItems()
+    {
+        int n = 0;
+        for (int t = 0; t < ReefItemData.DB.NumSubDB; t++) n += ReefItemData.DB.GetSubDB(t).NumSubDB;
+        return n;
+    }
+
+    // ---------------------------------------------------------------- job 1: the main menu
+
+    [Fact]
+    public void MainMenuWelcomesOnceSelectsATabLoadsTheBuildButtonsAndPlayGoesToLevelSelect()
+    {
+        string folder = NewFolder();
+        Start(folder);
+        RunUntil(() => Find<CloseWelcomeScreen>() != null);
+        Tap("OK");
+        RunUntil(() => Shown<CreateProfileButton>());
+        Tap("Cancel");
+        Assert.Equal(1, BuildTab.Instance.CurrentTab);
+        RunUntil(() => ((ReefBuilderPushButton[])UnityEngine.Object.FindObjectsOfType(typeof(ReefBuilderPushButton))).Length == CatalogueItems());
+
+        Flush();
+        Start(folder);
+        Engine.RunFrames(30);
+        Assert.Null(Find<CloseWelcomeScreen>());
+        RunUntil(() => MainMenuUI.Instance.CanToggle);
+        Tap("Play");
+        RunUntil(() => Application.loadedLevelName == "SelectLevel");
+    }
+
+    [Fact]
+    public void AfterTwoIdleMinutesTheScreenSaverNotifiesAndHidesTheMenuUntilTheMouseMoves()
+    {
+        Start(NewFolder());
+        DismissWelcome();
+        Vector3 barShown = MainMenuUI.Instance.currentNormalButtonBar.transform.localPosition;
+        Engine.FrameStep = 0.5f;
+        Engine.RunFrames(200);
+        Assert.True(MainMenuUI.Instance.IsShown);
+        Engine.RunFrames(60);
+        Assert.False(MainMenuUI.Instance.IsShown);
+        Assert.Equal("Screen saver", NotificationDialogController.Instance.titleText.Text);
+        Assert.True(MainMenuUI.Instance.currentNormalButtonBar.transform.localPosition.y < barShown.y - 2f);
+
+        Engine.SetMousePosition(new Vector3(100f, 100f, 0f));
+        Engine.RunFrames(10);
+        Assert.True(MainMenuUI.Instance.IsShown);
+        Assert.Equal(barShown, MainMenuUI.Instance.currentNormalButtonBar.transform.localPosition);
+    }
+
+    [Fact]
+    public void EscapeOpensTheEscMenuOnlyWhenNoModalDialogIsUpAndItsQuitEndsTheGame()
+    {
+        Start(NewFolder());
+        RunUntil(() => Shown<CloseWelcomeScreen>());
+        Program.Execute("key Escape");
+        Engine.RunFrames(5);
+        Assert.Null(Named("EscMenu(Clone)"));
+
+        DismissWelcome();
+        Program.Execute("key Escape");
+        Tap("Quit");
+        Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void PlayGoesToTheBuyWallWhenTheGameSaysSoAndExitQuits()
+    {
+        Start(NewFolder());
+        DismissWelcome();
+        Config.Instance.DB.SetBoolValue("ShowBuyWall", true);
+        GameDatabase.Instance.IsShowBuyWall = true;
+        RunUntil(() => MainMenuUI.Instance.CanToggle);
+        Tap("Play");
+        RunUntil(() => Application.loadedLevelName == "BuyWall");
+
+        Start(NewFolder());
+        DismissWelcome();
+        Tap("Exit");
+        Assert.True(Engine.QuitRequested);
+    }
+
+    // ---------------------------------------------------------------- job 2: building the home reef
+
+    [Fact]
+    public void BuildModeListsTheCatalogueAndAnItemDraggedOntoTheReefIsPaidForSavedAndRebuilt()
+    {
+        string folder = NewFolder();
+        Start(folder);
+        DismissWelcome();
+        EnterBuildMode();
+        Assert.True(BuildScreenInputHandler.Instance.BuildMode);
+        SwitchTab(5);
+        Assert.Equal(new[] { "Blacktip Reef Shark", "Green Sea Turtle", "Spotted Eagle Ray", "Stingray" },
+            Array.ConvertAll(MainMenuUI.Instance.buildTabAligns[5].gameObjects, g => g.GetComponent<ReefBuilderPushButton>().nameText.Text).OrderBy(n => n).ToArray());
+
+        GameObject barrel = Place("Barrel", ReefSpot);
+        Assert.NotNull(barrel);
+        Assert.Equal(900f, Wallet.Instance.PurchasedCoins);
+        Vector3 at = barrel.transform.position;
+        Assert.InRange(at.x, Scenes.Reef.x - 50f, Scenes.Reef.x + 50f);
+
+        Tap("ExitBuild");
+        Assert.False(BuildScreenInputHandler.Instance.BuildMode);
+        Flush();
+        Start(folder);
+        RunUntil(() => Placed().Length == 1);
+        Assert.Equal("d0", Placed()[0].Key);
+        Assert.Equal(at, Placed()[0].transform.position);
+        Assert.Equal(900f, Wallet.Instance.PurchasedCoins);
+    }
+
+    [Fact]
+    public void PremiumOnlyAndPurchaseGatedItemsStayLockedShowTheirLabelAndCannotBeTakenOut()
+    {
         Start(NewFolder());
         DismissWelcome();
         EnterBuildMode();
-        foreach (RaycastHit h in Physics.RaycastAll(CameraUI.Instance.camera.ScreenPointToRay(ReefSpot))) output.WriteLine("ui hit " + h.collider.name + " " + h.point);
-        Camera c = CameraWorld.ActiveWorldCamera.camera;
-        output.WriteLine("cam " + c.transform.position + " fwd " + c.transform.forward + " rig " + c.transform.parent.position);
-        foreach (RaycastHit h in Physics.RaycastAll(c.ScreenPointToRay(ReefSpot))) output.WriteLine("world hit " + h.collider.name + " " + h.point + " layer " + h.collider.gameObject.layer);
-        float coins = Wallet.Instance.PurchasedCoins;
-        GameObject barrel = Place("Barrel", ReefSpot);
-        output.WriteLine("coins " + coins + " -> " + Wallet.Instance.PurchasedCoins + " placed " + barrel + " at " + (barrel != null ? barrel.transform.position.ToString() : ""));
-        Engine.SetMouseButton(1, true); Engine.RunFrames(1); Engine.SetMouseButton(1, false); Engine.RunFrames(2);
-        output.WriteLine("after deselect sel " + ReefBuilder.Instance.CurrentSelectedObject + " reefdb " + GameDatabase.Instance.CurrentReefDB.NumSubDB + " layer " + barrel.layer);
-        UserPreferences.Instance.InputType = UserPreferences.InputStyle.RealTouch;
+        foreach (string name in new[] { "BlacktipReefShark", "TubeSponge", "DamselAzure" })
+        {
+            ReefBuilderPushButton button = BuildButton(name);
+            SwitchTab(button.tab);
+            Assert.True(button.Locked, name);
+            Assert.False(button.IsActive, name);
+            Drag(ScreenOf(button), ReefSpot);
+            Engine.RunFrames(2);
+            Assert.Empty(Placed());
+            Assert.Equal(1000f, Wallet.Instance.PurchasedCoins);
+        }
+        // The premium label shows on a premium item, not on one that is found in the levels.
+        SwitchTab(5);
+        Assert.True(BuildButton("BlacktipReefShark").premiumText.renderer.enabled);
+        SwitchTab(0);
+        Assert.True(BuildButton("ShipsWheel").findText.renderer.enabled);
+        Assert.False(BuildButton("ShipsWheel").premiumText.renderer.enabled);
+    }
+
+    [Fact]
+    public void PlacingIsRefusedWithoutFundsAndTakesFromTheInventoryBeforeTheWallet()
+    {
+        Start(NewFolder());
+        DismissWelcome();
+        EnterBuildMode();
+        Wallet.Instance.PurchasedCoins = 99f;
+        MainMenuUI.Instance.UpdateBuildButtons();
+        Assert.False(BuildButton("Barrel").IsActive);
+        Assert.Null(Place("Barrel", ReefSpot));
+        Assert.Empty(Placed());
+        Assert.Equal(99f, Wallet.Instance.PurchasedCoins);
+
+        GameDatabase.Instance.AddReefItem("d", "0", 1);
+        MainMenuUI.Instance.UpdateBuildButtons();
+        Assert.Equal("x1", BuildButton("Barrel").costText.Text);
+        Assert.NotNull(Place("Barrel", ReefSpot));
+        Assert.Equal(99f, Wallet.Instance.PurchasedCoins);
+        Assert.Equal(0, GameDatabase.Instance.ReefItemCount("d", "0"));
+    }
+
+    [Fact]
+    public void ADropOverTheBuildPageIsCancelledWithoutCharge()
+    {
+        Start(NewFolder());
+        DismissWelcome();
+        EnterBuildMode();
+        ReefBuilderPushButton button = BuildButton("Vase");
+        Drag(ScreenOf(button), Screen(GameObject.Find("ExitBuild").collider.bounds.center));
         Engine.RunFrames(2);
-        TouchTap(OnReef(barrel));
-        output.WriteLine("after touch sel " + ReefBuilder.Instance.CurrentSelectedObject + " cursor " + MainMenuUI.Instance.selectionCursor.activeSelf);
+        Assert.Empty(Placed());
+        Assert.Null(ReefBuilder.Instance.CurrentDragObject);
+        Assert.Equal(1000f, Wallet.Instance.PurchasedCoins);
+    }
+
+    [Fact]
+    public void APlacedItemIsSelectedMovedRotatedAndSoldForHalfItsPriceAfterTheConfirmation()
+    {
+        string folder = NewFolder();
+        Start(folder);
+        DismissWelcome();
+        EnterBuildMode();
+        Place("StatueTorso", ReefSpot);
+        Assert.Equal(700f, Wallet.Instance.PurchasedCoins);
+        Deselect();
+        UseTouch(folder);
+        RunUntil(() => Placed().Length == 1);
+        GameObject statue = Placed()[0].gameObject;
+
+        TouchTap(OnReef(statue));
+        Assert.Equal(statue, ReefBuilder.Instance.CurrentSelectedObject);
+        Assert.True(MainMenuUI.Instance.selectionCursor.activeSelf);
         Engine.RunFrames(60);
-        Vector3 before = barrel.transform.position;
-        TouchDrag(OnReef(barrel), OnReef(barrel) + new Vector3(-150f, 0f, 0f));
+        Vector3 from = statue.transform.position;
+        TouchDrag(OnReef(statue), OnReef(statue) + new Vector3(0f, -120f, 0f));
+        Assert.NotNull(statue);
+        Assert.True((statue.transform.position - from).magnitude > 1f);
+        Assert.Equal(700f, Wallet.Instance.PurchasedCoins);
+
+        float turned = statue.GetComponent<ReefBuildObject>().Rotation;
+        TouchButton("RotateClockwise");
+        Assert.NotEqual(turned, statue.GetComponent<ReefBuildObject>().Rotation);
+        Vector3 moved = statue.transform.position;
+        Quaternion rotation = statue.transform.rotation;
+
+        // Saved when let go, and rebuilt where it was left.
+        Deselect();
+        Assert.Null(ReefBuilder.Instance.CurrentSelectedObject);
+        Flush();
+        Start(folder);
+        EnterBuildMode();
+        RunUntil(() => Placed().Length == 1);
+        statue = Placed()[0].gameObject;
+        Assert.True((statue.transform.position - moved).magnitude < 0.01f);
+        Assert.True(Quaternion.Angle(statue.transform.rotation, rotation) < 0.1f);
+
+        TouchTap(OnReef(statue));
+        Assert.Equal(statue, ReefBuilder.Instance.CurrentSelectedObject);
+        TouchButton("Sell");
+        TouchButton("Deny");
+        Assert.NotNull(statue);
+        Assert.Equal(700f, Wallet.Instance.PurchasedCoins);
+        TouchButton("Sell");
+        TouchButton("Confirm");
         Engine.RunFrames(2);
-        output.WriteLine("moved " + before + " -> " + (barrel == null ? "gone" : barrel.transform.position.ToString()) + " sel " + ReefBuilder.Instance.CurrentSelectedObject);
+        Assert.Null(statue);
+        Assert.Equal(850f, Wallet.Instance.PurchasedCoins);
+        Assert.Equal(0, GameDatabase.Instance.CurrentReefDB.NumSubDB);
     }
 }

@@ -6,8 +6,11 @@ using Xunit;
 
 // Ads and the small screens: video buttons and tips without a ready video, screen saver mode, links, more games,
 // quit, and the trailer scene.
-public class ScreenTests
+public class ScreenTests : IDisposable
 {
+    // Settings changed here are not left to the next tests.
+    public void Dispose() { UiRig.ResetStatics(); }
+
     [Fact]
     public void WithoutAReadyVideoTheVideoButtonAndTipAreGone()
     {
@@ -21,7 +24,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void LinkButtonsOpenTheirAddressAndHideWithoutOne()
+    public void LinkButtonsOpenTheirAddressOrHideAndTheQuitButtonQuits()
     {
         UiRig.Start();
         Config.Instance.DB.SetStringValue("FacebookURL", "https://social.example/reef");
@@ -29,6 +32,7 @@ public class ScreenTests
         page.ConfigURL = "FacebookURL";
         OpenURLButton none = UiRig.Button<OpenURLButton>("Twitter", null, 2f, 0f);
         none.ConfigURL = "twitterURL";
+        QuitGameButton quit = UiRig.Button<QuitGameButton>("Quit", null, -2f, 0f);
         Engine.RunFrames(2);
         Assert.False(none.gameObject.activeSelf);
 
@@ -44,6 +48,9 @@ public class ScreenTests
             Console.SetOut(console);
         }
         Assert.Contains("Application.OpenURL: https://social.example/reef", log.ToString());
+        Assert.False(Engine.QuitRequested);
+        UiRig.Tap(quit.gameObject);
+        Assert.True(Engine.QuitRequested);
     }
 
     [Fact]
@@ -67,16 +74,6 @@ public class ScreenTests
         Assert.True(Screen.fullScreen);
         Assert.False(menu.activeSelf);
         UiRig.Key(KeyCode.Space);
-        Assert.True(Engine.QuitRequested);
-    }
-
-    [Fact]
-    public void QuitButtonQuits()
-    {
-        UiRig.Start();
-        QuitGameButton quit = UiRig.Button<QuitGameButton>("Quit", null, 0f, 0f);
-        Engine.RunFrames(1);
-        UiRig.Tap(quit.gameObject);
         Assert.True(Engine.QuitRequested);
     }
 

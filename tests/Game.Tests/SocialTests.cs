@@ -1,10 +1,14 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
 // Social: the game's log-in button, friend list, invite and post, through the social stand-in as the player registers it.
-public class SocialTests
+public class SocialTests : IDisposable
 {
+    // Settings changed here are not left to the next tests.
+    public void Dispose() { UiRig.ResetStatics(); }
+
     const string Network =
         "user { id = \"1001\" name = \"Ann\" male = false score = 1200 }\n" +
         "friends\n{\n" +

@@ -12,14 +12,7 @@ static class UiRig
     /// </summary>
     public static GuiManager Start()
     {
-        foreach (Type t in typeof(GameState).Assembly.GetTypes())
-        {
-            if (t.ContainsGenericParameters) continue;
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == t) f.SetValue(null, null);
-            }
-        }
+        ResetStatics();
         Engine.Reset();
         string data = Path.Combine(Path.GetTempPath(), "j15-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
@@ -31,6 +24,19 @@ static class UiRig
         cam.camera.orthographicSize = 5f;
         cam.camera.depth = 10f;
         return cam.GetComponent<GuiManager>();
+    }
+
+    /// <summary>Forgets the game's singletons (settings, language, social state, ...), as a new process would.</summary>
+    public static void ResetStatics()
+    {
+        foreach (Type t in typeof(GameState).Assembly.GetTypes())
+        {
+            if (t.ContainsGenericParameters) continue;
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == t) f.SetValue(null, null);
+            }
+        }
     }
 
     public static GameObject Make(string name, GameObject parent, params Type[] components)
