@@ -77,7 +77,8 @@ public class ProgressBarMesh : SpriteRender
                 if (middleWidth > 1f)
                     middleWidth = 1f;
                 
-                Rect uv2 = new Rect(endPieceUVWidth, 0, (1 - endPieceUVWidth * 2) * middleWidth, 1);
+                // AddSprite reads the rect's width and height as its right and top edges.
+                Rect uv2 = new Rect(endPieceUVWidth, 0, endPieceUVWidth + (1 - endPieceUVWidth * 2) * middleWidth, 1);
                 AddSprite(endPieceWidth, -.5f, endPieceWidth + remainder * middleWidth, .5f, 0, ref uv2);
             }
             // The right cap starts at 1 - endPieceWidth and fills only after progress passes 0.9
@@ -89,7 +90,7 @@ public class ProgressBarMesh : SpriteRender
                 if (rightPiece > 1)
                     rightPiece = 1;
                 
-                Rect uv3 = new Rect(1 - endPieceUVWidth, 0, endPieceUVWidth, 1);
+                Rect uv3 = new Rect(1 - endPieceUVWidth, 0, 1, 1);
                 
                 float rightStart = 1 - endPieceWidth;
                 

@@ -306,8 +306,17 @@ public class LevelTests
         Assert.Null(GameDatabase.Instance.LevelSaveDB);
         int stars = level.RemainingEggs == level.StartingEggs ? 3 : (level.RemainingEggs * 2 >= level.StartingEggs ? 2 : 1);
 
-        // Continue: the flag's stars are saved, the level select raises the flag and moves on to level 2.
-        Assert.Equal(string.Empty, Program.Tap("Continue"));
+        // Keep Searching: the end screen goes, the level stays open for the search.
+        Assert.Equal(string.Empty, Program.Tap("KeepSearching"));
+        Engine.RunFrames(5);
+        Assert.Equal(LevelState.State.SearchingReef, level.state);
+        Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(EndGameUI)));
+
+        // Leaving through the pause menu: the flag's stars are saved, the level select raises the flag and moves on to
+        // level 2.
+        Assert.Equal(string.Empty, Program.Tap("Pause"));
+        Engine.RunFrames(30);
+        Assert.Equal(string.Empty, Program.Tap("Quit"));
         Engine.RunFrames(120);
         Assert.Equal("SelectLevel", Application.loadedLevelName);
         Assert.Equal(stars, GameDatabase.Instance.UserDB.GetIntValue(GameDatabase.GetLevelFlagString(1, 1), 0));
@@ -316,15 +325,43 @@ public class LevelTests
         Assert.Equal(2, LevelSelectUI.Instance.CurrentLevel.LevelNumber);
         Assert.Equal("Level 2", Text("ReefName"));
 
-        // Back to the main menu and to the level select again: the flag shows its stars.
+        // Back to the main menu (its first-start welcome and profile) and to the level select again: the flag shows its
+        // stars.
         Assert.Equal(string.Empty, Program.Tap("MainMenu"));
         Engine.RunFrames(120);
         Assert.Equal("MainMenu", Application.loadedLevelName);
-        Assert.Equal(string.Empty, Program.Tap("Play"));
-        Engine.RunFrames(120);
-        Assert.Equal("SelectLevel", Application.loadedLevelName + Program.Dump());
+        foreach (string button in new[] { "OK", "CreateProfile", "Play" })
+        {
+            Assert.Equal(string.Empty, Program.Tap(button));
+            Engine.RunFrames(60);
+        }
+        Engine.RunFrames(60);
+        Assert.Equal("SelectLevel", Application.loadedLevelName);
         string[] flags = { null, "OneStarFlag", "TwoStarFlag", "ThreeStarFlag" };
         Assert.Equal(flags[stars], GameObject.Find("Level1_1").GetComponent<SelectLevel>().flag.renderer.sharedMaterial.name);
         Assert.Equal("Level 2", Text("ReefName"));
+    }
+
+    [Fact]
+    public void ALostLevelIsNotCompleteAndItsReplayStartsItAfresh()
+    {
+        LoadLevel(1);
+        TapPad(4, "BuildGrouper");
+        PlayToTheEnd(3f);
+
+        Assert.Equal(LevelState.WinState.Lost, LevelState.Instance.winState);
+        Assert.Equal(0, LevelState.Instance.RemainingEggs);
+        Assert.Equal("Try Again", Text("Title"));
+        Assert.Null(GameObject.Find("Next"));
+        Assert.False(GameDatabase.Instance.UserDB.GetBoolValue(GameDatabase.GetLevelCompleteString(1, 1), false));
+        Assert.Null(GameDatabase.Instance.LevelSaveDB);
+
+        Assert.Equal(string.Empty, Program.Tap("Replay"));
+        Engine.RunFrames(60);
+        Assert.Equal("Island1Level1", Application.loadedLevelName);
+        Assert.False(LevelState.Instance.IsGameStarted);
+        Assert.Equal(10, LevelState.Instance.RemainingEggs);
+        Assert.Equal(500f, Wallet.Instance.InGameCoins);
+        Assert.Null(Pad(4).CurrentTower);
     }
 }

@@ -272,6 +272,7 @@ public class ProgressionTests
         Assert.Equal("achSeaStarCollockedtitle", shown[1].title.textID);
         Assert.Equal(0.4f, shown[1].progressBar.Progress, 3);
         Assert.Equal("achSeaStarCollockedDesc", shown[1].description.textID);
+        Assert.Equal("12/30", shown[1].progressCounter.Text);
         // Each bar shows its picture unstretched: with caps as wide on the picture as on the bar, u follows x.
         foreach (AchievementViewer bar in new[] { shown[0], shown[1] })
         {

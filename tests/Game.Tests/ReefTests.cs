@@ -416,7 +416,7 @@ public class ReefTests
         Engine.RunFrames(60);
         Vector3 from = statue.transform.position;
         TouchDrag(OnReef(statue), OnReef(statue) + new Vector3(0f, -120f, 0f));
-        Assert.NotNull(statue);
+        Assert.True(statue != null);
         Assert.True((statue.transform.position - from).magnitude > 1f);
         Assert.Equal(700f, Wallet.Instance.PurchasedCoins);
 
@@ -441,12 +441,12 @@ public class ReefTests
         Assert.Equal(statue, ReefBuilder.Instance.CurrentSelectedObject);
         TouchButton("Sell");
         TouchButton("Deny");
-        Assert.NotNull(statue);
+        Assert.True(statue != null);
         Assert.Equal(700f, Wallet.Instance.PurchasedCoins);
         TouchButton("Sell");
         TouchButton("Confirm");
         Engine.RunFrames(2);
-        Assert.Null(statue);
+        Assert.True(statue == null);
         Assert.Equal(850f, Wallet.Instance.PurchasedCoins);
         Assert.Equal(0, GameDatabase.Instance.CurrentReefDB.NumSubDB);
     }

@@ -39,6 +39,7 @@ public class TextTests
         // No saved choice: the system language, which off Windows is none, so English.
         Assert.Equal(Localize.SupportedLanguages.English, Localize.Instance.CurrentLanguage);
         Assert.Equal("Grouper II", Localize.GetString("Grouper2Name"));
+        Assert.Equal("Yellow Tang", Localize.GetString("ri_yellowtang"));
 
         PlayerPrefs.SetString("Language", "fr");
         Assert.Equal(Localize.SupportedLanguages.French, Localize.Instance.GetSystemLanguage());
