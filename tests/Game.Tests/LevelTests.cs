@@ -62,7 +62,7 @@ public class LevelTests
     // ---------------------------------------------------------------- playing a level (issue 12)
 
     /// <summary>A new start of the program, then the level loaded as the level select does it (island and level set first).</summary>
-    static string LoadLevel(int level, string data = null)
+    static string LoadLevel(int level, string data = null, GameState.PlayMode mode = GameState.PlayMode.Standard)
     {
         data = data ?? Path.Combine(Path.GetTempPath(), "j12-" + Guid.NewGuid().ToString("N"));
         Program.Boot(data);
@@ -70,6 +70,7 @@ public class LevelTests
         Engine.RunFrames(5);
         GameState.Instance.CurrentIsland = 1;
         GameState.Instance.CurrentLevel = level;
+        GameState.Instance.CurrentPlayMode = mode;
         Application.LoadLevel("Island1Level" + level);
         Engine.RunFrames(60);
         Assert.Equal("Island1Level" + level, Application.loadedLevelName);
@@ -363,5 +364,122 @@ public class LevelTests
         Assert.Equal(10, LevelState.Instance.RemainingEggs);
         Assert.Equal(500f, Wallet.Instance.InGameCoins);
         Assert.Null(Pad(4).CurrentTower);
+    }
+
+    [Fact]
+    public void ThePauseButtonEscapeOrFocusLossPauseTheLevelUntilResumed()
+    {
+        LoadLevel(1);
+        // The pause menu GameState opens on focus loss (the splash scene's GameState should hold it).
+        GameState.Instance.gamePausePrefab = UserInterface.Instance.EscMenuPrefab;
+        TapPad(4, "BuildGrouper", 30);
+
+        foreach (string how in new[] { "button", "Escape", "focus" })
+        {
+            if (how == "button") Assert.Equal(string.Empty, Program.Tap("Pause"));
+            if (how == "Escape") Program.Execute("key Escape");
+            if (how == "focus") Engine.SetFocus(false);
+            Engine.RunFrames(10);
+            float time = LevelState.Instance.GameTime;
+            Engine.RunFrames(30);
+            Assert.True(GameState.Instance.PauseGame, how);
+            Assert.Equal(time, LevelState.Instance.GameTime);
+            Assert.NotNull(GameObject.Find("PauseMenu(Clone)"));
+
+            if (how == "focus") Engine.SetFocus(true);
+            Assert.Equal(string.Empty, Program.Tap("Resume"));
+            Engine.RunFrames(30);
+            Assert.False(GameState.Instance.PauseGame, how);
+            Assert.Null(GameObject.Find("PauseMenu(Clone)"));
+            Assert.True(LevelState.Instance.GameTime > time);
+        }
+    }
+
+    /// <summary>Runs frames until a crab carries an egg, then kills it (as a tower's hit would) and returns the egg.</summary>
+    static Egg KillACrabCarryingAnEgg()
+    {
+        Enemy carrier = null;
+        for (int i = 0; i < 3000 && carrier == null; i++)
+        {
+            Engine.RunFrames(1);
+            carrier = Array.Find((Enemy[])UnityEngine.Object.FindObjectsOfType(typeof(Enemy)), e => e.eggs != null && e.eggs.Count > 0 && e.state == Enemy.enemyState.Moving);
+        }
+        Egg egg = carrier.eggs[0].GetComponent<Egg>();
+        carrier.DealDamage(1000);
+        Engine.RunFrames(2);
+        return egg;
+    }
+
+    [Fact]
+    public void PlayModesBeyondTheStandardStayLockedAndSlackTideLetsDroppedEggsRest()
+    {
+        LoadLevel(1);
+        Application.LoadLevel("SelectLevel");
+        Engine.RunFrames(60);
+
+        // Not premium: Davy Jones stays locked (its icon shows it) and the mode stays Standard.
+        Assert.False(GameDatabase.Instance.IsGamePremium);
+        Assert.Equal("Locked", GameObject.Find("ModeDavyJones").transform.Find("Icon").renderer.sharedMaterial.name);
+        Assert.Equal(string.Empty, Program.Tap("ModeDavyJones"));
+        Assert.Equal(GameState.PlayMode.Standard, GameState.Instance.CurrentPlayMode);
+
+        // Slack Tide: an egg dropped by a crab beaten on its way rests where it fell.
+        Assert.Equal(string.Empty, Program.Tap("SlackTide"));
+        Assert.True(GameState.Instance.IsSlackTide);
+        Assert.Equal(string.Empty, Program.Tap("Play"));
+        Engine.RunFrames(120);
+        Assert.Equal("Island1Level1", Application.loadedLevelName);
+        TapPad(4, "BuildGrouper");
+        GameState.Instance.GameSpeed = 3f;
+        Egg egg = KillACrabCarryingAnEgg();
+        Vector3 fell = egg.transform.position;
+        Engine.RunFrames(15);
+        Assert.Equal(FishBehavior.State.Rest, egg.GetComponent<FishBehavior>().state);
+        Assert.Equal(fell, egg.transform.position);
+    }
+
+    [Fact]
+    public void WithoutSlackTideADroppedEggFloatsHome()
+    {
+        LoadLevel(1);
+        TapPad(4, "BuildGrouper");
+        GameState.Instance.GameSpeed = 3f;
+        Egg egg = KillACrabCarryingAnEgg();
+        Vector3 fell = egg.transform.position;
+        Engine.RunFrames(15);
+        Assert.NotEqual(FishBehavior.State.Rest, egg.GetComponent<FishBehavior>().state);
+        Assert.True(Vector3.Distance(fell, egg.transform.position) > 1f);
+    }
+
+    [Fact]
+    public void EachPlayModeChangesTheLevelAsTheCodeReadsIt()
+    {
+        // Secure the Booty: the wallet starts with a quarter of the waves' coins (level 1: 390) on top of the level's
+        // shells, and a beaten crab pays nothing.
+        LoadLevel(1, null, GameState.PlayMode.SecureBooty);
+        Assert.Equal(390 * 0.25f + 500, Wallet.Instance.InGameCoins);
+        TapPad(4, "BuildGrouper");
+        float shells = Wallet.Instance.InGameCoins;
+        KillACrabCarryingAnEgg();
+        Assert.Equal(shells, Wallet.Instance.InGameCoins);
+
+        // Rough Seas: crabs are a tenth tougher (a box crab's 10 becomes 11).
+        LoadLevel(1, null, GameState.PlayMode.RoughSeas);
+        TapPad(4, "BuildGrouper");
+        Enemy crab = null;
+        for (int i = 0; i < 900 && crab == null; i++)
+        {
+            Engine.RunFrames(1);
+            crab = (Enemy)UnityEngine.Object.FindObjectOfType(typeof(Enemy));
+        }
+        Assert.Equal(11, crab.baseHealth);
+
+        // Green Seas: a built fish can't be upgraded.
+        LoadLevel(1, null, GameState.PlayMode.GreenSeas);
+        TapPad(0, "BuildGrouper", 250);
+        Assert.Equal(Tower.TowerState.Ready, Pad(0).CurrentTower.state);
+        Assert.False(Pad(0).CanUpgradeTower());
+        TapPad(0, "Upgrade", 30);
+        Assert.Equal(1, Pad(0).TowerStage);
     }
 }

@@ -321,7 +321,7 @@ public class ReefTests
             Array.ConvertAll(MainMenuUI.Instance.buildTabAligns[5].gameObjects, g => g.GetComponent<ReefBuilderPushButton>().nameText.Text).OrderBy(n => n).ToArray());
 
         GameObject barrel = Place("Barrel", ReefSpot);
-        Assert.NotNull(barrel);
+        Assert.True(barrel != null);
         Assert.Equal(900f, Wallet.Instance.PurchasedCoins);
         Vector3 at = barrel.transform.position;
         Assert.InRange(at.x, Scenes.Reef.x - 50f, Scenes.Reef.x + 50f);
@@ -370,14 +370,14 @@ public class ReefTests
         Wallet.Instance.PurchasedCoins = 99f;
         MainMenuUI.Instance.UpdateBuildButtons();
         Assert.False(BuildButton("Barrel").IsActive);
-        Assert.Null(Place("Barrel", ReefSpot));
+        Assert.True(Place("Barrel", ReefSpot) == null);
         Assert.Empty(Placed());
         Assert.Equal(99f, Wallet.Instance.PurchasedCoins);
 
         GameDatabase.Instance.AddReefItem("d", "0", 1);
         MainMenuUI.Instance.UpdateBuildButtons();
         Assert.Equal("x1", BuildButton("Barrel").costText.Text);
-        Assert.NotNull(Place("Barrel", ReefSpot));
+        Assert.True(Place("Barrel", ReefSpot) != null);
         Assert.Equal(99f, Wallet.Instance.PurchasedCoins);
         Assert.Equal(0, GameDatabase.Instance.ReefItemCount("d", "0"));
     }
@@ -392,7 +392,7 @@ public class ReefTests
         Drag(ScreenOf(button), Screen(GameObject.Find("ExitBuild").collider.bounds.center));
         Engine.RunFrames(2);
         Assert.Empty(Placed());
-        Assert.Null(ReefBuilder.Instance.CurrentDragObject);
+        Assert.True(ReefBuilder.Instance.CurrentDragObject == null);
         Assert.Equal(1000f, Wallet.Instance.PurchasedCoins);
     }
 
@@ -428,7 +428,7 @@ public class ReefTests
 
         // Saved when let go, and rebuilt where it was left.
         Deselect();
-        Assert.Null(ReefBuilder.Instance.CurrentSelectedObject);
+        Assert.True(ReefBuilder.Instance.CurrentSelectedObject == null);
         Flush();
         Start(folder);
         EnterBuildMode();
