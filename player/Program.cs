@@ -32,16 +32,8 @@ public static class Program
     public static void Boot(string dataFolder)
     {
         Directory.CreateDirectory(dataFolder);
-        // A new start of the program: singletons the game kept from an earlier start in this process are dropped.
-        foreach (Type t in typeof(GameState).Assembly.GetTypes())
-        {
-            if (t.ContainsGenericParameters) continue;
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == t) f.SetValue(null, null);
-            }
-        }
         Engine.Reset();
+        ForgetGameState();
         Engine.SetDataPath(dataFolder);
         Engine.SetScreen(1280, 720);
         Billing.Register();
@@ -49,6 +41,25 @@ public static class Program
         Scenes.Install();
         Application.LoadLevel(Scenes.First);
         Engine.RunFrames(1);
+    }
+
+    /// <summary>
+    /// A new start of the program within one process (the tests start it many times): the game's static state
+    /// (singletons, caches, the premium flag) from an earlier start is dropped, as a new process would have it.
+    /// </summary>
+    public static void ForgetGameState()
+    {
+        Assembly game = typeof(GameState).Assembly;
+        foreach (Type t in game.GetTypes())
+        {
+            if (t.ContainsGenericParameters) continue;
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsLiteral || f.IsInitOnly || f.Name.Contains("<")) continue;
+                if (f.FieldType.Assembly == game && !f.FieldType.IsValueType) f.SetValue(null, null);
+                else if (f.FieldType.IsPrimitive) f.SetValue(null, Activator.CreateInstance(f.FieldType));
+            }
+        }
     }
 
     /// <summary>Carries out one typed command and returns what it prints.</summary>

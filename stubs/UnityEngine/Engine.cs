@@ -41,7 +41,7 @@ namespace UnityEngine
             resources.Clear(); contacts.Clear(); Scenes.Clear();
             pendingLevel = null; pendingOperation = null; SceneHook = null; QuitRequested = false;
             FrameStep = 1f / 30f;
-            Time.Reset(); Input.Reset(); Screen.Reset(); Application.Reset(); Resources.Reset(); PlayerPrefs.Load();
+            Time.Reset(); Input.Reset(); Screen.Reset(); Application.Reset(); Resources.Reset(); QualitySettings.SetQualityLevel(3); PlayerPrefs.Load();
         }
 
         /// <summary>Sets Application.persistentDataPath (and temporaryCachePath) and (re)loads PlayerPrefs from that folder.</summary>

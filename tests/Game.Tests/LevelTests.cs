@@ -395,7 +395,7 @@ public class LevelTests
         }
     }
 
-    /// <summary>Runs frames until a crab carries an egg, then kills it (as a tower's hit would) and returns the egg.</summary>
+    /// <summary>Runs frames until a crab carries an egg, then beats it (as a tower's hit would) and returns the egg.</summary>
     static Egg KillACrabCarryingAnEgg()
     {
         Enemy carrier = null;
@@ -404,9 +404,10 @@ public class LevelTests
             Engine.RunFrames(1);
             carrier = Array.Find((Enemy[])UnityEngine.Object.FindObjectsOfType(typeof(Enemy)), e => e.eggs != null && e.eggs.Count > 0 && e.state == Enemy.enemyState.Moving);
         }
+        // Once the egg is held (its pick-up move over), the crab is beaten.
+        Engine.RunFrames(20);
         Egg egg = carrier.eggs[0].GetComponent<Egg>();
         carrier.DealDamage(1000);
-        Engine.RunFrames(2);
         return egg;
     }
 
@@ -432,10 +433,9 @@ public class LevelTests
         TapPad(4, "BuildGrouper");
         GameState.Instance.GameSpeed = 3f;
         Egg egg = KillACrabCarryingAnEgg();
-        Vector3 fell = egg.transform.position;
-        Engine.RunFrames(15);
+        Assert.Null(egg.transform.parent);
         Assert.Equal(FishBehavior.State.Rest, egg.GetComponent<FishBehavior>().state);
-        Assert.Equal(fell, egg.transform.position);
+        Assert.True(egg.CanPickUp);
     }
 
     [Fact]
@@ -443,12 +443,16 @@ public class LevelTests
     {
         LoadLevel(1);
         TapPad(4, "BuildGrouper");
-        GameState.Instance.GameSpeed = 3f;
         Egg egg = KillACrabCarryingAnEgg();
-        Vector3 fell = egg.transform.position;
-        Engine.RunFrames(15);
+        Assert.Null(egg.transform.parent);
         Assert.NotEqual(FishBehavior.State.Rest, egg.GetComponent<FishBehavior>().state);
-        Assert.True(Vector3.Distance(fell, egg.transform.position) > 1f);
+        EggPatch patch = (EggPatch)UnityEngine.Object.FindObjectOfType(typeof(EggPatch));
+        int inPatch = patch.GetNumEggsInPatch;
+        for (int i = 0; i < 300 && patch.GetNumEggsInPatch == inPatch; i++)
+        {
+            Engine.RunFrames(1);
+        }
+        Assert.Equal(inPatch + 1, patch.GetNumEggsInPatch);
     }
 
     [Fact]
@@ -481,5 +485,156 @@ public class LevelTests
         Assert.False(Pad(0).CanUpgradeTower());
         TapPad(0, "Upgrade", 30);
         Assert.Equal(1, Pad(0).TowerStage);
+    }
+
+    // ---------------------------------------------------------------- level select and loading a level (issue 11)
+
+    /// <summary>A new start of the program on the data folder, then the level select.</summary>
+    static void LoadSelect(string data, Action<Database> before = null)
+    {
+        Program.Boot(data);
+        UnityEngine.Random.seed = 1;
+        Engine.RunFrames(5);
+        if (before != null) before(GameDatabase.Instance.UserDB);
+        Application.LoadLevel("SelectLevel");
+        Engine.RunFrames(60);
+        Assert.Equal("SelectLevel", Application.loadedLevelName);
+    }
+
+    static SelectLevel Marker(int level)
+    {
+        return GameObject.Find("Level1_" + level).GetComponent<SelectLevel>();
+    }
+
+    [Fact]
+    public void TheLevelSelectOpensOnTheLastLevelAndMovesOnlyPastCompletedOnes()
+    {
+        LoadSelect(Path.Combine(Path.GetTempPath(), "j12-" + Guid.NewGuid().ToString("N")), user =>
+        {
+            user.SetBoolValue(GameDatabase.GetLevelCompleteString(1, 1), true);
+            user.SetIntValue(GameDatabase.GetLevelFlagString(1, 1), 2);
+            user.SetIntValue(LevelSelectUI.lastIsland, 1);
+            user.SetIntValue(LevelSelectUI.lastLevel, 2);
+        });
+        Database saved = GameDatabase.Instance.UserDB;
+
+        // The last level chosen; the completed level's flag is up with its two stars, the others down.
+        Assert.Same(Marker(2), LevelSelectUI.Instance.CurrentLevel);
+        Assert.Equal("Level 2", Text("ReefName"));
+        Assert.Equal("TwoStarFlag", Marker(1).flag.renderer.sharedMaterial.name);
+        Assert.Equal(5f, Marker(1).flag.transform.localPosition.y, 3);
+        Assert.Equal(0f, Marker(3).flag.transform.localPosition.y, 3);
+
+        // Level 2 isn't complete: right (key or arrow) stays, and the right arrow is hidden.
+        Program.Execute("key RightArrow");
+        Assert.Same(Marker(2), LevelSelectUI.Instance.CurrentLevel);
+        Assert.Null(GameObject.Find("Next"));
+
+        // Left: level 1, saved, the camera moves to it.
+        Program.Execute("key LeftArrow");
+        Assert.Same(Marker(1), LevelSelectUI.Instance.CurrentLevel);
+        Assert.Equal(1, saved.GetIntValue(LevelSelectUI.lastLevel, 0));
+        CinematicCamera camera = CinematicCamera.Instance;
+        Assert.Same(Marker(1), camera.CurrentLevel);
+        Engine.RunFrames(120);
+        Assert.True(Vector3.Distance(camera.cameraPos, camera.transform.position) < 1f);
+        Vector3 atLevel1 = camera.transform.position;
+
+        // Level 1 is complete: the right arrow takes to level 2 and the camera follows.
+        Assert.Equal(string.Empty, Program.Tap("Next"));
+        Assert.Same(Marker(2), LevelSelectUI.Instance.CurrentLevel);
+        Assert.Equal(2, saved.GetIntValue(LevelSelectUI.lastLevel, 0));
+        Engine.RunFrames(120);
+        Assert.True(Vector3.Distance(atLevel1, camera.transform.position) > 1f);
+        Assert.Same(Marker(2), camera.CurrentLevel);
+    }
+
+    [Fact]
+    public void PastTheEighthLevelANonPremiumPlayerMeetsTheBuyWallOnlyWhereConfigShowsIt()
+    {
+        LoadSelect(Path.Combine(Path.GetTempPath(), "j12-" + Guid.NewGuid().ToString("N")));
+        GameObject eighth = new GameObject("Level1_8");
+        eighth.transform.parent = GameObject.Find("Island1").transform;
+        eighth.transform.localPosition = new Vector3(20f, 0f, 0f);
+        SelectLevel level8 = eighth.AddComponent<SelectLevel>();
+        level8.LevelNumber = 8;
+        LevelSelectUI.Instance.CurrentLevel = level8;
+        Engine.RunFrames(5);
+        Assert.False(GameDatabase.Instance.IsGamePremium);
+
+        // This build's config doesn't show the wall.
+        Assert.False(Config.GetBool("ShowBuyWall", false).Value);
+        Program.Execute("key RightArrow");
+        Engine.RunFrames(30);
+        Assert.Equal("SelectLevel", Application.loadedLevelName);
+
+        // Where it shows it, going right from level 8 opens the buy wall.
+        Config.Instance.DB.SetBoolValue("ShowBuyWall", true);
+        Program.Execute("key RightArrow");
+        Engine.RunFrames(30);
+        Assert.Equal("BuyWall", Application.loadedLevelName);
+        Assert.True(GameDatabase.Instance.IsShowBuyWall);
+    }
+
+    [Fact]
+    public void PlayAsksToContinueWhereACheckpointIsAndLoadsTheLevelWithATip()
+    {
+        string data = LoadLevel(1);
+        TapPad(4, "BuildGrouper");
+        GameState.Instance.GameSpeed = 3f;
+        for (int i = 0; i < 900 && GameDatabase.Instance.LevelSaveDB == null; i++)
+        {
+            Engine.RunFrames(1);
+        }
+        Assert.NotNull(GameDatabase.Instance.LevelSaveDB);
+        Engine.SetFocus(false);
+
+        // A new start: Play asks first, Continue loads the level behind the loading screen and its tip.
+        LoadSelect(data);
+        Assert.Equal(string.Empty, Program.Tap("Play"));
+        Engine.RunFrames(40);
+        Assert.NotNull(GameObject.Find("ReplayDialog(Clone)"));
+        Assert.Equal(string.Empty, Program.Tap("ContinueLevel"));
+        string tip = null;
+        for (int i = 0; i < 90 && Application.loadedLevelName == "SelectLevel"; i++)
+        {
+            Engine.RunFrames(1);
+            GameObject shown = GameObject.Find("Tip");
+            if (shown != null && !string.IsNullOrEmpty(shown.GetComponent<CCText>().Text)) tip = shown.GetComponent<CCText>().Text;
+        }
+        Assert.False(string.IsNullOrEmpty(tip));
+        Engine.RunFrames(30);
+        Assert.Equal("Island1Level1", Application.loadedLevelName);
+        Assert.True(EnemyController.Instance.IsGameRestored);
+        Assert.Equal(Tower.TowerType.Grouper, Pad(4).TowerType);
+    }
+
+    [Fact]
+    public void RestartDropsTheCheckpointAndTheMainMenuButtonGoesBack()
+    {
+        string data = LoadLevel(1);
+        TapPad(4, "BuildGrouper");
+        GameState.Instance.GameSpeed = 3f;
+        for (int i = 0; i < 900 && GameDatabase.Instance.LevelSaveDB == null; i++)
+        {
+            Engine.RunFrames(1);
+        }
+        Engine.SetFocus(false);
+
+        LoadSelect(data);
+        Assert.Equal(string.Empty, Program.Tap("Play"));
+        Engine.RunFrames(40);
+        Assert.Equal(string.Empty, Program.Tap("RestartLevel"));
+        Engine.RunFrames(90);
+        Assert.Equal("Island1Level1", Application.loadedLevelName);
+        Assert.Null(GameDatabase.Instance.LevelSaveDB);
+        Assert.False(EnemyController.Instance.IsGameRestored);
+        Assert.False(LevelState.Instance.IsGameStarted);
+        Assert.Null(Pad(4).CurrentTower);
+
+        LoadSelect(data);
+        Assert.Equal(string.Empty, Program.Tap("MainMenu"));
+        Engine.RunFrames(60);
+        Assert.Equal("MainMenu", Application.loadedLevelName);
     }
 }

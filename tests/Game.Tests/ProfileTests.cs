@@ -22,19 +22,6 @@ static class PlayerSession
     /// </summary>
     public static void Start(string folder)
     {
-        Assembly game = typeof(GameDatabase).Assembly;
-        foreach (Type t in game.GetTypes())
-        {
-            if (t.ContainsGenericParameters) continue;
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (f.IsLiteral || f.IsInitOnly || f.Name.Contains("<")) continue;
-                if (f.FieldType.Assembly == game && !f.FieldType.IsValueType) f.SetValue(null, null);
-                else if (f.FieldType.IsPrimitive) f.SetValue(null, Activator.CreateInstance(f.FieldType));
-            }
-        }
-        // A new process starts at the project's default quality level (the stand-in's 3); Engine.Reset leaves it.
-        QualitySettings.SetQualityLevel(3);
         Program.Boot(folder);
         RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(MainMenuUI)) != null, 900);
     }

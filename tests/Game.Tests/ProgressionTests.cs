@@ -12,15 +12,8 @@ public class ProgressionTests
     /// <summary>A new start of the program on the data folder: the game's singletons are gone, as in a new process.</summary>
     static string NewProcess(string data = null)
     {
-        foreach (Type t in typeof(GameState).Assembly.GetTypes())
-        {
-            if (t.ContainsGenericParameters) continue;
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == t) f.SetValue(null, null);
-            }
-        }
         Engine.Reset();
+        Program.ForgetGameState();
         data ??= Path.Combine(Path.GetTempPath(), "j14-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         Engine.SetDataPath(data);

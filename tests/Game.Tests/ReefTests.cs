@@ -21,20 +21,6 @@ public class ReefTests
     /// <summary>A new start of the program on the folder, as a new process, up to the main menu.</summary>
     static void Start(string folder)
     {
-        // The old process ends first (its objects' OnDisable still reach the old singletons, as reef items saving
-        // themselves do); the game's static state (singletons, the reef catalogue it writes lock flags into) goes with it.
-        Engine.Reset();
-        Assembly game = typeof(GameDatabase).Assembly;
-        foreach (Type t in game.GetTypes())
-        {
-            if (t.ContainsGenericParameters) continue;
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (f.IsLiteral || f.IsInitOnly || f.Name.Contains("<")) continue;
-                if (f.FieldType.Assembly == game && !f.FieldType.IsValueType) f.SetValue(null, null);
-                else if (f.FieldType.IsPrimitive) f.SetValue(null, Activator.CreateInstance(f.FieldType));
-            }
-        }
         Program.Boot(folder);
         RunUntil(() => Find<MainMenuUI>() != null, 900);
     }

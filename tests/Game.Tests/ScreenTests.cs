@@ -9,7 +9,7 @@ using Xunit;
 public class ScreenTests : IDisposable
 {
     // Settings changed here are not left to the next tests.
-    public void Dispose() { UiRig.ResetStatics(); }
+    public void Dispose() { Program.ForgetGameState(); }
 
     [Fact]
     public void WithoutAReadyVideoTheVideoButtonAndTipAreGone()

@@ -7,7 +7,7 @@ using Xunit;
 public class SocialTests : IDisposable
 {
     // Settings changed here are not left to the next tests.
-    public void Dispose() { UiRig.ResetStatics(); }
+    public void Dispose() { Program.ForgetGameState(); }
 
     const string Network =
         "user { id = \"1001\" name = \"Ann\" male = false score = 1200 }\n" +

@@ -12,8 +12,8 @@ static class UiRig
     /// </summary>
     public static GuiManager Start()
     {
-        ResetStatics();
         Engine.Reset();
+        Program.ForgetGameState();
         string data = Path.Combine(Path.GetTempPath(), "j15-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         Engine.SetDataPath(data);
@@ -26,18 +26,6 @@ static class UiRig
         return cam.GetComponent<GuiManager>();
     }
 
-    /// <summary>Forgets the game's singletons (settings, language, social state, ...), as a new process would.</summary>
-    public static void ResetStatics()
-    {
-        foreach (Type t in typeof(GameState).Assembly.GetTypes())
-        {
-            if (t.ContainsGenericParameters) continue;
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == t) f.SetValue(null, null);
-            }
-        }
-    }
 
     public static GameObject Make(string name, GameObject parent, params Type[] components)
     {
