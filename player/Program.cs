@@ -78,6 +78,8 @@ public static class Program
                 return string.Empty;
             case "tap":
                 return Tap(arg);
+            case "drag":
+                return Drag(arg);
             case "key":
                 KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), arg, true);
                 Engine.PressKey(key);
@@ -122,18 +124,13 @@ public static class Program
     /// <summary>Presses and releases the mouse at the named object's screen point, seen through the camera that draws its layer.</summary>
     public static string Tap(string name)
     {
-        GameObject target = Find(name);
-        if (target == null)
+        Vector3 at;
+        string error = ScreenPoint(name, out at);
+        if (error != null)
         {
-            return "no active object named " + name + "\n";
+            return error;
         }
-        Vector3 point = target.collider != null ? target.collider.bounds.center : target.transform.position;
-        Camera cam = CameraFor(target, point);
-        if (cam == null)
-        {
-            return "no camera sees " + name + "\n";
-        }
-        Engine.SetMousePosition(cam.WorldToScreenPoint(point));
+        Engine.SetMousePosition(at);
         Engine.RunFrames(1);
         Engine.SetMouseButton(0, true);
         Engine.RunFrames(1);
@@ -142,32 +139,133 @@ public static class Program
         return string.Empty;
     }
 
-    static GameObject Find(string name)
+    /// <summary>Presses the mouse at FROM's screen point, moves it to TO's in five frames and releases it there (names
+    /// with spaces in quotes).</summary>
+    public static string Drag(string arg)
     {
-        foreach (GameObject g in (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+        // A name with spaces is given in quotes.
+        System.Text.RegularExpressions.MatchCollection words = System.Text.RegularExpressions.Regex.Matches(arg, "\"([^\"]*)\"|(\\S+)");
+        string[] names = new string[words.Count];
+        for (int i = 0; i < names.Length; i++)
         {
-            if (g.name == name && g.activeInHierarchy)
-            {
-                return g;
-            }
+            names[i] = words[i].Groups[1].Success ? words[i].Groups[1].Value : words[i].Groups[2].Value;
         }
+        if (names.Length != 2)
+        {
+            return "usage: drag FROM TO\n";
+        }
+        Vector3 from, to = Vector3.zero;
+        string error = ScreenPoint(names[0], out from) ?? ScreenPoint(names[1], out to);
+        if (error != null)
+        {
+            return error;
+        }
+        Engine.SetMousePosition(from);
+        Engine.RunFrames(1);
+        Engine.SetMouseButton(0, true);
+        Engine.RunFrames(1);
+        for (int i = 1; i <= 5; i++)
+        {
+            Engine.SetMousePosition(Vector3.Lerp(from, to, i / 5f));
+            Engine.RunFrames(1);
+        }
+        Engine.SetMouseButton(0, false);
+        Engine.RunFrames(1);
+        return string.Empty;
+    }
+
+    /// <summary>
+    /// The screen point at which the named object shows: seen through the camera that draws its layer, or, for the
+    /// contents of a scroll area's virtual window (the build buttons), at the matching point of the scroll area's quad.
+    /// Returns an error line, or null.
+    /// </summary>
+    static string ScreenPoint(string name, out Vector3 screen)
+    {
+        screen = Vector3.zero;
+        GameObject target = Find(name);
+        if (target == null)
+        {
+            return "no active object named " + name + "\n";
+        }
+        Vector3 point = target.collider != null ? target.collider.bounds.center : target.transform.position;
+        foreach (ScrollArea area in (ScrollArea[])UnityEngine.Object.FindObjectsOfType(typeof(ScrollArea)))
+        {
+            Camera window = area.virtualWindow ? area.virtualWindowCamera : null;
+            if (window == null || (window.cullingMask & (1 << target.layer)) == 0 || !InView(window, point))
+            {
+                continue;
+            }
+            Vector3 uv = window.WorldToViewportPoint(point);
+            Bounds quad = area.GetComponent<MeshFilter>().sharedMesh.bounds;
+            point = area.transform.TransformPoint(new Vector3(quad.min.x + uv.x * quad.size.x, quad.min.y + uv.y * quad.size.y, 0f));
+            target = area.gameObject;
+            break;
+        }
+        Camera cam = CameraFor(target, point);
+        if (cam == null)
+        {
+            return "no camera sees " + name + "\n";
+        }
+        screen = cam.WorldToScreenPoint(point);
+        screen.z = 0f;
         return null;
     }
 
-    // GUI objects and world objects can share layer 0, so the camera must also have the point in its view.
-    static Camera CameraFor(GameObject target, Vector3 point)
+    /// <summary>The active object with the name, or else the one showing the name as its text (a button's label); a
+    /// label stands for the object with a collider that holds it.</summary>
+    static GameObject Find(string name)
     {
-        Camera best = null;
-        foreach (Camera c in Camera.allCameras)
+        GameObject shown = null;
+        foreach (GameObject g in (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
         {
-            Vector3 v = c.WorldToViewportPoint(point);
-            bool inView = v.z > 0f && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
-            if (inView && (c.cullingMask & (1 << target.layer)) != 0 && (best == null || c.depth > best.depth))
+            if (!g.activeInHierarchy)
             {
-                best = c;
+                continue;
+            }
+            if (g.name == name)
+            {
+                return g;
+            }
+            CCText text = g.GetComponent<CCText>();
+            if (shown == null && text != null && text.Text == name)
+            {
+                shown = g;
             }
         }
-        return best;
+        Transform t = shown != null ? shown.transform : null;
+        while (t != null && t.collider == null)
+        {
+            t = t.parent;
+        }
+        return t != null ? t.gameObject : shown;
+    }
+
+    static bool InView(Camera c, Vector3 point)
+    {
+        Vector3 v = c.WorldToViewportPoint(point);
+        return v.z > 0f && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
+    }
+
+    // The UI and the placed reef items share the UI layer (12), so the camera must also have the point in its view;
+    // cameras drawing into a texture are not on the screen. GuiManager's own hit test looks through the GUI camera,
+    // then its aux camera (the world camera in use): those come first, then the others from the top one down.
+    static Camera CameraFor(GameObject target, Vector3 point)
+    {
+        System.Collections.Generic.List<Camera> cameras = new System.Collections.Generic.List<Camera>(Camera.allCameras);
+        cameras.Reverse();
+        if (GuiManager.Instance != null)
+        {
+            cameras.Insert(0, GuiManager.Instance.auxCamera);
+            cameras.Insert(0, GuiManager.Instance.camera);
+        }
+        foreach (Camera c in cameras)
+        {
+            if (c != null && c.enabled && c.gameObject.activeInHierarchy && c.targetTexture == null && InView(c, point) && (c.cullingMask & (1 << target.layer)) != 0)
+            {
+                return c;
+            }
+        }
+        return null;
     }
 
     /// <summary>Lists the active objects, indented by depth, with the texts they show.</summary>

@@ -1,6 +1,7 @@
 // The splash, the main menu and the small screens (trailer, buy wall, demo wall): the game's own components that
-// their code looks up or dereferences, bare. GUI objects stay on layer 0, the layer GuiManager's hit test really masks
-// (1 << guiLayer with guiLayer = 256 shifts by 256 % 32 = 0); the GUI camera looks along +z at the UI plane z = 0.
+// their code looks up or dereferences, bare. Each GuiManager's guiLayer is set to the UI layer (Layers.UI, 12), the
+// layer the game's own clickable objects put themselves on; PushButtons, StateButtons and ScrollAreas move themselves
+// there from layer 0, other clickable objects are put there. The GUI camera looks along +z at the UI plane z = 0.
 using UnityEngine;
 
 public static partial class Scenes
@@ -27,7 +28,9 @@ public static partial class Scenes
         cam.camera.orthographic = true;
         cam.camera.orthographicSize = 5f;
         cam.camera.depth = 10f;
-        return cam.GetComponent<GuiManager>();
+        GuiManager gui = cam.GetComponent<GuiManager>();
+        gui.guiLayer = Layers.UI;
+        return gui;
     }
 
     /// <summary>The scene's LevelLoader: it takes one load only, so each scene has its own. Its progress prefab starts the load itself.</summary>
@@ -51,7 +54,7 @@ public static partial class Scenes
     }
 
     /// <summary>A GUI button with its collider and label; inside a dialog it sits half a unit in front of the dialog.</summary>
-    static T MakeButton<T>(string name, GameObject parent, float x, float y, string textID) where T : PushButton
+    static T MakeButton<T>(string name, GameObject parent, float x, float y, string textID) where T : GuiObject
     {
         GameObject g = Make(name, parent, typeof(T), typeof(BoxCollider));
         g.transform.localPosition = new Vector3(x, y, parent.GetComponent<DialogController>() != null ? -0.5f : 0f);
@@ -75,7 +78,19 @@ public static partial class Scenes
         // The persistent managers (each keeps its object with DontDestroyOnLoad). PlayerProfile comes first: the game
         // database hands it the user's profile when it is first made.
         Make("PlayerProfile", null, typeof(PlayerProfile));
-        Make("GameState", null, typeof(GameState), typeof(UserPreferences));
+        // The achievements and objectives live with GameState for the whole run: the objectives keep the achievement
+        // objects that existed when they were built (the achievements first: their Start makes them), and the level
+        // code hands a sea star objective's material to the collected stars.
+        GameObject state = Make("GameState", null, typeof(GameState), typeof(UserPreferences), typeof(SelviroAchievements));
+        SelviroObjectives objectives = state.AddComponent<SelviroObjectives>();
+        Material[] stars = new Material[9];
+        for (int i = 0; i < stars.Length; i++)
+        {
+            stars[i] = new Material(Shader.Find("Diffuse")) { name = "seaStarMat" + (i + 1) };
+        }
+        objectives.seaStarMat1 = stars[0]; objectives.seaStarMat2 = stars[1]; objectives.seaStarMat3 = stars[2];
+        objectives.seaStarMat4 = stars[3]; objectives.seaStarMat5 = stars[4]; objectives.seaStarMat6 = stars[5];
+        objectives.seaStarMat7 = stars[6]; objectives.seaStarMat8 = stars[7]; objectives.seaStarMat9 = stars[8];
         Make("PromotionCodeStore", null, typeof(PromotionCodeStore));
         Make("GameSaverParse", null, typeof(GameSaverParse));
         Make("FishVsCrabFormatter", null, typeof(FishVsCrabFormatter));
@@ -102,6 +117,7 @@ public static partial class Scenes
         GameObject profile = NewDialog("ProfileDialog", "player");
         GuiTextEntry entry = MakeDrawn("NameEntry", profile, typeof(CCText), typeof(BoxCollider), typeof(GuiTextEntry)).GetComponent<GuiTextEntry>();
         entry.transform.localPosition = new Vector3(0f, 0.5f, -0.5f);
+        entry.gameObject.layer = Layers.UI;
         CreateProfileButton create = MakeButton<CreateProfileButton>("CreateProfile", profile, -2f, -1f, "ok");
         create.textEntry = entry;
         create.errorPrefab = NewDialog("ProfileNameError", "tryagain");
@@ -145,6 +161,173 @@ public static partial class Scenes
         ui.EscMenuPrefab = NewDialog("EscMenu", "options");
         MakeButton<CloseDialogButton>("Resume", ui.EscMenuPrefab, -1.5f, -1f, "back");
         MakeButton<MainMenuPushButton>("Quit", ui.EscMenuPrefab, 1.5f, -1f, "exit").buttonAction = MainMenuPushButton.ButtonAction.Exit;
+    }
+
+    /// <summary>A text field of a dialog (a click gives it the keys), 4 x 0.8 units, on the UI layer.</summary>
+    static GuiTextEntry MakeField(string name, GameObject parent, float x, float y)
+    {
+        GameObject g = MakeDrawn(name, parent, typeof(CCText), typeof(BoxCollider), typeof(GuiTextEntry));
+        g.transform.localPosition = new Vector3(x, y, -0.5f);
+        g.transform.localScale = new Vector3(4f, 0.8f, 1f);
+        g.layer = Layers.UI;
+        return g.GetComponent<GuiTextEntry>();
+    }
+
+    /// <summary>A slider bar (a press along its 4 x 0.6 quad sets its value), on the UI layer.</summary>
+    static T MakeSlider<T>(string name, GameObject parent, float x, float y) where T : SliderBar
+    {
+        GameObject g = MakeDrawn(name, parent, typeof(MeshCollider));
+        g.transform.localPosition = new Vector3(x, y, -0.5f);
+        g.GetComponent<MeshFilter>().sharedMesh = Quad(4f, 0.6f);
+        g.GetComponent<MeshCollider>().sharedMesh = g.GetComponent<MeshFilter>().sharedMesh;
+        g.layer = Layers.UI;
+        return g.AddComponent<T>();
+    }
+
+    /// <summary>A list's ScrollArea (an 8 x height quad) with the scroll camera (ScrollActor) the list's range is worked out for.</summary>
+    static ScrollArea MakeListScroll(string name, GameObject parent, float y, float height)
+    {
+        GameObject scroll = MakeDrawn(name, parent, typeof(MeshCollider));
+        scroll.transform.localPosition = new Vector3(0f, y, 0f);
+        scroll.GetComponent<MeshFilter>().sharedMesh = Quad(8f, height);
+        scroll.GetComponent<MeshCollider>().sharedMesh = scroll.GetComponent<MeshFilter>().sharedMesh;
+        ScrollArea area = scroll.AddComponent<ScrollArea>();
+        GameObject scrollCamera = Make(name + "Camera", scroll, typeof(Camera), typeof(ScrollActor));
+        scrollCamera.camera.orthographic = true;
+        scrollCamera.camera.orthographicSize = height / 2f;
+        scrollCamera.camera.enabled = false;
+        area.cameraActor = scrollCamera.GetComponent<ScrollActor>();
+        area.cameraActor.scrollArea = area;
+        return area;
+    }
+
+    /// <summary>
+    /// The profiles dialog: the list of profiles (UserListViewer in its ScrollArea, one UserViewer entry per profile), a
+    /// name field with the create button, and the switch button.
+    /// </summary>
+    static GameObject ProfilesDialogPrefab()
+    {
+        GameObject dialog = NewDialog("ProfilesDialog", "player");
+        ScrollArea area = MakeListScroll("UserScroll", dialog, 1f, 6f);
+        GameObject list = Make("UserList", dialog, typeof(AutoAlign), typeof(UserListViewer));
+        list.transform.localPosition = new Vector3(0f, 3.5f, -0.5f);
+        AutoAlign align = list.GetComponent<AutoAlign>();
+        align.align = AutoAlign.Alignment.VerticalDown;
+        align.spaceY = 0.2f;
+        UserListViewer viewer = list.GetComponent<UserListViewer>();
+        viewer.scrollArea = area;
+        viewer.selectedUserState = new Material(Shader.Find("Diffuse")) { name = "SelectedUser" };
+        viewer.normalUserState = new Material(Shader.Find("Diffuse")) { name = "NormalUser" };
+
+        GameObject entry = MakeDrawn("UserEntry", list, typeof(BoxCollider));
+        entry.GetComponent<MeshFilter>().sharedMesh = Quad(7f, 1f);
+        entry.GetComponent<BoxCollider>().size = new Vector3(7f, 1f, 0.2f);
+        UserViewer user = entry.AddComponent<UserViewer>();
+        user.image = MakeDrawn("Image", entry);
+        user.facebookImage = MakeDrawn("Facebook", entry);
+        user.twitterImage = MakeDrawn("Twitter", entry);
+        user.emailImage = MakeDrawn("Email", entry);
+        user.cloudImage = MakeDrawn("Cloud", entry);
+        user.title = MakeDrawn("Name", entry, typeof(CCText)).GetComponent<CCText>();
+        user.description = MakeDrawn("Score", entry, typeof(CCText)).GetComponent<CCText>();
+        user.coins = MakeDrawn("Coins", entry, typeof(CCText)).GetComponent<CCText>();
+        user.islandName = MakeLabel(entry, string.Empty);
+        user.reefName = MakeLabel(entry, string.Empty);
+        viewer.achievementItem = entry;
+
+        CreateProfileButton create = MakeButton<CreateProfileButton>("NewProfile", dialog, 1f, -3f, "ok");
+        create.textEntry = MakeField("NewProfileName", dialog, -3f, -3f);
+        create.errorPrefab = NewDialog("NewProfileNameError", "tryagain");
+        MakeButton<CloseDialogButton>("NewProfileNameErrorClose", create.errorPrefab, 0f, -1f, "ok");
+        MakeButton<SwitchUsersButton>("SwitchProfile", dialog, 4f, -3f, "player").viewer = viewer;
+        MakeButton<CloseDialogButton>("CloseProfiles", dialog, 4f, -4.2f, "back");
+        return dialog;
+    }
+
+    /// <summary>
+    /// The options dialog: profile options (objectives shown, 3D by default), the 2D view toggle, the mouse and scroll
+    /// sensitivities, graphics quality, full screen with the display modes (ScreenManager's resolutions), and the button
+    /// that applies and saves them.
+    /// </summary>
+    static GameObject OptionsDialogPrefab()
+    {
+        GameObject dialog = NewDialog("OptionsDialog", "options");
+        TabManager tabs = dialog.AddComponent<TabManager>();
+        TabButton displayTab = MakeButton<TabButton>("DisplayTab", dialog, -6f, 4.3f, string.Empty);
+        displayTab.manager = tabs;
+        tabs.tabList = new[] { displayTab };
+
+        MakeButton<UserOptionCheckbox>("ShowObjectives", dialog, -6f, 3f, string.Empty).userKey = "showobjectives";
+        MakeButton<UserOptionCheckbox>("Default3D", dialog, -6f, 2f, string.Empty).userKey = "default3d";
+        MakeButton<Toggle2DButton>("View2D", dialog, -6f, 1f, string.Empty);
+        MakeSlider<SliderBar>("MouseSensitivity", dialog, 2f, 3f).profileKey = "MouseSensetivity";
+        MakeSlider<SliderBar>("ScrollSensitivity", dialog, 2f, 2f).profileKey = "ScrollSensetivity";
+        LocalizeText qualityName = MakeLabel(dialog, string.Empty);
+        qualityName.transform.localPosition = new Vector3(5f, 1f, -0.5f);
+        MakeSlider<GraphicsQualitySlider>("Quality", dialog, 2f, 1f).description = qualityName;
+
+        GameObject displayList = Make("DisplayModes", dialog);
+        GameObject modes = Make("ModeList", displayList, typeof(AutoAlign), typeof(DisplayModeViewer));
+        modes.transform.localPosition = new Vector3(2f, -0.5f, -0.5f);
+        modes.GetComponent<AutoAlign>().align = AutoAlign.Alignment.VerticalDown;
+        DisplayModeViewer viewer = modes.GetComponent<DisplayModeViewer>();
+        viewer.scrollArea = MakeListScroll("ModeScroll", displayList, -1.5f, 2.5f);
+        GameObject mode = MakeDrawn("DisplayMode", modes, typeof(BoxCollider), typeof(DisplayViewer));
+        mode.GetComponent<MeshFilter>().sharedMesh = Quad(4f, 0.6f);
+        mode.GetComponent<BoxCollider>().size = new Vector3(4f, 0.6f, 0.2f);
+        mode.GetComponent<DisplayViewer>().screenResolution = MakeLabel(mode, "%width%x%height%");
+        viewer.achievementItem = mode;
+        MakeButton<FullScreenStateButton>("FullScreen", dialog, -6f, 0f, "fullscreen").displayList = displayList;
+
+        SaveUserOptions save = MakeButton<SaveUserOptions>("SaveOptions", dialog, 5f, -4.2f, "apply");
+        save.lowResolutionPrefab = NewDialog("LowResolution", string.Empty);
+        LocalizeText question = MakeLabel(save.lowResolutionPrefab, string.Empty);
+        question.transform.localPosition = new Vector3(0f, 1f, -0.5f);
+        MakeButton<LowResolutionButton>("KeepLowResolution", save.lowResolutionPrefab, 0f, -1f, "ok").text = question;
+        return dialog;
+    }
+
+    /// <summary>
+    /// The cloud dialog that the cloud button (ParseLoginButton) opens: profile name, log-in name, password twice and
+    /// e-mail, the create and log-in buttons, and the dialogs they show.
+    /// </summary>
+    static GameObject CloudDialogPrefab()
+    {
+        GameObject dialog = NewDialog("CloudDialog", "socialnetworking");
+        GuiTextEntry password = MakeField("CloudPassword", dialog, 0f, 1f);
+        GuiTextEntry verify = MakeField("CloudPasswordVerify", dialog, 0f, 0f);
+        password.password = true;
+        verify.password = true;
+
+        CreateParseProfile create = MakeButton<CreateParseProfile>("CreateAccount", dialog, -2f, -2.5f, "ok");
+        create.textEntry = MakeField("CloudProfileName", dialog, 0f, 3f);
+        create.loginID = MakeField("CloudLogin", dialog, 0f, 2f);
+        create.password = password;
+        create.passwordVerify = verify;
+        create.email = MakeField("CloudEmail", dialog, 0f, -1f);
+        create.invalidNamePrefab = MessageDialog("InvalidName");
+        create.invalidLoginNamePrefab = MessageDialog("InvalidLogin");
+        create.invalidPasswordPrefab = MessageDialog("InvalidPassword");
+        create.nonmatchingPasswordPrefab = MessageDialog("PasswordsDiffer");
+        create.connectServerPrefab = Engine.NewPrefab("Connecting");
+        create.serverErrorPrefab = Engine.NewPrefab("ServerError");
+
+        LoginParseProfile logIn = MakeButton<LoginParseProfile>("LogIn", dialog, 2f, -2.5f, "continue");
+        logIn.loginID = create.loginID;
+        logIn.password = password;
+        logIn.invalidLoginNamePrefab = create.invalidLoginNamePrefab;
+        logIn.invalidPasswordPrefab = create.invalidPasswordPrefab;
+        logIn.connectServerPrefab = create.connectServerPrefab;
+        logIn.serverErrorPrefab = create.serverErrorPrefab;
+        return dialog;
+    }
+
+    /// <summary>A message dialog closed by its one button.</summary>
+    static GameObject MessageDialog(string name)
+    {
+        GameObject dialog = NewDialog(name, "tryagain");
+        MakeButton<CloseDialogButton>(name + "Close", dialog, 0f, -1f, "ok");
+        return dialog;
     }
 
     /// <summary>A flat w x h quad facing the GUI camera, with texture coordinates (the scroll area's recast reads them).</summary>
@@ -210,7 +393,6 @@ public static partial class Scenes
         MakeLevelLoader();
         Make("LevelState", null, typeof(LevelState));
         Make("SoundEffect", null, typeof(SoundEffect));
-        Make("SelviroAchievements", null, typeof(SelviroAchievements));
 
         // The home reef: its sea floor (the ground layer the reef builder drops items on and the cameras stay above),
         // the playable bounds, and a rig moved by the map navigation and the build-screen input, with the 3D and the
@@ -275,6 +457,14 @@ public static partial class Scenes
         ui.currentTitleObject.animationType = SimpleAnimations.AnimationType.Slide;
         ui.currentTitleObject.slideOriginOffset = new Vector3(0f, 3f, 0f);
         MakeLabel(ui.currentTitleObject.gameObject, "mainmenu");
+        // Beside the title: the cloud account and, while profiles are on, the profiles dialog.
+        ParseLoginButton cloud = MakeButton<ParseLoginButton>("Cloud", ui.currentTitleObject.gameObject, 7f, -0.5f, "socialnetworking");
+        cloud.dialog = CloudDialogPrefab();
+        cloud.create = true;
+        OpenDialogButton profiles = MakeButton<OpenDialogButton>("Profiles", ui.currentTitleObject.gameObject, 7f, -1.5f, "player");
+        profiles.gameObject.AddComponent<RequiresProfiles>();
+        profiles.dialog = ProfilesDialogPrefab();
+        profiles.create = true;
         GameObject bar = Make("ButtonBar", menu, typeof(SimpleAnimations));
         ui.currentNormalButtonBar = bar.GetComponent<SimpleAnimations>();
         ui.currentNormalButtonBar.animationType = SimpleAnimations.AnimationType.Slide;
@@ -282,7 +472,9 @@ public static partial class Scenes
         MakeButton<MainMenuPushButton>("Play", bar, -6f, -4f, "play").buttonAction = MainMenuPushButton.ButtonAction.Play;
         MakeButton<MainMenuPushButton>("Build", bar, -3f, -4f, "Build").buttonAction = MainMenuPushButton.ButtonAction.Build;
         MakeButton<MainMenuPushButton>("Store", bar, 0f, -4f, "Store").buttonAction = MainMenuPushButton.ButtonAction.OpenStore;
-        MakeButton<MainMenuPushButton>("Options", bar, 3f, -4f, "options").buttonAction = MainMenuPushButton.ButtonAction.Options;
+        OpenDialogButton options = MakeButton<OpenDialogButton>("Options", bar, 3f, -4f, "options");
+        options.dialog = OptionsDialogPrefab();
+        options.create = true;
         MakeButton<MainMenuPushButton>("Exit", bar, 6f, -4f, "exit").buttonAction = MainMenuPushButton.ButtonAction.Exit;
 
         // The build page (opened by Build, left by ExitBuild; not modal, so the reef stays in play): the tab row, and on

@@ -12,7 +12,8 @@ public static class Layer
 	public const int Terrain = 11;
 
 	/// <summary>
-	/// Reef items being built, the only layer the 2D reef-builder camera draws.
+	/// Reef items being built: the UI layer (Layers.UI), so that GuiManager's hit test picks a placed item through
+	/// its aux camera (the reef camera); in the 3D view the only layer the 2D reef-builder camera draws.
 	/// </summary>
-	public const int ReefBuilder0 = 13;
+	public const int ReefBuilder0 = 12;
 }

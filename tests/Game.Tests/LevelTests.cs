@@ -142,6 +142,27 @@ public class LevelTests
     }
 
     [Fact]
+    public void TheLevelsRestrictionsCapTheFishAndTheirStagesAndSpecialsWaitForTheirStage()
+    {
+        // Level 1: no puffer, grouper up to stage 2.
+        LoadLevel(1);
+        TapPad(4, "BuildPuffer");
+        Assert.Null(Pad(4).CurrentTower);
+        Assert.Equal(500f, Wallet.Instance.InGameCoins);
+
+        TapPad(4, "BuildGrouper", 220);
+        TapPad(4, "Special2", 30);
+        Assert.Equal(350f, Wallet.Instance.InGameCoins);
+        TapPad(4, "Upgrade", 430);
+        Assert.Equal(2, Pad(4).TowerStage);
+        Assert.True(Pad(4).IsFinalStage);
+        Assert.False(Pad(4).CanUpgradeTower());
+        TapPad(4, "Upgrade", 30);
+        Assert.Equal(2, Pad(4).TowerStage);
+        Assert.Equal(150f, Wallet.Instance.InGameCoins);
+    }
+
+    [Fact]
     public void TowersKillTheCrabsOfTheWavesWhoPayIntoTheWalletAtTheChosenSpeed()
     {
         LoadLevel(1);
@@ -485,6 +506,39 @@ public class LevelTests
         Assert.False(Pad(0).CanUpgradeTower());
         TapPad(0, "Upgrade", 30);
         Assert.Equal(1, Pad(0).TowerStage);
+    }
+
+    [Fact]
+    public void EachEggPatchHoldsTheEggsItsOwnEntryGives()
+    {
+        LoadLevel(3);
+        EggPatch north = GameObject.Find("NorthPatch").GetComponent<EggPatch>();
+        EggPatch south = GameObject.Find("SouthPatch").GetComponent<EggPatch>();
+        Assert.Equal(9, north.GetTotalStartingEggs);
+        Assert.Equal(6, south.GetTotalStartingEggs);
+        Assert.Equal(15, LevelState.Instance.StartingEggs);
+    }
+
+    [Fact]
+    public void TheSpeedDialSetsTheTimeScaleWhereItIsPressed()
+    {
+        LoadLevel(1);
+        GameObject dial = GameObject.Find("SpeedDial");
+        Transform needle = dial.transform.Find("SpeedNeedle");
+        Camera gui = GuiManager.Instance.camera;
+        Bounds b = dial.collider.bounds;
+
+        // Pressed at its right edge: twice the speed; at its left edge: stopped. The needle follows.
+        foreach (float side in new[] { 1f, -1f })
+        {
+            Engine.SetMousePosition(gui.WorldToScreenPoint(b.center + new Vector3(side * b.extents.x * 0.9f, 0f, 0f)));
+            Engine.SetMouseButton(0, true);
+            Engine.RunFrames(3);
+            Engine.SetMouseButton(0, false);
+            Engine.RunFrames(1);
+            Assert.Equal(side > 0 ? 2f : 0f, Time.timeScale, 2);
+            Assert.Equal(side > 0 ? 270f : 90f, needle.localEulerAngles.z, 0);
+        }
     }
 
     // ---------------------------------------------------------------- level select and loading a level (issue 11)

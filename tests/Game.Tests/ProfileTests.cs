@@ -142,6 +142,7 @@ static class PlayerSession
     {
         GameObject g = Drawn(name, parent, x, y, typeof(CCText), typeof(BoxCollider), typeof(GuiTextEntry));
         g.transform.localScale = new Vector3(4f, 0.8f, 1f);
+        g.layer = Layers.UI;
         return g.GetComponent<GuiTextEntry>();
     }
 
@@ -237,6 +238,7 @@ static class PlayerSession
         GameObject g = Drawn(name, parent, x, y, typeof(MeshCollider));
         g.GetComponent<MeshFilter>().sharedMesh = Quad(4f, 0.6f);
         g.GetComponent<MeshCollider>().sharedMesh = g.GetComponent<MeshFilter>().sharedMesh;
+        g.layer = Layers.UI;
         return g.AddComponent<T>();
     }
 

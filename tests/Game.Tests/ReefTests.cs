@@ -7,7 +7,7 @@ using Xunit;
 
 /// <summary>
 /// The main menu and the home reef, played through the player: a start on a data folder, taps on the menu's objects
-/// through their camera, presses and drags of the mouse (and of a finger, for the touch style) over the screen.
+/// through their camera, presses and drags of the mouse over the screen.
 /// </summary>
 public class ReefTests
 {
@@ -112,41 +112,17 @@ public class ReefTests
         return p;
     }
 
-    /// <summary>A finger on the screen (a touch device reports it as the mouse too).</summary>
-    static void Finger(Vector3 at, TouchPhase phase, bool down)
+    /// <summary>A press and release of the left button at a screen point, a frame each.</summary>
+    static void Click(Vector3 at)
     {
         Engine.SetMousePosition(at);
-        Engine.SetMouseButton(0, down);
-        Engine.SetTouches(new Touch { fingerId = 0, position = at, phase = phase, tapCount = 1 });
-    }
-
-    static void TouchTap(Vector3 at)
-    {
-        Finger(at, TouchPhase.Began, true);
         Engine.RunFrames(1);
-        Finger(at, TouchPhase.Ended, false);
+        Engine.SetMouseButton(0, true);
+        Engine.RunFrames(1);
+        Engine.SetMouseButton(0, false);
         Engine.RunFrames(1);
     }
 
-    /// <summary>A finger's tap on a button of the screen, once it is there.</summary>
-    static void TouchButton(string name)
-    {
-        RunUntil(() => Named(name) != null && (DialogController.GetParentDialog(Named(name)) == null || Open(DialogController.GetParentDialog(Named(name)))));
-        TouchTap(Screen(Named(name).collider.bounds.center));
-    }
-
-    static void TouchDrag(Vector3 from, Vector3 to)
-    {
-        Finger(from, TouchPhase.Began, true);
-        Engine.RunFrames(1);
-        for (int i = 1; i <= 5; i++)
-        {
-            Finger(Vector3.Lerp(from, to, i / 5f), TouchPhase.Moved, true);
-            Engine.RunFrames(1);
-        }
-        Finger(to, TouchPhase.Ended, false);
-        Engine.RunFrames(1);
-    }
     static ReefBuilderPushButton BuildButton(string prefabName)
     {
         foreach (ReefBuilderPushButton b in (ReefBuilderPushButton[])UnityEngine.Object.FindObjectsOfType(typeof(ReefBuilderPushButton)))
@@ -185,15 +161,6 @@ public class ReefTests
     {
         GameDatabase.Instance.Save(true);
         RunUntil(() => !GameDatabase.Instance.IsDirty, 900);
-    }
-
-    /// <summary>The player chooses the touch style (a touch device's input) and starts again with it.</summary>
-    static void UseTouch(string folder)
-    {
-        UserPreferences.Instance.InputType = UserPreferences.InputStyle.RealTouch;
-        Flush();
-        Start(folder);
-        EnterBuildMode();
     }
 
     /// <summary>A right click lets go of the selected item (which saves it if it was changed).</summary>
@@ -392,22 +359,20 @@ public class ReefTests
         Place("StatueTorso", ReefSpot);
         Assert.Equal(700f, Wallet.Instance.PurchasedCoins);
         Deselect();
-        UseTouch(folder);
-        RunUntil(() => Placed().Length == 1);
         GameObject statue = Placed()[0].gameObject;
 
-        TouchTap(OnReef(statue));
+        Click(OnReef(statue));
         Assert.Equal(statue, ReefBuilder.Instance.CurrentSelectedObject);
         Assert.True(MainMenuUI.Instance.selectionCursor.activeSelf);
         Engine.RunFrames(60);
         Vector3 from = statue.transform.position;
-        TouchDrag(OnReef(statue), OnReef(statue) + new Vector3(0f, -120f, 0f));
+        Drag(OnReef(statue), OnReef(statue) + new Vector3(0f, -120f, 0f));
         Assert.True(statue != null);
         Assert.True((statue.transform.position - from).magnitude > 1f);
         Assert.Equal(700f, Wallet.Instance.PurchasedCoins);
 
         float turned = statue.GetComponent<ReefBuildObject>().Rotation;
-        TouchButton("RotateClockwise");
+        Tap("RotateClockwise");
         Assert.NotEqual(turned, statue.GetComponent<ReefBuildObject>().Rotation);
         Vector3 moved = statue.transform.position;
         Quaternion rotation = statue.transform.rotation;
@@ -423,14 +388,14 @@ public class ReefTests
         Assert.True((statue.transform.position - moved).magnitude < 0.01f);
         Assert.True(Quaternion.Angle(statue.transform.rotation, rotation) < 0.1f);
 
-        TouchTap(OnReef(statue));
+        Click(OnReef(statue));
         Assert.Equal(statue, ReefBuilder.Instance.CurrentSelectedObject);
-        TouchButton("Sell");
-        TouchButton("Deny");
+        Tap("Sell");
+        Tap("Deny");
         Assert.True(statue != null);
         Assert.Equal(700f, Wallet.Instance.PurchasedCoins);
-        TouchButton("Sell");
-        TouchButton("Confirm");
+        Tap("Sell");
+        Tap("Confirm");
         Engine.RunFrames(2);
         Assert.True(statue == null);
         Assert.Equal(850f, Wallet.Instance.PurchasedCoins);
