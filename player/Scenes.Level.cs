@@ -1,6 +1,6 @@
 // The level select and the level scenes: the game's own components that their code looks up or dereferences, bare.
-// GUI buttons sit on layer 0: GuiManager's hit test masks with 1 << guiLayer, and guiLayer (1 << 8 = 256) shifts by
-// 256 % 32 = 0, so the mask is layer 0's.
+// Each GuiManager's guiLayer is the UI layer (Layers.UI, 12), the layer the game's own clickables put themselves on
+// (collectibles, crabs); push buttons move there themselves, the other pressed objects (pads, the speed dial) are built on it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -49,7 +49,9 @@ public static partial class Scenes
         {
             cam.AddComponent(t);
         }
-        return cam.GetComponent<GuiManager>();
+        GuiManager gui = cam.GetComponent<GuiManager>();
+        gui.guiLayer = Layers.UI;
+        return gui;
     }
 
     static partial void BuildSelectLevel()
@@ -359,7 +361,6 @@ public static partial class Scenes
         GuiManager gui = GuiCameraAt(LevelUI, typeof(CameraUI));
         Make("SoundEffect", null, typeof(SoundEffect));
         Make("CheckpointSave", null, typeof(CheckpointSave));
-        Make("SelviroAchievements", null, typeof(SelviroAchievements));
         Make("CenterDialog", null, typeof(CenterDialogController)).transform.position = LevelUI;
         MakeLevelLoader();
         Make("RangeFinder", null, typeof(Projector), typeof(RangeFinder));
@@ -464,7 +465,7 @@ public static partial class Scenes
         }
         controller.SetActive(true);
         Make("LevelState", null, typeof(LevelState));
-        Make("MetaGameController", null, typeof(MetaGameController));
+        Collectibles();
 
         // Build pads along the path and one out of reach of it, each with its hot-key marker.
         Vector3[] pads = { new Vector3(-10f, 0f, 5f), new Vector3(-5f, 0f, -5f), new Vector3(5f, 0f, 5f), new Vector3(8f, 0f, -5f), new Vector3(-18f, 0f, 18f) };
@@ -472,6 +473,7 @@ public static partial class Scenes
         for (int p = 0; p < pads.Length; p++)
         {
             GameObject pad = Shown("BuildPad" + p, null, pads[p], typeof(BoxCollider));
+            pad.layer = Layers.UI;
             pad.GetComponent<BoxCollider>().size = new Vector3(3f, 1f, 3f);
             Shown("HotKeyStone", pad, pads[p]);
             pad.SetActive(false);
@@ -522,6 +524,42 @@ public static partial class Scenes
         zone.GetComponent<BoxCollider>().size = new Vector3(6f, 0.2f, 6f);
     }
 
+    /// <summary>
+    /// The level's collectibles (metagame data: one object per "<name>_count" entry, named so) in a row beyond the
+    /// pads, and the HUD's controller: its five slots, the scene objects it fills itself, an icon per slot.
+    /// </summary>
+    static void Collectibles()
+    {
+        Database items = MetaGameController.LevelDB.GetSubDB("collectible", false);
+        for (int i = 0; items != null && i < items.NumIntEntries; i++)
+        {
+            string key;
+            int count;
+            items.EnumIntEntries(i, out key, out count);
+            if (key.ToLower().EndsWith("_count"))
+            {
+                string item = key.ToLower().Substring(0, key.Length - 6);
+                MetaGameCollectible collectible = Shown(item, null, new Vector3(-6f + 4f * i, 0.5f, 12f), typeof(MetaGameCollectible)).GetComponent<MetaGameCollectible>();
+                collectible.emptyMaterial = new Material(Shader.Find("Diffuse")) { name = item + "_empty" };
+                collectible.collectedMaterial = new Material(Shader.Find("Diffuse")) { name = item };
+            }
+        }
+        GameObject hud = Make("MetaGame", null);
+        hud.SetActive(false);
+        MetaGameController meta = hud.AddComponent<MetaGameController>();
+        meta.sceneObjects = new MetaGameCollectible[0];
+        meta.spriteImages = new MetaGameIcon[meta.slots.Length];
+        for (int i = 0; i < meta.slots.Length; i++)
+        {
+            meta.slots[i] = new MetaGameSlot(string.Empty, true);
+            Vector3 at = LevelUI + new Vector3(2f + i, 3.5f, 0f);
+            MetaGameIcon icon = Shown("MetaIcon" + i, hud, at, typeof(MetaGameIcon)).GetComponent<MetaGameIcon>();
+            icon.anim = Shown("MetaIconFly" + i, icon.gameObject, at, typeof(MultiStateAnimation)).GetComponent<MultiStateAnimation>();
+            meta.spriteImages[i] = icon;
+        }
+        hud.SetActive(true);
+    }
+
     /// <summary>The pause menu (Escape, the pause button, focus loss): it pauses the game while open; Resume closes it.</summary>
     static GameObject PauseMenu()
     {
@@ -539,6 +577,7 @@ public static partial class Scenes
     static void SpeedDial(GameObject parent, Vector3 position)
     {
         GameObject dial = Shown("SpeedDial", parent, position, typeof(MeshCollider));
+        dial.layer = Layers.UI;
         dial.GetComponent<MeshFilter>().sharedMesh = dial.GetComponent<MeshCollider>().sharedMesh = Quad(1.5f, 1.5f);
         GameObject needle = Shown("SpeedNeedle", dial, position + new Vector3(0f, 0f, -0.1f), typeof(SpeedController));
         dial.AddComponent<SpeedControl>().controller = needle.GetComponent<SpeedController>();

@@ -53,10 +53,13 @@ public static partial class Scenes
         return text;
     }
 
-    /// <summary>A GUI button with its collider and label; inside a dialog it sits half a unit in front of the dialog.</summary>
+    /// <summary>
+    /// A GUI button with its collider and label; inside a dialog it sits half a unit in front of the dialog. A StateButton
+    /// shows its state by its renderer's material, so it is drawn.
+    /// </summary>
     static T MakeButton<T>(string name, GameObject parent, float x, float y, string textID) where T : GuiObject
     {
-        GameObject g = Make(name, parent, typeof(T), typeof(BoxCollider));
+        GameObject g = typeof(StateButton).IsAssignableFrom(typeof(T)) ? MakeDrawn(name, parent, typeof(BoxCollider), typeof(T)) : Make(name, parent, typeof(T), typeof(BoxCollider));
         g.transform.localPosition = new Vector3(x, y, parent.GetComponent<DialogController>() != null ? -0.5f : 0f);
         MakeLabel(g, textID);
         return g.GetComponent<T>();
@@ -224,10 +227,10 @@ public static partial class Scenes
         entry.GetComponent<BoxCollider>().size = new Vector3(7f, 1f, 0.2f);
         UserViewer user = entry.AddComponent<UserViewer>();
         user.image = MakeDrawn("Image", entry);
-        user.facebookImage = MakeDrawn("Facebook", entry);
-        user.twitterImage = MakeDrawn("Twitter", entry);
-        user.emailImage = MakeDrawn("Email", entry);
-        user.cloudImage = MakeDrawn("Cloud", entry);
+        user.facebookImage = MakeDrawn("FacebookImage", entry);
+        user.twitterImage = MakeDrawn("TwitterImage", entry);
+        user.emailImage = MakeDrawn("EmailImage", entry);
+        user.cloudImage = MakeDrawn("CloudImage", entry);
         user.title = MakeDrawn("Name", entry, typeof(CCText)).GetComponent<CCText>();
         user.description = MakeDrawn("Score", entry, typeof(CCText)).GetComponent<CCText>();
         user.coins = MakeDrawn("Coins", entry, typeof(CCText)).GetComponent<CCText>();
@@ -246,8 +249,8 @@ public static partial class Scenes
 
     /// <summary>
     /// The options dialog: profile options (objectives shown, 3D by default), the 2D view toggle, the mouse and scroll
-    /// sensitivities, graphics quality, full screen with the display modes (ScreenManager's resolutions), and the button
-    /// that applies and saves them.
+    /// sensitivities, graphics quality, full screen with the display modes (ScreenManager's resolutions), the button
+    /// that applies and saves them, and one that quits the game.
     /// </summary>
     static GameObject OptionsDialogPrefab()
     {
@@ -279,6 +282,7 @@ public static partial class Scenes
         viewer.achievementItem = mode;
         MakeButton<FullScreenStateButton>("FullScreen", dialog, -6f, 0f, "fullscreen").displayList = displayList;
 
+        MakeButton<QuitGameButton>("QuitGame", dialog, -5f, -4.2f, "quit");
         SaveUserOptions save = MakeButton<SaveUserOptions>("SaveOptions", dialog, 5f, -4.2f, "apply");
         save.lowResolutionPrefab = NewDialog("LowResolution", string.Empty);
         LocalizeText question = MakeLabel(save.lowResolutionPrefab, string.Empty);
@@ -465,6 +469,9 @@ public static partial class Scenes
         profiles.gameObject.AddComponent<RequiresProfiles>();
         profiles.dialog = ProfilesDialogPrefab();
         profiles.create = true;
+        // On the other side, the links to the game's pages (each hides itself while the config gives it no address).
+        MakeButton<OpenURLButton>("Facebook", ui.currentTitleObject.gameObject, -7f, -0.5f, string.Empty).ConfigURL = "FacebookURL";
+        MakeButton<OpenURLButton>("Twitter", ui.currentTitleObject.gameObject, -7f, -1.5f, string.Empty).ConfigURL = "twitterURL";
         GameObject bar = Make("ButtonBar", menu, typeof(SimpleAnimations));
         ui.currentNormalButtonBar = bar.GetComponent<SimpleAnimations>();
         ui.currentNormalButtonBar.animationType = SimpleAnimations.AnimationType.Slide;

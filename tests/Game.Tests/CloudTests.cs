@@ -9,64 +9,18 @@ using Xunit;
 // long as the test process, so each test uses its own account names.
 public class CloudTests
 {
-    /// <summary>
-    /// The cloud dialog that the cloud button (ParseLoginButton) opens; the menu scene holds none: profile name, log-in
-    /// name, password twice and e-mail, the create and log-in buttons, and the dialogs they show.
-    /// </summary>
-    static GameObject CloudDialogPrefab()
-    {
-        GameObject dialog = PlayerSession.DialogPrefab("CloudDialog");
-        GuiTextEntry password = PlayerSession.Field(dialog, "CloudPassword", 0f, 1f);
-        GuiTextEntry verify = PlayerSession.Field(dialog, "CloudPasswordVerify", 0f, 0f);
-        password.password = true;
-        verify.password = true;
-
-        CreateParseProfile create = PlayerSession.Button<CreateParseProfile>(dialog, "CreateAccount", -2f, -2.5f);
-        create.textEntry = PlayerSession.Field(dialog, "CloudProfileName", 0f, 3f);
-        create.loginID = PlayerSession.Field(dialog, "CloudLogin", 0f, 2f);
-        create.password = password;
-        create.passwordVerify = verify;
-        create.email = PlayerSession.Field(dialog, "CloudEmail", 0f, -1f);
-        create.invalidNamePrefab = SmallDialog("InvalidName");
-        create.invalidLoginNamePrefab = SmallDialog("InvalidLogin");
-        create.invalidPasswordPrefab = SmallDialog("InvalidPassword");
-        create.nonmatchingPasswordPrefab = SmallDialog("PasswordsDiffer");
-        create.connectServerPrefab = Engine.NewPrefab("Connecting");
-        create.serverErrorPrefab = Engine.NewPrefab("ServerError");
-
-        LoginParseProfile logIn = PlayerSession.Button<LoginParseProfile>(dialog, "LogIn", 2f, -2.5f);
-        logIn.loginID = create.loginID;
-        logIn.password = password;
-        logIn.invalidLoginNamePrefab = create.invalidLoginNamePrefab;
-        logIn.invalidPasswordPrefab = create.invalidPasswordPrefab;
-        logIn.connectServerPrefab = create.connectServerPrefab;
-        logIn.serverErrorPrefab = create.serverErrorPrefab;
-        return dialog;
-    }
-
-    static GameObject SmallDialog(string name)
-    {
-        GameObject dialog = PlayerSession.DialogPrefab(name);
-        PlayerSession.Button<CloseDialogButton>(dialog, name + "Close", 0f, -1f);
-        return dialog;
-    }
-
-    /// <summary>A fresh player on its own data folder, at the menu, with the cloud button (ParseLoginButton) beside the menu's buttons.</summary>
+    /// <summary>A fresh player on its own data folder, at the menu, with the menu's cloud button (ParseLoginButton).</summary>
     static ParseLoginButton StartDevice()
     {
         PlayerSession.Start(PlayerSession.NewDataFolder());
         PlayerSession.DismissWelcome();
-        return AddCloudButton();
+        return CloudButton();
     }
 
-    static ParseLoginButton AddCloudButton()
+    static ParseLoginButton CloudButton()
     {
-        ParseLoginButton button = PlayerSession.Button<ParseLoginButton>(PlayerSession.Find<MainMenuUI>().gameObject, "Cloud", 7f, 3f);
-        button.transform.position = new Vector3(7f, 3f, 0f);
-        button.dialog = CloudDialogPrefab();
-        button.create = true;
-        Engine.RunFrames(1);
-        return button;
+        PlayerSession.WaitForMenu();
+        return GameObject.Find("Cloud").GetComponent<ParseLoginButton>();
     }
 
     static GuiTextEntry Entry(string name)
@@ -217,7 +171,7 @@ public class CloudTests
         Assert.Equal("coralfan5", GameDatabase.Instance.CurrentParseUser);
 
         // The cloud button, while connected, logs out: the profile keeps the account no more.
-        cloud = AddCloudButton();
+        cloud = CloudButton();
         PlayerSession.Tap(cloud);
         Assert.False(GameDatabase.Instance.IsParseUser);
         Assert.Equal(string.Empty, GameDatabase.Instance.CurrentParseUser);

@@ -291,6 +291,26 @@ public class LevelTests
         Assert.Equal(eggs, UnityEngine.Object.FindObjectsOfType(typeof(Egg)).Length);
     }
 
+    [Fact]
+    public void ASeaStarTappedInTheLevelIsCountedAndSaved()
+    {
+        LoadLevel(1);
+        MetaGameController meta = MetaGameController.Instance;
+        GameObject star = GameObject.Find("seastar");
+        Assert.Equal(Layers.UI, star.layer);
+        Assert.Equal(Layers.UI, Pad(0).gameObject.layer);
+        Assert.Equal(Layers.UI, GameObject.Find("Pause").layer);
+        Assert.Equal(0, meta.ObjectivesCompleted);
+
+        Assert.Equal(string.Empty, Program.Tap("seastar"));
+        Engine.RunFrames(5);
+
+        Assert.False(star.activeSelf);
+        Assert.Equal(1, meta.ObjectivesCompleted);
+        Assert.True(meta.LevelSaveDB.GetBoolValue("seastar", false));
+        Assert.Equal("seastar", meta.spriteImages[0].collectedName);
+    }
+
     /// <summary>Runs the level at the given game speed until it is over.</summary>
     static void PlayToTheEnd(float speed)
     {

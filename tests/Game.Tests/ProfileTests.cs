@@ -103,195 +103,29 @@ static class PlayerSession
         RunUntil(() => dialog == null);
     }
 
-    // ---------------------------------------------------------------- objects the menu scene lacks
+    // ---------------------------------------------------------------- the menu's dialogs
 
-    static Material Blank()
+    /// <summary>Waits until the menu's title and button bar (started on the scene's first frame) have finished sliding in.</summary>
+    public static void WaitForMenu()
     {
-        return new Material(Shader.Find("Diffuse"));
-    }
-
-    /// <summary>A flat w x h quad, so that renderer bounds (and AutoAlign) see the object's size.</summary>
-    static Mesh Quad(float w, float h)
-    {
-        Mesh m = new Mesh();
-        m.vertices = new[] { new Vector3(-w / 2, -h / 2, 0), new Vector3(w / 2, -h / 2, 0), new Vector3(w / 2, h / 2, 0), new Vector3(-w / 2, h / 2, 0) };
-        m.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
-        m.triangles = new[] { 0, 2, 1, 0, 3, 2 };
-        m.RecalculateBounds();
-        return m;
-    }
-
-    /// <summary>An object drawn with its own blank material, at a point of its parent in front of it.</summary>
-    public static GameObject Drawn(string name, GameObject parent, float x, float y, params Type[] components)
-    {
-        GameObject g = Scenes.Make(name, parent, typeof(MeshFilter), typeof(MeshRenderer));
-        g.renderer.sharedMaterial = Blank();
-        g.transform.localPosition = new Vector3(x, y, -0.5f);
-        foreach (Type t in components) g.AddComponent(t);
-        return g;
-    }
-
-    public static T Button<T>(GameObject parent, string name, float x, float y) where T : Component
-    {
-        GameObject g = Drawn(name, parent, x, y, typeof(BoxCollider), typeof(T));
-        Drawn("Label", g, 0f, 0f, typeof(LocalizeText));
-        return g.GetComponent<T>();
-    }
-
-    public static GuiTextEntry Field(GameObject parent, string name, float x, float y)
-    {
-        GameObject g = Drawn(name, parent, x, y, typeof(CCText), typeof(BoxCollider), typeof(GuiTextEntry));
-        g.transform.localScale = new Vector3(4f, 0.8f, 1f);
-        g.layer = Layers.UI;
-        return g.GetComponent<GuiTextEntry>();
-    }
-
-    /// <summary>A dialog prefab as CenterDialogController creates them: it opens itself and is destroyed once closed.</summary>
-    public static GameObject DialogPrefab(string name)
-    {
-        GameObject dialog = Engine.NewPrefab(name);
-        dialog.AddComponent<DialogController>();
-        return dialog;
-    }
-
-    /// <summary>
-    /// The profiles dialog: the list of profiles (UserListViewer in its ScrollArea, one UserViewer entry per profile), a
-    /// name field with the create button, and the switch button.
-    /// </summary>
-    static GameObject ProfilesDialogPrefab()
-    {
-        GameObject dialog = DialogPrefab("ProfilesDialog");
-
-        ScrollArea area = ListScroll(dialog, "UserScroll", 1f, 6f);
-
-        GameObject list = Scenes.Make("UserList", dialog, typeof(AutoAlign), typeof(UserListViewer));
-        list.transform.localPosition = new Vector3(0f, 3.5f, -0.5f);
-        AutoAlign align = list.GetComponent<AutoAlign>();
-        align.align = AutoAlign.Alignment.VerticalDown;
-        align.spaceY = 0.2f;
-        UserListViewer viewer = list.GetComponent<UserListViewer>();
-        viewer.scrollArea = area;
-        viewer.selectedUserState = Blank();
-        viewer.normalUserState = Blank();
-
-        GameObject entry = Drawn("UserEntry", list, 0f, 0f, typeof(BoxCollider));
-        entry.GetComponent<MeshFilter>().sharedMesh = Quad(7f, 1f);
-        entry.GetComponent<BoxCollider>().size = new Vector3(7f, 1f, 0.2f);
-        UserViewer user = entry.AddComponent<UserViewer>();
-        user.image = Drawn("Image", entry, -3f, 0f);
-        user.facebookImage = Drawn("Facebook", entry, 2f, 0f);
-        user.twitterImage = Drawn("Twitter", entry, 2.4f, 0f);
-        user.emailImage = Drawn("Email", entry, 2.8f, 0f);
-        user.cloudImage = Drawn("Cloud", entry, 3.2f, 0f);
-        user.title = Drawn("Name", entry, -1f, 0.25f, typeof(CCText)).GetComponent<CCText>();
-        user.description = Drawn("Score", entry, -1f, -0.25f, typeof(CCText)).GetComponent<CCText>();
-        user.coins = Drawn("Coins", entry, 1f, 0.25f, typeof(CCText)).GetComponent<CCText>();
-        user.islandName = Drawn("Island", entry, 1f, -0.25f, typeof(LocalizeText)).GetComponent<LocalizeText>();
-        user.reefName = Drawn("Reef", entry, 2f, -0.25f, typeof(LocalizeText)).GetComponent<LocalizeText>();
-        viewer.achievementItem = entry;
-
-        GuiTextEntry name = Field(dialog, "NewProfileName", -3f, -3f);
-        CreateProfileButton create = Button<CreateProfileButton>(dialog, "NewProfile", 1f, -3f);
-        create.textEntry = name;
-        create.errorPrefab = DialogPrefab("NewProfileNameError");
-        Button<CloseDialogButton>(create.errorPrefab, "NewProfileNameErrorClose", 0f, -1f);
-        Button<SwitchUsersButton>(dialog, "SwitchProfile", 4f, -3f).viewer = viewer;
-        Button<CloseDialogButton>(dialog, "CloseProfiles", 4f, -4.2f);
-        return dialog;
+        Engine.RunFrames(1);
+        RunUntil(() => MainMenuUI.Instance.CanToggle);
     }
 
     /// <summary>The menu's profiles button (an OpenDialogButton kept only while profiles are on), tapped: the profiles dialog opens.</summary>
     public static UserListViewer OpenProfiles()
     {
-        GameObject menu = Find<MainMenuUI>().gameObject;
-        OpenDialogButton button = Button<OpenDialogButton>(menu, "Profiles", 7f, 2f);
-        button.gameObject.AddComponent<RequiresProfiles>();
-        button.transform.position = new Vector3(7f, 2f, 0f);
-        button.dialog = ProfilesDialogPrefab();
-        button.create = true;
-        Engine.RunFrames(1);
-        Tap(button);
+        WaitForMenu();
+        Tap(GameObject.Find("Profiles").GetComponent<OpenDialogButton>());
         RunUntil(() => Shown(Find<SwitchUsersButton>()));
         return Find<UserListViewer>();
-    }
-
-    /// <summary>A list in a ScrollArea whose scroll camera (ScrollActor) the list's range is worked out for.</summary>
-    static ScrollArea ListScroll(GameObject parent, string name, float y, float height)
-    {
-        GameObject scroll = Drawn(name, parent, 0f, y, typeof(MeshCollider));
-        scroll.transform.localPosition = new Vector3(0f, y, 0f);
-        scroll.GetComponent<MeshFilter>().sharedMesh = Quad(8f, height);
-        scroll.GetComponent<MeshCollider>().sharedMesh = scroll.GetComponent<MeshFilter>().sharedMesh;
-        ScrollArea area = scroll.AddComponent<ScrollArea>();
-        GameObject scrollCamera = Scenes.Make(name + "Camera", scroll, typeof(Camera), typeof(ScrollActor));
-        scrollCamera.camera.orthographic = true;
-        scrollCamera.camera.orthographicSize = height / 2f;
-        scrollCamera.camera.enabled = false;
-        area.cameraActor = scrollCamera.GetComponent<ScrollActor>();
-        area.cameraActor.scrollArea = area;
-        return area;
-    }
-
-    /// <summary>A slider bar: the position of a press along its quad sets its value.</summary>
-    static T Slider<T>(GameObject parent, string name, float x, float y) where T : SliderBar
-    {
-        GameObject g = Drawn(name, parent, x, y, typeof(MeshCollider));
-        g.GetComponent<MeshFilter>().sharedMesh = Quad(4f, 0.6f);
-        g.GetComponent<MeshCollider>().sharedMesh = g.GetComponent<MeshFilter>().sharedMesh;
-        g.layer = Layers.UI;
-        return g.AddComponent<T>();
-    }
-
-    /// <summary>
-    /// The options dialog: profile options (objectives shown, 3D by default), the 2D view toggle, the mouse and scroll
-    /// sensitivities, graphics quality, full screen with the display modes (ScreenManager's resolutions), and the button
-    /// that applies and saves them.
-    /// </summary>
-    static GameObject OptionsDialogPrefab()
-    {
-        GameObject dialog = DialogPrefab("OptionsDialog");
-        TabManager tabs = dialog.AddComponent<TabManager>();
-        TabButton displayTab = Button<TabButton>(dialog, "DisplayTab", -6f, 4.3f);
-        displayTab.manager = tabs;
-        tabs.tabList = new[] { displayTab };
-
-        Button<UserOptionCheckbox>(dialog, "ShowObjectives", -6f, 3f).userKey = "showobjectives";
-        Button<UserOptionCheckbox>(dialog, "Default3D", -6f, 2f).userKey = "default3d";
-        Button<Toggle2DButton>(dialog, "View2D", -6f, 1f);
-        Slider<SliderBar>(dialog, "MouseSensitivity", 2f, 3f).profileKey = "MouseSensetivity";
-        Slider<SliderBar>(dialog, "ScrollSensitivity", 2f, 2f).profileKey = "ScrollSensetivity";
-        Slider<GraphicsQualitySlider>(dialog, "Quality", 2f, 1f).description = Drawn("QualityName", dialog, 5f, 1f, typeof(LocalizeText)).GetComponent<LocalizeText>();
-
-        GameObject displayList = Scenes.Make("DisplayModes", dialog);
-        GameObject modes = Scenes.Make("ModeList", displayList, typeof(AutoAlign), typeof(DisplayModeViewer));
-        modes.transform.localPosition = new Vector3(2f, -0.5f, -0.5f);
-        modes.GetComponent<AutoAlign>().align = AutoAlign.Alignment.VerticalDown;
-        DisplayModeViewer viewer = modes.GetComponent<DisplayModeViewer>();
-        viewer.scrollArea = ListScroll(displayList, "ModeScroll", -1.5f, 2.5f);
-        GameObject mode = Drawn("DisplayMode", modes, 0f, 0f, typeof(BoxCollider), typeof(DisplayViewer));
-        mode.GetComponent<MeshFilter>().sharedMesh = Quad(4f, 0.6f);
-        mode.GetComponent<BoxCollider>().size = new Vector3(4f, 0.6f, 0.2f);
-        mode.GetComponent<DisplayViewer>().screenResolution = Drawn("Size", mode, 0f, 0f, typeof(LocalizeText)).GetComponent<LocalizeText>();
-        mode.GetComponent<DisplayViewer>().screenResolution.textID = "%width%x%height%";
-        viewer.achievementItem = mode;
-        Button<FullScreenStateButton>(dialog, "FullScreen", -6f, 0f).displayList = displayList;
-
-        SaveUserOptions save = Button<SaveUserOptions>(dialog, "SaveOptions", 5f, -4.2f);
-        save.lowResolutionPrefab = DialogPrefab("LowResolution");
-        Button<LowResolutionButton>(save.lowResolutionPrefab, "KeepLowResolution", 0f, -1f).text = Drawn("Question", save.lowResolutionPrefab, 0f, 1f, typeof(LocalizeText)).GetComponent<LocalizeText>();
-        return dialog;
     }
 
     /// <summary>The menu's options button (an OpenDialogButton), tapped: the options dialog opens.</summary>
     public static GameObject OpenOptions()
     {
-        GameObject menu = Find<MainMenuUI>().gameObject;
-        OpenDialogButton button = Button<OpenDialogButton>(menu, "OptionsDialogButton", 7f, 1f);
-        button.transform.position = new Vector3(7f, 1f, 0f);
-        button.dialog = OptionsDialogPrefab();
-        button.create = true;
-        Engine.RunFrames(1);
-        Tap(button);
+        WaitForMenu();
+        Tap(GameObject.Find("Options").GetComponent<OpenDialogButton>());
         RunUntil(() => Shown(Find<SaveUserOptions>()));
         return DialogController.GetParentDialog(Find<SaveUserOptions>().gameObject).gameObject;
     }

@@ -26,22 +26,20 @@ public class ScreenTests : IDisposable
     [Fact]
     public void LinkButtonsOpenTheirAddressOrHideAndTheQuitButtonQuits()
     {
-        UiRig.Start();
+        // The menu's link buttons, with an address for one of them only; the options dialog's quit button.
+        Program.Boot(PlayerSession.NewDataFolder());
         Config.Instance.DB.SetStringValue("FacebookURL", "https://social.example/reef");
-        OpenURLButton page = UiRig.Button<OpenURLButton>("Facebook", null, 0f, 0f);
-        page.ConfigURL = "FacebookURL";
-        OpenURLButton none = UiRig.Button<OpenURLButton>("Twitter", null, 2f, 0f);
-        none.ConfigURL = "twitterURL";
-        QuitGameButton quit = UiRig.Button<QuitGameButton>("Quit", null, -2f, 0f);
-        Engine.RunFrames(2);
-        Assert.False(none.gameObject.activeSelf);
+        PlayerSession.RunUntil(() => PlayerSession.Find<MainMenuUI>() != null, 900);
+        PlayerSession.DismissWelcome();
+        PlayerSession.WaitForMenu();
+        Assert.Null(GameObject.Find("Twitter"));
 
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
         Console.SetOut(log);
         try
         {
-            UiRig.Tap(page.gameObject);
+            PlayerSession.Tap(GameObject.Find("Facebook").GetComponent<OpenURLButton>());
         }
         finally
         {
@@ -49,7 +47,7 @@ public class ScreenTests : IDisposable
         }
         Assert.Contains("Application.OpenURL: https://social.example/reef", log.ToString());
         Assert.False(Engine.QuitRequested);
-        UiRig.Tap(quit.gameObject);
+        PlayerSession.Tap(PlayerSession.Control<QuitGameButton>(PlayerSession.OpenOptions(), "QuitGame"));
         Assert.True(Engine.QuitRequested);
     }
 
