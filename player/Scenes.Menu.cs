@@ -136,6 +136,20 @@ public static partial class Scenes
 
         ui.StoreUIPrefab = NewDialog("StoreUI", "Store");
         MakeButton<CloseDialogButton>("Back", ui.StoreUIPrefab, 0f, -1f, "back");
+        // The store's list: PopulateStore clones the template StorePushButton once per in-app and promotional item.
+        GameObject list = Make("StoreList", ui.StoreUIPrefab, typeof(AutoAlign), typeof(PopulateStore));
+        list.transform.localPosition = new Vector3(0f, 0.5f, -0.5f);
+        PopulateStore populate = list.GetComponent<PopulateStore>();
+        populate.align = list.GetComponent<AutoAlign>();
+        populate.align.spaceX = 2.5f;
+        populate.scrollArea = MakeListScroll("StoreScroll", ui.StoreUIPrefab, 0.5f, 2f);
+        populate.button = MakeDrawn("StoreItem", list, typeof(BoxCollider), typeof(StorePushButton));
+        populate.button.GetComponent<BoxCollider>().size = new Vector3(2f, 1f, 0.2f);
+        StorePushButton item = populate.button.GetComponent<StorePushButton>();
+        item.hoverRenderer = MakeDrawn("Icon", populate.button).GetComponent<MeshRenderer>();
+        item.title = MakeLabel(populate.button, string.Empty);
+        item.desc = MakeLabel(populate.button, string.Empty);
+        item.cost = MakeDrawn("Cost", populate.button, typeof(CCText)).GetComponent<CCText>();
 
         // One button per reef item that has a prefab and a material: its texts are set from the item database. It is a
         // 3 x 3 quad on the layer the build window's camera draws (10), so the scroll area's recast finds it.
@@ -326,6 +340,113 @@ public static partial class Scenes
         return dialog;
     }
 
+    /// <summary>
+    /// The game's own achievements dialog (used where the platform has no achievement screen): the AchievementListViewer
+    /// clones its template entry once per achievement, awarded ones first, in its ScrollArea.
+    /// </summary>
+    static GameObject AchievementsDialogPrefab()
+    {
+        GameObject dialog = NewDialog("AchievementsDialog", string.Empty);
+        MakeButton<CloseDialogButton>("AchievementsClose", dialog, 0f, -3f, "back");
+        // The list is moved into a virtual window (off-screen, drawn by the scroll area's own camera onto its quad).
+        GameObject scroll = MakeDrawn("AchievementScroll", dialog, typeof(MeshCollider));
+        scroll.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+        scroll.GetComponent<MeshFilter>().sharedMesh = Quad(8f, 4f);
+        scroll.GetComponent<MeshCollider>().sharedMesh = scroll.GetComponent<MeshFilter>().sharedMesh;
+        scroll.SetActive(false);
+        ScrollArea area = scroll.AddComponent<ScrollArea>();
+        area.virtualWindow = true;
+        scroll.SetActive(true);
+        GameObject list = Make("AchievementList", dialog, typeof(AutoAlign));
+        list.transform.localPosition = new Vector3(0f, 2f, -0.5f);
+        list.GetComponent<AutoAlign>().align = AutoAlign.Alignment.VerticalDown;
+        GameObject entry = MakeDrawn("AchievementItem", list);
+        entry.GetComponent<MeshFilter>().sharedMesh = Quad(7f, 1f);
+        AchievementViewer viewer = entry.AddComponent<AchievementViewer>();
+        viewer.image = MakeDrawn("Image", entry);
+        viewer.title = MakeLabel(entry, string.Empty);
+        viewer.description = MakeLabel(entry, string.Empty);
+        viewer.progressCounter = MakeLabel(entry, "achievecount");
+        viewer.progressBar = MakeDrawn("Bar", entry, typeof(ProgressBarMesh)).GetComponent<ProgressBarMesh>();
+        AchievementListViewer listViewer = list.AddComponent<AchievementListViewer>();
+        listViewer.achievementItem = entry;
+        listViewer.scrollArea = area;
+        return dialog;
+    }
+
+    /// <summary>
+    /// The objectives dialog, kept in the scene (persistent) so that its three slots have started when it opens: each then
+    /// shows an active objective. Closed, it waits above the screen; it removes itself when the user's option is off.
+    /// </summary>
+    static GameObject ObjectivesDialog()
+    {
+        GameObject dialog = Make("ObjectivesDialog", null);
+        dialog.SetActive(false);
+        dialog.AddComponent<ShowObjectivesDialog>();
+        DialogController controller = dialog.AddComponent<DialogController>();
+        controller.persistent = true;
+        controller.start = new Vector3(0f, 20f, 0f);
+        controller.landscapePos = new Vector3(0f, 0f, -1f);
+        for (int i = 0; i < 3; i++)
+        {
+            ObjectiveViewer slot = MakeDrawn("Objective" + i, dialog, typeof(ObjectiveViewer)).GetComponent<ObjectiveViewer>();
+            slot.transform.localPosition = new Vector3(0f, 1f - 1.2f * i, -0.5f);
+            slot.objectiveID = i;
+            slot.description = MakeLabel(slot.gameObject, string.Empty);
+            slot.image = MakeDrawn("Image", slot.gameObject);
+        }
+        MakeButton<CloseDialogButton>("ObjectivesClose", dialog, 0f, -3f, "back");
+        dialog.SetActive(true);
+        return dialog;
+    }
+
+    /// <summary>
+    /// The album: the MetagameListViewer clones its template page once per metagame entry; each page shows the entry's
+    /// reward item and its collectibles' pictures (found ones plain, missing ones masked). The pictures are blank materials
+    /// registered as "objectives/<image>" where the data names no existing one.
+    /// </summary>
+    static GameObject AlbumDialogPrefab()
+    {
+        Database metaDB = GameState.Instance.MetaGameDB;
+        for (int i = 0; i < metaDB.NumSubDB; i++)
+        {
+            for (int j = 0; j < metaDB.GetSubDB(i).NumSubDB; j++)
+            {
+                string image = metaDB.GetSubDB(i).GetSubDB(j).GetStringValue("image", string.Empty);
+                if (MaterialManagement.Instance.FindMaterial(image) == null)
+                {
+                    Engine.RegisterResource("objectives/" + image, new Material(Shader.Find("Diffuse")) { name = image });
+                }
+            }
+        }
+        GameObject dialog = NewDialog("AlbumDialog", string.Empty);
+        MakeButton<CloseDialogButton>("AlbumClose", dialog, 0f, -3f, "back");
+        GameObject scroll = MakeDrawn("AlbumScroll", dialog, typeof(MeshCollider));
+        scroll.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+        scroll.GetComponent<MeshFilter>().sharedMesh = Quad(8f, 4f);
+        scroll.GetComponent<MeshCollider>().sharedMesh = scroll.GetComponent<MeshFilter>().sharedMesh;
+        scroll.SetActive(false);
+        ScrollArea area = scroll.AddComponent<ScrollArea>();
+        area.virtualWindow = true;
+        scroll.SetActive(true);
+        GameObject list = Make("AlbumList", dialog, typeof(AutoAlign));
+        GameObject page = Make("AlbumPage", list);
+        MetagameViewer viewer = page.AddComponent<MetagameViewer>();
+        viewer.title = MakeLabel(page, string.Empty);
+        viewer.reward = MakeDrawn("Reward", page);
+        viewer.image = new GameObject[5];
+        for (int i = 0; i < viewer.image.Length; i++)
+        {
+            viewer.image[i] = MakeDrawn("Image" + i, page);
+        }
+        viewer.collectedShader = Shader.Find("Diffuse");
+        viewer.notCollectedShader = Shader.Find("Transparent/Diffuse");
+        MetagameListViewer lister = list.AddComponent<MetagameListViewer>();
+        lister.prefab = page;
+        lister.scrollArea = area;
+        return dialog;
+    }
+
     /// <summary>A message dialog closed by its one button.</summary>
     static GameObject MessageDialog(string name)
     {
@@ -483,6 +604,16 @@ public static partial class Scenes
         options.dialog = OptionsDialogPrefab();
         options.create = true;
         MakeButton<MainMenuPushButton>("Exit", bar, 6f, -4f, "exit").buttonAction = MainMenuPushButton.ButtonAction.Exit;
+        // Above them at the edges, clear of the dialogs' controls: the achievements and the objectives on the left, the
+        // album and the social network's log-in (it removes itself without a social network) on the right.
+        OpenAchievementsButton achievements = MakeButton<OpenAchievementsButton>("Achievements", bar, -7.5f, -2.8f, string.Empty);
+        achievements.dialog = AchievementsDialogPrefab();
+        achievements.create = true;
+        MakeButton<OpenDialogButton>("Objectives", bar, -6.3f, -2.8f, string.Empty).dialog = ObjectivesDialog();
+        OpenDialogButton album = MakeButton<OpenDialogButton>("Album", bar, 6f, -2.8f, string.Empty);
+        album.dialog = AlbumDialogPrefab();
+        album.create = true;
+        MakeButton<FacebookConnectButton>("SocialLogIn", bar, 7.2f, -2.8f, string.Empty);
 
         // The build page (opened by Build, left by ExitBuild; not modal, so the reef stays in play): the tab row, and on
         // the left the build window, a quad showing what the scroll area's own camera sees of the current tab's

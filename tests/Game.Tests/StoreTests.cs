@@ -57,32 +57,9 @@ public class StoreTests
         return prefab;
     }
 
-    /// <summary>The store dialog's list: PopulateStore clones a StorePushButton for each listed item.</summary>
-    static void AddStoreList(GameObject dialog)
-    {
-        GameObject list = Child("StoreList", dialog, new Vector3(0f, 0f, -0.5f), typeof(AutoAlign), typeof(PopulateStore));
-        PopulateStore populate = list.GetComponent<PopulateStore>();
-        populate.align = list.GetComponent<AutoAlign>();
-        populate.align.spaceX = 2.5f;
-        GameObject scroll = Child("StoreScroll", dialog, Vector3.zero, typeof(MeshCollider));
-        scroll.SetActive(false);
-        populate.scrollArea = scroll.AddComponent<ScrollArea>();
-        scroll.SetActive(true);
-        populate.button = Child("StoreItem", list, Vector3.zero, typeof(StorePushButton));
-        StorePushButton button = populate.button.GetComponent<StorePushButton>();
-        button.hoverRenderer = Child("Icon", populate.button, Vector3.zero).GetComponent<MeshRenderer>();
-        button.title = Child("Title", populate.button, Vector3.zero, typeof(LocalizeText)).GetComponent<LocalizeText>();
-        button.desc = Child("Desc", populate.button, Vector3.zero, typeof(LocalizeText)).GetComponent<LocalizeText>();
-        button.cost = Child("Cost", populate.button, Vector3.zero, typeof(CCText)).GetComponent<CCText>();
-    }
-
     /// <summary>Opens the main menu's store (tap Store) and names each listed button after its item, for tapping.</summary>
     static string[] OpenStore()
     {
-        if (MainMenuUI.Instance.StoreUIPrefab.GetComponentInChildren<PopulateStore>() == null)
-        {
-            AddStoreList(MainMenuUI.Instance.StoreUIPrefab);
-        }
         Assert.Equal(string.Empty, Program.Tap("Store"));
         Engine.RunFrames(40);
         StorePushButton[] listed = UnityEngine.Object.FindObjectsOfType<StorePushButton>().Where(b => b.gameObject.activeInHierarchy).ToArray();
