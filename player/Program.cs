@@ -160,6 +160,13 @@ public static class Program
         {
             return error;
         }
+        Drag(from, to);
+        return string.Empty;
+    }
+
+    /// <summary>Mouse down at one screen point, moved in five steps to another, and up there, a frame each.</summary>
+    public static void Drag(Vector3 from, Vector3 to)
+    {
         Engine.SetMousePosition(from);
         Engine.RunFrames(1);
         Engine.SetMouseButton(0, true);
@@ -171,7 +178,6 @@ public static class Program
         }
         Engine.SetMouseButton(0, false);
         Engine.RunFrames(1);
-        return string.Empty;
     }
 
     /// <summary>

@@ -340,6 +340,20 @@ public static partial class Scenes
         return dialog;
     }
 
+    /// <summary>A scroll area whose list is moved into a virtual window (off-screen, drawn by its own camera onto its quad).</summary>
+    static ScrollArea VirtualScroll(string name, GameObject dialog)
+    {
+        GameObject scroll = MakeDrawn(name, dialog, typeof(MeshCollider));
+        scroll.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+        scroll.GetComponent<MeshFilter>().sharedMesh = Quad(8f, 4f);
+        scroll.GetComponent<MeshCollider>().sharedMesh = scroll.GetComponent<MeshFilter>().sharedMesh;
+        scroll.SetActive(false);
+        ScrollArea area = scroll.AddComponent<ScrollArea>();
+        area.virtualWindow = true;
+        scroll.SetActive(true);
+        return area;
+    }
+
     /// <summary>
     /// The game's own achievements dialog (used where the platform has no achievement screen): the AchievementListViewer
     /// clones its template entry once per achievement, awarded ones first, in its ScrollArea.
@@ -349,14 +363,7 @@ public static partial class Scenes
         GameObject dialog = NewDialog("AchievementsDialog", string.Empty);
         MakeButton<CloseDialogButton>("AchievementsClose", dialog, 0f, -3f, "back");
         // The list is moved into a virtual window (off-screen, drawn by the scroll area's own camera onto its quad).
-        GameObject scroll = MakeDrawn("AchievementScroll", dialog, typeof(MeshCollider));
-        scroll.transform.localPosition = new Vector3(0f, 0.5f, 0f);
-        scroll.GetComponent<MeshFilter>().sharedMesh = Quad(8f, 4f);
-        scroll.GetComponent<MeshCollider>().sharedMesh = scroll.GetComponent<MeshFilter>().sharedMesh;
-        scroll.SetActive(false);
-        ScrollArea area = scroll.AddComponent<ScrollArea>();
-        area.virtualWindow = true;
-        scroll.SetActive(true);
+        ScrollArea area = VirtualScroll("AchievementScroll", dialog);
         GameObject list = Make("AchievementList", dialog, typeof(AutoAlign));
         list.transform.localPosition = new Vector3(0f, 2f, -0.5f);
         list.GetComponent<AutoAlign>().align = AutoAlign.Alignment.VerticalDown;
@@ -421,14 +428,7 @@ public static partial class Scenes
         }
         GameObject dialog = NewDialog("AlbumDialog", string.Empty);
         MakeButton<CloseDialogButton>("AlbumClose", dialog, 0f, -3f, "back");
-        GameObject scroll = MakeDrawn("AlbumScroll", dialog, typeof(MeshCollider));
-        scroll.transform.localPosition = new Vector3(0f, 0.5f, 0f);
-        scroll.GetComponent<MeshFilter>().sharedMesh = Quad(8f, 4f);
-        scroll.GetComponent<MeshCollider>().sharedMesh = scroll.GetComponent<MeshFilter>().sharedMesh;
-        scroll.SetActive(false);
-        ScrollArea area = scroll.AddComponent<ScrollArea>();
-        area.virtualWindow = true;
-        scroll.SetActive(true);
+        ScrollArea area = VirtualScroll("AlbumScroll", dialog);
         GameObject list = Make("AlbumList", dialog, typeof(AutoAlign));
         GameObject page = Make("AlbumPage", list);
         MetagameViewer viewer = page.AddComponent<MetagameViewer>();

@@ -88,22 +88,6 @@ public class ReefTests
         return Screen(scroll.transform.TransformPoint(local));
     }
 
-    /// <summary>Mouse down at one screen point, moved in steps to another, and up there, a frame each.</summary>
-    static void Drag(Vector3 from, Vector3 to)
-    {
-        Engine.SetMousePosition(from);
-        Engine.RunFrames(1);
-        Engine.SetMouseButton(0, true);
-        Engine.RunFrames(1);
-        for (int i = 1; i <= 5; i++)
-        {
-            Engine.SetMousePosition(Vector3.Lerp(from, to, i / 5f));
-            Engine.RunFrames(1);
-        }
-        Engine.SetMouseButton(0, false);
-        Engine.RunFrames(1);
-    }
-
     /// <summary>The screen point where the reef camera shows the object.</summary>
     static Vector3 OnReef(GameObject g)
     {
@@ -151,7 +135,7 @@ public class ReefTests
     {
         ReefBuilderPushButton button = BuildButton(prefabName);
         SwitchTab(button.tab);
-        Drag(ScreenOf(button), at);
+        Program.Drag(ScreenOf(button), at);
         Engine.RunFrames(2);
         return ReefBuilder.Instance.CurrentSelectedObject;
     }
@@ -301,7 +285,7 @@ public class ReefTests
             SwitchTab(button.tab);
             Assert.True(button.Locked, name);
             Assert.False(button.IsActive, name);
-            Drag(ScreenOf(button), ReefSpot);
+            Program.Drag(ScreenOf(button), ReefSpot);
             Engine.RunFrames(2);
             Assert.Empty(Placed());
             Assert.Equal(1000f, Wallet.Instance.PurchasedCoins);
@@ -342,7 +326,7 @@ public class ReefTests
         DismissWelcome();
         EnterBuildMode();
         ReefBuilderPushButton button = BuildButton("Vase");
-        Drag(ScreenOf(button), Screen(GameObject.Find("ExitBuild").collider.bounds.center));
+        Program.Drag(ScreenOf(button), Screen(GameObject.Find("ExitBuild").collider.bounds.center));
         Engine.RunFrames(2);
         Assert.Empty(Placed());
         Assert.True(ReefBuilder.Instance.CurrentDragObject == null);
@@ -366,7 +350,7 @@ public class ReefTests
         Assert.True(MainMenuUI.Instance.selectionCursor.activeSelf);
         Engine.RunFrames(60);
         Vector3 from = statue.transform.position;
-        Drag(OnReef(statue), OnReef(statue) + new Vector3(0f, -120f, 0f));
+        Program.Drag(OnReef(statue), OnReef(statue) + new Vector3(0f, -120f, 0f));
         Assert.True(statue != null);
         Assert.True((statue.transform.position - from).magnitude > 1f);
         Assert.Equal(700f, Wallet.Instance.PurchasedCoins);
