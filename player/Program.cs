@@ -101,6 +101,9 @@ public static class Program
                     Engine.RunFrames(1);
                 }
                 return string.Empty;
+            case "focus":
+                Engine.SetFocus(arg == "on");
+                return string.Empty;
             case "dump":
                 return Dump();
             case "quit":

@@ -355,6 +355,7 @@ public static partial class Scenes
         ground.layer = Layer.Terrain;
         ground.transform.position = new Vector3(0f, -0.5f, 0f);
         ground.GetComponent<BoxCollider>().size = new Vector3(80f, 1f, 80f);
+        Scenery(Vector3.zero, ground);
         Make("MapBounds", null, typeof(MapBounds)).GetComponent<MapBounds>().playableBounds = new Bounds(Vector3.zero, new Vector3(60f, 20f, 60f));
 
         // UI camera and its managers; the UI plane is far above the map.

@@ -282,6 +282,9 @@ public static partial class Scenes
         LocalizeText qualityName = MakeLabel(dialog, string.Empty);
         qualityName.transform.localPosition = new Vector3(5f, 1f, -0.5f);
         MakeSlider<GraphicsQualitySlider>("Quality", dialog, 2f, 1f).description = qualityName;
+        LocalizeText visualsName = MakeLabel(dialog, string.Empty);
+        visualsName.transform.localPosition = new Vector3(5f, 4f, -0.5f);
+        MakeSlider<VisualEffectSliderBar>("Visuals", dialog, 2f, 4f).description = visualsName;
 
         GameObject displayList = Make("DisplayModes", dialog);
         GameObject modes = Make("ModeList", displayList, typeof(AutoAlign), typeof(DisplayModeViewer));
@@ -527,6 +530,7 @@ public static partial class Scenes
         ground.layer = Layer.Terrain;
         ground.transform.position = Reef + new Vector3(0f, -0.5f, 0f);
         ground.GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
+        ReefLife(Scenery(Reef, ground));
         Make("MapBounds", null, typeof(MapBounds)).GetComponent<MapBounds>().playableBounds = new Bounds(Reef, new Vector3(100f, 20f, 100f));
         GameObject rig = Make("CameraRig", null);
         rig.SetActive(false);
@@ -534,6 +538,7 @@ public static partial class Scenes
         GameObject cam3D = Make("Main Camera", rig, typeof(Camera), typeof(CameraWorld));
         cam3D.tag = "MainCamera";
         cam3D.transform.localPosition = new Vector3(0f, 20f, -30f);
+        gui.auxCamera = cam3D.camera;
         GameObject cam2D = Make("2D Camera", rig, typeof(Camera), typeof(CameraWorld));
         cam2D.camera.orthographic = true;
         cam2D.transform.localPosition = new Vector3(0f, 50f, 0f);

@@ -498,7 +498,7 @@ public class EnvironmentManager : MonoBehaviour {
 		
 		if(lowCausticShader == null)
 		{
-			lowCausticShader = Shader.Find("mobile\\diffuse");
+			lowCausticShader = Shader.Find("Mobile/Diffuse");
 		}
 
 		{

@@ -581,6 +581,10 @@ public class ScrollArea : GuiObject
 	// Hack to get around RenderTexture.IsCreated not working
 	void OnApplicationFocus( bool focus )
 	{
+		if ( !virtualWindowCamera )
+		{
+			return;
+		}
 		if ( virtualWindowCamera.camera.targetTexture == null )
 		{
 			// Textures are dropped by the manager on focus loss, so a new one is fetched and

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -151,5 +153,20 @@ public class DialogTests
         Engine.SetAxis("Mouse ScrollWheel", -1f);
         Engine.RunFrames(1);
         Assert.Equal(0.3f, area.T, 3);
+
+        // Losing and regaining focus leaves an area without a virtual window alone.
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            Engine.SetFocus(false);
+            Engine.SetFocus(true);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 }

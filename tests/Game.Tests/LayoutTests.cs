@@ -69,7 +69,7 @@ public class LayoutTests
     }
 
     [Fact]
-    public void ReefSceneryRunsAndTheDayNightCycleGoesOnAfterBuilding()
+    public void ReefSceneryRunsTheDayNightCycleGoesOnAfterBuildingAndQualitySetsTheShader()
     {
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
@@ -87,56 +87,40 @@ public class LayoutTests
             Program.Tap("Cancel");
             Engine.RunFrames(30);
 
-            // The reef's ambient objects, as the home reef scene holds them.
-            UiRig.Make("Sun", null, typeof(Light)).light.type = LightType.Directional;
-            EnvironmentManager environment = UiRig.Make("Environment", null, typeof(EnvironmentManager), typeof(ReefDayNight)).GetComponent<EnvironmentManager>();
-            environment.materialUpdateList = new[] { new Material(Shader.Find("Diffuse")) };
-            environment.materialTransUpdateList = new Material[0];
-            GameObject surface = UiRig.Make("Surface", null, typeof(WaterMovement));
-            UiRig.Drawn("Caustics", null, typeof(AnimateCaustic));
-            ChooseWater water = UiRig.Make("Water", null, typeof(ChooseWater)).GetComponent<ChooseWater>();
-            water.standaloneWater = UiRig.Make("StandaloneWater", null);
-            water.mobileWater = UiRig.Make("MobileWater", null);
-            water.standaloneSky = UiRig.Make("StandaloneSky", null);
-            water.mobileSky = UiRig.Make("MobileSky", null);
-            UiRig.Drawn("Sunbeams", null, typeof(Sunbeam));
-            GameObject fish = Engine.NewPrefab("Damsel");
-            fish.AddComponent<FishBehavior>();
-            for (int i = 0; i < 2; i++)
-            {
-                UiRig.Make("Hotspot" + i, null, typeof(FishHotspot)).GetComponent<FishHotspot>().type = FishHotspot.FishType.Damsel;
-            }
-            GameObject schools = new GameObject("Schools");
-            schools.SetActive(false);
-            FishSchool full = schools.AddComponent<FishSchool>();
-            full.hotSpotType = FishHotspot.FishType.Damsel;
-            full.fishPrefab = fish;
-            full.maxFishInSchool = 1;
-            FishSchool other = UiRig.Make("OtherSchool", schools, typeof(FishSchool)).GetComponent<FishSchool>();
-            other.hotSpotType = FishHotspot.FishType.Damsel;
-            other.fishPrefab = fish;
-            schools.SetActive(true);
-            Engine.RunFrames(60);
+            // The reef's ambient objects, as the home reef scene holds them: the device's water, the bobbing caustics.
+            EnvironmentManager environment = EnvironmentManager.Instance;
+            ChooseWater water = GameObject.Find("Water").GetComponent<ChooseWater>();
             Assert.True(water.standaloneWater);
             Assert.False(water.mobileWater);
-            Assert.InRange(surface.transform.position.y, 0f, 0.4f);
+            Assert.InRange(GameObject.Find("Caustics").transform.position.y, 0f, 0.4f);
 
-            // A fish hatched in the full school joins the other one.
-            FishBehavior hatched = full.CreateFish(fish);
+            // A fish hatched in the full school joins another school with room.
+            FishSchool full = GameObject.Find("DamselSchool").GetComponent<FishSchool>();
+            FishSchool other = UiRig.Make("OtherSchool", null, typeof(FishSchool)).GetComponent<FishSchool>();
+            other.hotSpotType = FishHotspot.FishType.Damsel;
+            other.fishPrefab = full.fishPrefab;
+            Engine.RunFrames(1);
+            full.maxFishInSchool = full.fishList.Count;
+            FishBehavior hatched = full.CreateFish(full.fishPrefab);
             Assert.Contains(hatched, other.fishList);
             Assert.Single(full.fishList);
 
             // Building speeds the cycle back to day; afterwards it goes on.
-            GameObject.Find("BuildDialog").GetComponent<DialogController>().isModal = false;
-            MainMenuPushButton done = UiRig.Button<MainMenuPushButton>("Done", GameObject.Find("BuildDialog"), 6f, 3f);
-            done.buttonAction = MainMenuPushButton.ButtonAction.ExitBuildMode;
             Program.Tap("Build");
             Engine.RunFrames(300);
             Assert.Equal(45f, environment.sceneDepth, 3);
-            Program.Tap("Done");
+            Program.Tap("ExitBuild");
             Engine.RunFrames(300);
             Assert.False(BuildScreenInputHandler.Instance.BuildMode);
             Assert.True(environment.sceneDepth > 50f, "depth " + environment.sceneDepth);
+
+            // The options' visual quality at its lowest gives the sea floor the low caustic shader.
+            Program.Tap("Options");
+            Engine.RunFrames(30);
+            Program.Drag("Visuals DisplayTab");
+            Engine.RunFrames(2);
+            Assert.Equal(EnvironmentManager.CausticQuality.Low, environment.caustics);
+            Assert.NotNull(GameObject.Find("ReefFloor").renderer.sharedMaterial.shader);
         }
         finally
         {
