@@ -304,6 +304,13 @@ public static class Program
         {
             sb.Append(" \"").Append(text.Text.Replace("\n", "\\n")).Append('"');
         }
+        foreach (AudioSource source in t.GetComponents<AudioSource>())
+        {
+            if (source.isPlaying && source.clip != null)
+            {
+                sb.Append(" [").Append(source.clip.name).Append(' ').Append(source.volume.ToString("0.00")).Append(']');
+            }
+        }
         sb.Append('\n');
         foreach (Transform child in t)
         {

@@ -58,6 +58,7 @@ public static partial class Scenes
     {
         GuiCameraAt(Vector3.zero);
         Make("SoundEffect", null, typeof(SoundEffect));
+        Make("AudioManager", null, typeof(AudioManager));
         Make("CenterDialog", null, typeof(CenterDialogController));
         MakeLevelLoader().LevelLoadProgressPrefab = LoadingScreen();
 
@@ -361,6 +362,7 @@ public static partial class Scenes
         // UI camera and its managers; the UI plane is far above the map.
         GuiManager gui = GuiCameraAt(LevelUI, typeof(CameraUI));
         Make("SoundEffect", null, typeof(SoundEffect));
+        Make("AudioManager", null, typeof(AudioManager));
         Make("CheckpointSave", null, typeof(CheckpointSave));
         Make("CenterDialog", null, typeof(CenterDialogController)).transform.position = LevelUI;
         MakeLevelLoader();
@@ -466,6 +468,7 @@ public static partial class Scenes
         }
         controller.SetActive(true);
         Make("LevelState", null, typeof(LevelState));
+        LevelMusic();
         Collectibles();
 
         // Build pads along the path and one out of reach of it, each with its hot-key marker.
@@ -523,6 +526,22 @@ public static partial class Scenes
         zone.layer = LayerMask.NameToLayer("AllowTraps");
         zone.transform.position = new Vector3(0f, -0.4f, 2f);
         zone.GetComponent<BoxCollider>().size = new Vector3(6f, 0.2f, 6f);
+    }
+
+    /// <summary>The level's music: its four layers (blank clips), mixed over two looping sources, silent at first, by the crabs and the eggs taken.</summary>
+    static void LevelMusic()
+    {
+        GameObject music = Make("Music", null, typeof(AudioSource), typeof(AudioSource));
+        AudioSource[] sources = music.GetComponents<AudioSource>();
+        sources[0].loop = sources[1].loop = true;
+        sources[0].volume = sources[1].volume = 0f; // silent at first: the layers fade in
+        AudioLevelIntensity layers = music.AddComponent<AudioLevelIntensity>();
+        layers.currentClip = sources[0];
+        layers.transitionClip = sources[1];
+        layers.noIntensity = new AudioClip { name = "music_calm" };
+        layers.lowIntensity = new AudioClip { name = "music_low" };
+        layers.mediumIntensity = new AudioClip { name = "music_medium" };
+        layers.highIntensity = new AudioClip { name = "music_high" };
     }
 
     /// <summary>
@@ -603,7 +622,7 @@ public static partial class Scenes
         indicator.SetActive(true);
     }
 
-    /// <summary>The end-of-level screen: title, score and award pages and the buttons its code toggles.</summary>
+    /// <summary>The end-of-level screen: title, score and award pages, the buttons its code toggles, the video offer.</summary>
     static GameObject EndGamePrefab()
     {
         GameObject prefab = Engine.NewPrefab("EndGame");
@@ -619,6 +638,8 @@ public static partial class Scenes
         end.reefButton = GameButton("HomeReef", prefab, new Vector3(0f, -1.5f, 0f), GamePushButton.ButtonAction.HomeReef).gameObject;
         end.facebookButton = Make("Post", prefab);
         GameButton("KeepSearching", prefab, new Vector3(4f, -1.5f, 0f), GamePushButton.ButtonAction.KeepSearching);
+        // Offered where a video is ready; with no ad provider the button removes itself.
+        Pressable<WatchVideoButton>("WatchVideo", prefab, new Vector3(-4f, -1.5f, 0f));
         end.secondPageControllerFocus = GameButton("Continue", prefab, new Vector3(0f, -3f, 0f), GamePushButton.ButtonAction.MainMenu).gameObject;
         end.align = prefab.AddComponent<AutoAlign>();
         end.awards = new AwardViewer[0];

@@ -299,6 +299,9 @@ public static partial class Scenes
         viewer.achievementItem = mode;
         MakeButton<FullScreenStateButton>("FullScreen", dialog, -6f, 0f, "fullscreen").displayList = displayList;
 
+        // The trailer again, and the other games (gone where no provider offers them).
+        MakeButton<PlayMovieButton>("Trailer", dialog, -6f, -1f, string.Empty);
+        MakeButton<MoreGamesButton>("MoreGames", dialog, -6f, -2f, string.Empty);
         MakeButton<QuitGameButton>("QuitGame", dialog, -5f, -4.2f, "quit");
         SaveUserOptions save = MakeButton<SaveUserOptions>("SaveOptions", dialog, 5f, -4.2f, "apply");
         save.lowResolutionPrefab = NewDialog("LowResolution", string.Empty);
@@ -450,6 +453,60 @@ public static partial class Scenes
         return dialog;
     }
 
+    /// <summary>
+    /// The GUI camera's tooltip: a framed box (NineGridBox) that Tooltip sizes to its text, the text id named by the
+    /// hovered GUI object's toolTip.
+    /// </summary>
+    static GameObject TooltipPrefab()
+    {
+        GameObject tip = Engine.NewPrefab("Tooltip");
+        Tooltip tooltip = tip.AddComponent<Tooltip>();
+        tip.renderer.sharedMaterial = new Material(Shader.Find("Diffuse")) { name = "Tooltip" };
+        tooltip.box = tip.GetComponent<NineGridBox>();
+        tooltip.text = MakeLabel(tip, string.Empty);
+        tooltip.text.transform.localPosition = new Vector3(0f, 0f, -0.1f);
+        return tip;
+    }
+
+    // The menu is laid out for a 16:9 screen: 17.8 x 10 units through the GUI camera (orthographic size 5). The widths
+    // of the display styles (ScreenManager): 5:4, 4:3, 3:2, 16:10, 16:9.
+    static readonly float[] StyleWidths = { 1.25f, 4f / 3f, 1.5f, 1.6f, 16f / 9f };
+
+    /// <summary>How much the GUI camera's view grows on a portrait screen of the style for the 16:9 width to fit across it.</summary>
+    static float Grow(int style)
+    {
+        return StyleWidths[4] * StyleWidths[style];
+    }
+
+    /// <summary>On a portrait screen the GUI camera's view grows (AutoOrthoSize); on a landscape one it keeps its height.</summary>
+    static void FitGuiCamera(GuiManager gui)
+    {
+        AutoOrthoSize size = gui.gameObject.AddComponent<AutoOrthoSize>();
+        size.portrait54 = Grow(0); size.portrait43 = Grow(1); size.portrait32 = Grow(2); size.portrait1610 = Grow(3);
+        size.portrait169 = Grow(4);
+    }
+
+    /// <summary>
+    /// Keeps a GUI piece at the top (+1) or bottom (-1) edge of the GUI camera's view, its centre the given distance from
+    /// it on a 16:9 screen (AutoPosition); on a narrower landscape screen it shrinks to the width (AutoScalar), on a
+    /// portrait one it keeps its size at the edge of the taller view (FitGuiCamera).
+    /// </summary>
+    static void FitToScreen(GameObject piece, float edge, float distance)
+    {
+        AutoPosition place = piece.AddComponent<AutoPosition>();
+        place.localPosition = true;
+        AutoScalar scale = piece.AddComponent<AutoScalar>();
+        Vector3 Wide(int i) => new Vector3(0f, edge * (5f - distance * StyleWidths[i] / StyleWidths[4]), 0f);
+        Vector3 Tall(int i) => new Vector3(0f, edge * (5f * Grow(i) - distance), 0f);
+        Vector3 Small(int i) => new Vector3(StyleWidths[i] / StyleWidths[4], StyleWidths[i] / StyleWidths[4], 1f);
+        place.landscape54 = Wide(0); place.landscapeHD = Wide(1); place.landscapeSD = Wide(2); place.landscape1610 = Wide(3);
+        place.landscape169 = Wide(4);
+        place.portrait54 = Tall(0); place.portraitHD = Tall(1); place.portraitSD = Tall(2); place.portrait1610 = Tall(3);
+        place.portrait169 = Tall(4);
+        scale.landscape54 = Small(0); scale.landscapeHD = Small(1); scale.landscapeSD = Small(2); scale.landscape1610 = Small(3);
+        scale.landscape169 = Small(4);
+    }
+
     /// <summary>A message dialog closed by its one button.</summary>
     static GameObject MessageDialog(string name)
     {
@@ -517,6 +574,8 @@ public static partial class Scenes
         RegisterReefItems();
         GuiManager gui = MakeGuiCamera();
         gui.gameObject.AddComponent<RenderTargetManager>();
+        gui.tooltipPrefab = TooltipPrefab();
+        FitGuiCamera(gui);
         Make("Dialogs", gui.gameObject, typeof(CenterDialogController)).transform.localPosition = new Vector3(0f, 0f, 10f);
         MakeLevelLoader();
         Make("LevelState", null, typeof(LevelState));
@@ -581,11 +640,16 @@ public static partial class Scenes
         GameObject menu = Make("MainMenuUI", null);
         menu.SetActive(false);
         MainMenuUI ui = menu.AddComponent<MainMenuUI>();
-        // The title and the button bar slide in from the top and the bottom edge, and out again when hidden.
+        // In screen saver mode (Config "screensaver") a key or a click quits, and the title and the bar stay hidden.
+        menu.AddComponent<ScreenSaver>();
+        // The title and the button bar slide in from the top and the bottom edge, and out again when hidden; each keeps to
+        // its edge, at the screen's size.
         ui.currentTitleObject = Make("Title", menu, typeof(SimpleAnimations)).GetComponent<SimpleAnimations>();
         ui.currentTitleObject.transform.localPosition = new Vector3(0f, 3.5f, 0f);
         ui.currentTitleObject.animationType = SimpleAnimations.AnimationType.Slide;
         ui.currentTitleObject.slideOriginOffset = new Vector3(0f, 3f, 0f);
+        ui.currentTitleObject.gameObject.AddComponent<RequiresNotScreenSaver>();
+        FitToScreen(ui.currentTitleObject.gameObject, 1f, 1.5f);
         MakeLabel(ui.currentTitleObject.gameObject, "mainmenu");
         // Beside the title: the cloud account and, while profiles are on, the profiles dialog.
         ParseLoginButton cloud = MakeButton<ParseLoginButton>("Cloud", ui.currentTitleObject.gameObject, 7f, -0.5f, "socialnetworking");
@@ -602,6 +666,8 @@ public static partial class Scenes
         ui.currentNormalButtonBar = bar.GetComponent<SimpleAnimations>();
         ui.currentNormalButtonBar.animationType = SimpleAnimations.AnimationType.Slide;
         ui.currentNormalButtonBar.slideOriginOffset = new Vector3(0f, -3f, 0f);
+        bar.AddComponent<RequiresNotScreenSaver>();
+        FitToScreen(bar, -1f, 5f);
         MakeButton<MainMenuPushButton>("Play", bar, -6f, -4f, "play").buttonAction = MainMenuPushButton.ButtonAction.Play;
         MakeButton<MainMenuPushButton>("Build", bar, -3f, -4f, "Build").buttonAction = MainMenuPushButton.ButtonAction.Build;
         MakeButton<MainMenuPushButton>("Store", bar, 0f, -4f, "Store").buttonAction = MainMenuPushButton.ButtonAction.OpenStore;
@@ -610,15 +676,24 @@ public static partial class Scenes
         options.create = true;
         MakeButton<MainMenuPushButton>("Exit", bar, 6f, -4f, "exit").buttonAction = MainMenuPushButton.ButtonAction.Exit;
         // Above them at the edges, clear of the dialogs' controls: the achievements and the objectives on the left, the
-        // album and the social network's log-in (it removes itself without a social network) on the right.
+        // album, the friends and the social network's log-in (these two gone without a social network) on the right. The
+        // buttons without a label name themselves in a tooltip.
         OpenAchievementsButton achievements = MakeButton<OpenAchievementsButton>("Achievements", bar, -7.5f, -2.8f, string.Empty);
+        achievements.toolTip = "achievements";
         achievements.dialog = AchievementsDialogPrefab();
         achievements.create = true;
         MakeButton<OpenDialogButton>("Objectives", bar, -6.3f, -2.8f, string.Empty).dialog = ObjectivesDialog();
         OpenDialogButton album = MakeButton<OpenDialogButton>("Album", bar, 6f, -2.8f, string.Empty);
         album.dialog = AlbumDialogPrefab();
         album.create = true;
-        MakeButton<FacebookConnectButton>("SocialLogIn", bar, 7.2f, -2.8f, string.Empty);
+        OpenSocialDialog friends = MakeButton<OpenSocialDialog>("Friends", bar, 4.8f, -2.8f, string.Empty);
+        friends.gameObject.AddComponent<RequiresSocial>();
+        friends.socialDialog = FriendsDialogPrefab();
+        friends.dialog = friends.socialDialog;
+        friends.create = true;
+        FacebookConnectButton logIn = MakeButton<FacebookConnectButton>("SocialLogIn", bar, 7.2f, -2.8f, string.Empty);
+        logIn.gameObject.AddComponent<RequiresSocial>();
+        logIn.toolTip = "socialnetworking";
 
         // The build page (opened by Build, left by ExitBuild; not modal, so the reef stays in play): the tab row, and on
         // the left the build window, a quad showing what the scroll area's own camera sees of the current tab's

@@ -9,44 +9,40 @@ public class LayoutTests
     [Fact]
     public void GuiIsPlacedScaledAndFramedForTheScreenSize()
     {
-        UiRig.Start();
+        // The menu on a 4:3 screen: the title and the button bar shrink to its width (3/4 of the 16:9 layout's) and keep
+        // to the top and bottom edges; its buttons still take taps.
+        Program.Boot(PlayerSession.NewDataFolder());
         Engine.SetScreen(1024, 768);
-        UiRig.Make("GameState", null, typeof(GameState), typeof(UserPreferences));
-        GameObject panel = new GameObject("Panel");
-        panel.SetActive(false);
-        AutoPosition place = panel.AddComponent<AutoPosition>();
-        place.landscapeHD = new Vector3(1f, 0f, 0f);
-        place.landscape169 = new Vector3(2f, 0f, 0f);
-        place.portrait169 = new Vector3(0f, 3f, 0f);
-        AutoScalar scale = panel.AddComponent<AutoScalar>();
-        scale.landscape169 = new Vector3(1.5f, 1f, 1f);
-        scale.portrait169 = new Vector3(0.5f, 0.5f, 1f);
-        panel.SetActive(true);
-        GameObject view = new GameObject("HudCamera");
-        view.SetActive(false);
-        view.AddComponent<Camera>().orthographic = true;
-        view.camera.orthographicSize = 10f;
-        view.AddComponent<AutoOrthoSize>().portrait169 = 2f;
-        view.AddComponent<CameraAspect>();
-        view.SetActive(true);
-        Engine.RunFrames(2);
-        Assert.Equal(new Vector3(1f, 0f, 0f), panel.transform.position);
-        Assert.Equal(Vector3.one, panel.transform.localScale);
-        Assert.Equal(10f, view.camera.orthographicSize);
+        PlayerSession.RunUntil(() => MainMenuUI.Instance != null, 900);
+        PlayerSession.WaitForMenu();
+        Transform title = MainMenuUI.Instance.currentTitleObject.transform, bar = MainMenuUI.Instance.currentNormalButtonBar.transform;
+        Camera gui = GuiManager.Instance.camera;
+        Assert.Equal(ScreenManager.DisplayStyle.Landscape43, ScreenManager.GetDisplayStyle);
+        Assert.Equal(5f - 1.5f * 0.75f, title.localPosition.y, 4);
+        Assert.Equal(-5f + 5f * 0.75f, bar.localPosition.y, 4);
+        Assert.Equal(0.75f, bar.localScale.x, 4);
+        Assert.Equal(0.75f, title.localScale.y, 4);
+        Assert.Equal(5f, gui.orthographicSize);
+        PlayerSession.DismissWelcome();
+        PlayerSession.OpenOptions();
+        // A camera's aspect is fixed by the display's orientation and class.
+        GameObject view = UiRig.Make("View", null, typeof(Camera), typeof(CameraAspect));
+        Engine.RunFrames(1);
         Assert.Equal(1.3f, view.camera.aspect);
 
-        Engine.SetScreen(1280, 720);
-        Engine.RunFrames(2);
-        Assert.Equal(ScreenManager.DisplayStyle.Landscape169, ScreenManager.GetDisplayStyle);
-        Assert.Equal(new Vector3(2f, 0f, 0f), panel.transform.position);
-        Assert.Equal(new Vector3(1.5f, 1f, 1f), panel.transform.localScale);
-
+        // Turned to portrait: the GUI camera's view grows until the 16:9 width fits across it, the pieces keep their size
+        // and, in the menu built for it, the edges of that view.
         Engine.SetScreen(720, 1280);
         Engine.RunFrames(2);
-        Assert.Equal(new Vector3(0f, 3f, 0f), panel.transform.position);
-        Assert.Equal(new Vector3(0.5f, 0.5f, 1f), panel.transform.localScale);
-        Assert.Equal(20f, view.camera.orthographicSize);
+        float grow = 16f / 9f * 16f / 9f;
+        Assert.Equal(5f * grow, gui.orthographicSize, 4);
+        Assert.Equal(Vector3.one, bar.localScale);
         Assert.Equal(1.5f, view.camera.aspect);
+        Application.LoadLevel(Application.loadedLevelName);
+        PlayerSession.RunUntil(() => MainMenuUI.Instance.currentTitleObject.transform != title);
+        PlayerSession.WaitForMenu();
+        Assert.Equal(5f * grow - 1.5f, MainMenuUI.Instance.currentTitleObject.transform.localPosition.y, 4);
+        Assert.Equal(5f - 5f * grow, MainMenuUI.Instance.currentNormalButtonBar.transform.localPosition.y, 4);
     }
 
     [Fact]

@@ -192,7 +192,7 @@ public class LevelTests
             cooling |= CooldownManager.Instance.IsOnCooldown(octopus, 0);
         }
         Assert.Equal(1, EnemyController.Instance.currentWave);
-        Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(AudioManager)));
+        Assert.NotEmpty(AudioManager.Instance.GetComponents<AudioSource>());
         Assert.Equal(1, LevelState.Instance.NumberCrabsKilled);
         Assert.True(cooling);
         Assert.True(Wallet.Instance.InGameCoins >= shells + 20, shells + " -> " + Wallet.Instance.InGameCoins);

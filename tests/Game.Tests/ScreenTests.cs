@@ -4,8 +4,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Ads and the small screens: video buttons and tips without a ready video, screen saver mode, links, more games,
-// quit, and the trailer scene.
+// Ads and the small screens: video buttons and tips without a ready video, and in the menu scene: links, more games,
+// the trailer scene, quit, and screen saver mode.
 public class ScreenTests : IDisposable
 {
     // Settings changed here are not left to the next tests.
@@ -16,17 +16,15 @@ public class ScreenTests : IDisposable
     {
         UiRig.Start();
         WatchVideoButton watch = UiRig.Button<WatchVideoButton>("WatchVideo", null, 0f, 0f);
-        MoreGamesButton more = UiRig.Button<MoreGamesButton>("MoreGames", null, 2f, 0f);
         Engine.RunFrames(2);
         Assert.False(watch);
-        Assert.False(more);
         Assert.False(new VideoTip("TipInformation", "tipvideo", "tipvideodesc").IsEnabled);
     }
 
     [Fact]
-    public void LinkButtonsOpenTheirAddressOrHideAndTheQuitButtonQuits()
+    public void LinksOpenOrHideMoreGamesIsGoneTheTrailerPlaysAndQuitQuits()
     {
-        // The menu's link buttons, with an address for one of them only; the options dialog's quit button.
+        // The menu's link buttons, with an address for one of them only.
         Program.Boot(PlayerSession.NewDataFolder());
         Config.Instance.DB.SetStringValue("FacebookURL", "https://social.example/reef");
         PlayerSession.RunUntil(() => PlayerSession.Find<MainMenuUI>() != null, 900);
@@ -46,68 +44,47 @@ public class ScreenTests : IDisposable
             Console.SetOut(console);
         }
         Assert.Contains("Application.OpenURL: https://social.example/reef", log.ToString());
+
+        // The options dialog: no provider of more games, so that button is gone; the trailer plays and the menu is
+        // loaded once after it.
+        GameObject options = PlayerSession.OpenOptions();
+        Assert.Null(options.transform.Find("MoreGames"));
+        List<string> loaded = new List<string>();
+        Action<string> build = Engine.SceneHook;
+        Engine.SceneHook = name => { loaded.Add(name); build(name); };
+        PlayerSession.Tap(PlayerSession.Control<PlayMovieButton>(options, "Trailer"));
+        PlayerSession.RunUntil(() => PlayerSession.Find<PlayMovie>() != null);
+        PlayMovie movie = PlayerSession.Find<PlayMovie>();
+        PlayerSession.RunUntil(() => PlayerSession.Find<MainMenuUI>() != null);
+        Assert.Same(movie.clip, movie.source.clip);
+        Assert.False(movie.source.isPlaying);
+        Engine.RunFrames(60);
+        Assert.Equal(new[] { "PlayMovie", "MainMenu" }, loaded.ToArray());
+
         Assert.False(Engine.QuitRequested);
         PlayerSession.Tap(PlayerSession.Control<QuitGameButton>(PlayerSession.OpenOptions(), "QuitGame"));
         Assert.True(Engine.QuitRequested);
     }
 
     [Fact]
-    public void ScreenSaverModeQuitsOnAKeyAndHidesTheMenuObjects()
+    public void ScreenSaverModeQuitsOnAKeyAndHidesTheMenu()
     {
-        UiRig.Start();
-        GameObject saver = UiRig.Make("ScreenSaver", null, typeof(ScreenSaver));
-        GameObject menu = UiRig.Make("Menu", null, typeof(RequiresNotScreenSaver));
+        PlayerSession.Start(PlayerSession.NewDataFolder());
+        MainMenuUI menu = MainMenuUI.Instance;
         Engine.RunFrames(2);
-        Assert.False(saver.GetComponent<ScreenSaver>().enabled);
-        Assert.True(menu.activeSelf);
-        UiRig.Key(KeyCode.Space);
+        Assert.False(menu.GetComponent<ScreenSaver>().enabled);
+        Assert.True(menu.currentNormalButtonBar.gameObject.activeSelf);
+        PlayerSession.Key(KeyCode.Space);
         Assert.False(Engine.QuitRequested);
 
-        UiRig.Start();
         Config.Instance.DB.SetBoolValue("screensaver", true);
-        saver = UiRig.Make("ScreenSaver", null, typeof(ScreenSaver));
-        menu = UiRig.Make("Menu", null, typeof(RequiresNotScreenSaver));
-        Engine.RunFrames(2);
-        Assert.True(saver.GetComponent<ScreenSaver>().enabled);
+        Application.LoadLevel(Application.loadedLevelName);
+        PlayerSession.RunUntil(() => MainMenuUI.Instance != menu && GameObject.Find("ButtonBar") == null);
+        menu = MainMenuUI.Instance;
+        Assert.True(menu.GetComponent<ScreenSaver>().enabled);
         Assert.True(Screen.fullScreen);
-        Assert.False(menu.activeSelf);
-        UiRig.Key(KeyCode.Space);
+        Assert.False(menu.currentTitleObject.gameObject.activeSelf);
+        PlayerSession.Key(KeyCode.Space);
         Assert.True(Engine.QuitRequested);
-    }
-
-    [Fact]
-    public void TrailerPlaysFromItsButtonAndReturnsToTheMenu()
-    {
-        UiRig.Start();
-        List<string> loaded = new List<string>();
-        GameObject progress = Engine.NewPrefab("LevelLoadProgress");
-        progress.AddComponent<LoadLevelAsync>().runAutomatically = true;
-        Engine.SceneHook = name =>
-        {
-            loaded.Add(name);
-            if (name != "PlayMovie")
-            {
-                return;
-            }
-            UiRig.Make("LevelLoader", null, typeof(LevelLoader)).GetComponent<LevelLoader>().LevelLoadProgressPrefab = progress;
-            PlayMovie movie = UiRig.Drawn("Movie", null, typeof(AudioSource), typeof(PlayMovie)).GetComponent<PlayMovie>();
-            movie.texture = new MovieTexture { name = "trailer" };
-            movie.source = movie.audio;
-            movie.length = 2f;
-        };
-        PlayMovieButton trailer = UiRig.Button<PlayMovieButton>("Trailer", null, 0f, 0f);
-        Engine.RunFrames(1);
-
-        UiRig.Tap(trailer.gameObject);
-        Engine.RunFrames(2);
-        Assert.Equal("PlayMovie", Application.loadedLevelName);
-        PlayMovie playing = (PlayMovie)UnityEngine.Object.FindObjectOfType(typeof(PlayMovie));
-        Assert.True(playing.texture.isPlaying);
-        Assert.True(playing.source.isPlaying);
-
-        // The movie ends after its length; the menu is loaded once.
-        Engine.RunFrames(120);
-        Assert.Equal(new[] { "PlayMovie", "MainMenu" }, loaded.ToArray());
-        Assert.Equal("MainMenu", Application.loadedLevelName);
     }
 }

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Social: the game's log-in button, friend list, invite and post, through the social stand-in as the player registers it.
+// Social: the menu's log-in button and friends dialog, invite and post, through the social stand-in as the player registers it.
 public class SocialTests : IDisposable
 {
     // Settings changed here are not left to the next tests.
@@ -16,86 +16,66 @@ public class SocialTests : IDisposable
         "  1003 { name = \"Cy\" score = 50 }\n" +
         "  1004 { name = \"Di\" score = 3000 plays = true }\n}\n";
 
-    static GameObject FriendButtonPrefab()
+    /// <summary>The menu's friends button, tapped: the friends dialog opens; returns it.</summary>
+    static GameObject OpenFriends()
     {
-        GameObject prefab = Engine.NewPrefab("FriendButton");
-        prefab.AddComponent<MeshFilter>();
-        prefab.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
-        prefab.AddComponent<BoxCollider>();
-        UiRig.Quad(prefab, 2f, 1f);
-        FriendButton button = prefab.AddComponent<FriendButton>();
-        button.name = UiRig.Make("Name", prefab, typeof(CCText)).GetComponent<CCText>();
-        button.score = UiRig.Make("Score", prefab, typeof(CCText)).GetComponent<CCText>();
-        button.image = UiRig.Drawn("Image", prefab);
-        return prefab;
+        PlayerSession.Tap(GameObject.Find("Friends").GetComponent<OpenSocialDialog>());
+        PlayerSession.RunUntil(() => PlayerSession.Shown(GameObject.Find("FriendsClose")?.transform));
+        return DialogController.GetParentDialog(GameObject.Find("FriendsClose")).gameObject;
     }
 
     [Fact]
-    public void LogInShowsTheSocialObjectsFriendsInviteAndPost()
+    public void CancelledLogInLeavesTheFriendsOutThenLogInShowsThemInviteAndPost()
     {
-        UiRig.Start();
-        SocialStandIn.Register();
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "social.txt"), Network);
-        UiRig.Make("GameState", null, typeof(GameState), typeof(UserPreferences));
-        FacebookConnectButton connect = UiRig.Button<FacebookConnectButton>("Connect", null, 0f, -3f);
-        GameObject early = UiRig.Make("FriendsPanel", null, typeof(RequiresSocial));
-        early.GetComponent<RequiresSocial>().requiresLogin = true;
-        Engine.RunFrames(2);
-        Assert.False(early);
-        Assert.True(connect.IsActive);
+        string data = PlayerSession.NewDataFolder();
+        PlayerSession.Start(data);
+        PlayerSession.DismissWelcome();
+        PlayerSession.WaitForMenu();
 
-        UiRig.Tap(connect.gameObject);
+        // Without a social user the sign-in is cancelled: logged out, nothing sent, the friends dialog has no list.
+        FacebookConnectButton connect = GameObject.Find("SocialLogIn").GetComponent<FacebookConnectButton>();
+        PlayerSession.Tap(connect);
+        Assert.False(SocialNetworking.Instance.IsLoggedIn);
+        Assert.True(connect.IsActive);
+        // Left under the mouse, the unlabelled button names itself in the GUI camera's tooltip.
+        Engine.RunFrames(35);
+        Assert.Equal("Social Networking", GuiManager.Instance.currentToolTip.GetComponent<Tooltip>().text.Text);
+        SocialNetworking.Instance.InviteFriends();
+        Assert.Empty(SocialStandIn.Sent);
+        GameObject dialog = OpenFriends();
+        Assert.Null(PlayerSession.Find<FriendList>());
+        PlayerSession.Tap(dialog.GetComponentInChildren<CloseDialogButton>());
+        PlayerSession.RunUntil(() => dialog == null);
+
+        File.WriteAllText(Path.Combine(data, "social.txt"), Network);
+        PlayerSession.Tap(connect);
         Assert.True(SocialNetworking.Instance.IsLoggedIn);
         Assert.Equal("Ann", SocialNetworking.Instance.Player.name);
         Assert.False(connect.IsActive);
         // Social log-in switches to the social user's profile.
         Assert.Equal("1001", GameDatabase.Instance.CurrentUser);
 
-        GameObject panel = UiRig.Make("FriendsPanel", null);
-        panel.SetActive(false);
-        RequiresSocial gate = panel.AddComponent<RequiresSocial>();
-        gate.requiresLogin = true;
-        gate.requiresFacebook = true;
-        FriendList list = panel.AddComponent<FriendList>();
-        list.friendButtonPrefab = FriendButtonPrefab();
-        list.align = UiRig.Make("Row", panel, typeof(AutoAlign)).GetComponent<AutoAlign>();
-        panel.SetActive(true);
-        Engine.RunFrames(2);
-        Assert.True(panel);
-
         // Friends who have the game, highest lifetime score first; the free places invite.
-        FriendButton[] buttons = list.align.GetComponentsInChildren<FriendButton>();
+        dialog = OpenFriends();
+        FriendButton[] buttons = PlayerSession.Find<FriendList>().align.GetComponentsInChildren<FriendButton>();
         Assert.Equal(4, buttons.Length);
         Assert.Equal("Di", buttons[0].name.Text);
         Assert.Equal("3,000", buttons[0].score.Text);
         Assert.Equal("Bob", buttons[1].name.Text);
-        UiRig.Tap(buttons[3].gameObject);
+        PlayerSession.Tap(buttons[3]);
         Assert.Equal(new[] { "invite" }, SocialStandIn.Sent.ToArray());
 
         // The level's achievement is posted under the player's name.
-        LevelState level = UiRig.Make("LevelState", null, typeof(LevelState)).GetComponent<LevelState>();
-        PostAchievementButton post = UiRig.Button<PostAchievementButton>("Post", null, 4f, -3f);
+        PlayerSession.Tap(dialog.GetComponentInChildren<CloseDialogButton>());
+        PlayerSession.RunUntil(() => dialog == null);
+        PostAchievementButton post = UiRig.Button<PostAchievementButton>("Post", null, 0f, 1f);
         Engine.RunFrames(1);
         SelviroAchievementItem blasts = new SelviroAchievementItem("TestBlasts", 1);
         blasts.Count++;
-        level.AddAward(blasts);
-        UiRig.Tap(post.gameObject);
+        LevelState.Instance.AddAward(blasts);
+        PlayerSession.Tap(post);
         Assert.Equal(2, SocialStandIn.Sent.Count);
         Assert.EndsWith("| Ann unlocked achTestBlaststitle", SocialStandIn.Sent[1]);
         Assert.False(post.IsActive);
-    }
-
-    [Fact]
-    public void CancelledLogInLeavesTheGameLoggedOutAndPostsNothing()
-    {
-        UiRig.Start();
-        SocialStandIn.Register();
-        FacebookConnectButton connect = UiRig.Button<FacebookConnectButton>("Connect", null, 0f, -3f);
-        Engine.RunFrames(2);
-        UiRig.Tap(connect.gameObject);
-        Assert.False(SocialNetworking.Instance.IsLoggedIn);
-        Assert.True(connect.IsActive);
-        SocialNetworking.Instance.InviteFriends();
-        Assert.Empty(SocialStandIn.Sent);
     }
 }

@@ -3,25 +3,24 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Sound: the level music follows the eggs and crabs at the user's music volume; effects are found by name or enum.
+// Sound: the level scene's music follows the eggs and crabs at the user's music volume; its effects are found by name or
+// enum and played through the scene's mixer.
 public class SoundTests
 {
-    [Fact]
-    public void LevelMusicFadesToTheLayerForTheEggsAtTheMusicVolume()
+    static void LoadLevel1()
     {
         Program.Boot(Path.Combine(Path.GetTempPath(), "j15snd-" + Guid.NewGuid().ToString("N")));
-        PlayerPrefs.SetFloat("musicvolume", 0.4f);
         Engine.RunFrames(5);
         Application.LoadLevel("Island1Level1");
         Engine.RunFrames(5);
-        GameObject music = new GameObject("Music");
-        AudioLevelIntensity layers = music.AddComponent<AudioLevelIntensity>();
-        layers.noIntensity = new AudioClip { name = "calm" };
-        layers.lowIntensity = new AudioClip { name = "low" };
-        layers.mediumIntensity = new AudioClip { name = "medium" };
-        layers.highIntensity = new AudioClip { name = "high" };
-        layers.currentClip = music.AddComponent<AudioSource>();
-        layers.transitionClip = music.AddComponent<AudioSource>();
+    }
+
+    [Fact]
+    public void LevelMusicFadesToTheLayerForTheEggsAtTheMusicVolume()
+    {
+        LoadLevel1();
+        PlayerPrefs.SetFloat("musicvolume", 0.4f);
+        AudioLevelIntensity layers = (AudioLevelIntensity)UnityEngine.Object.FindObjectOfType(typeof(AudioLevelIntensity));
         AudioSource first = layers.currentClip, second = layers.transitionClip;
 
         Engine.RunFrames(90);
@@ -44,18 +43,19 @@ public class SoundTests
     [Fact]
     public void EffectsAreFoundThroughTheBuildConfigurationOrNotAtAll()
     {
-        UiRig.Start();
+        LoadLevel1();
         Engine.RegisterResource("soundeffects/ButtonPressed", new AudioClip { name = "ButtonPressed" });
-        SoundEffect fx = UiRig.Make("SoundEffect", null, typeof(SoundEffect)).GetComponent<SoundEffect>();
-        Engine.RunFrames(1);
+        AudioManager mixer = (AudioManager)UnityEngine.Object.FindObjectOfType(typeof(AudioManager));
 
-        // No clip for the hover effect: nothing plays, and the mixer isn't made.
-        fx.Play(SoundEffect.Effect.ButtonHover);
-        fx.Play("NoSuchEffect");
-        Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(AudioManager)));
+        // No clip for the hover effect: nothing plays, and the mixer makes no sources.
+        SoundEffect.Instance.Play(SoundEffect.Effect.ButtonHover);
+        SoundEffect.Instance.Play("NoSuchEffect");
+        Assert.Empty(mixer.GetComponents<AudioSource>());
 
-        fx.Play("buttonpressed");
-        AudioSource[] sources = AudioManager.Instance.GetComponents<AudioSource>();
-        Assert.Equal(new[] { 128, 0 }, Array.ConvertAll(sources, s => s.priority));
+        // The scene's mixer is the one found, with a source per priority.
+        SoundEffect.Instance.Play("buttonpressed");
+        Assert.Same(mixer, AudioManager.Instance);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(AudioManager)));
+        Assert.Equal(new[] { 128, 0 }, Array.ConvertAll(mixer.GetComponents<AudioSource>(), s => s.priority));
     }
 }
