@@ -219,11 +219,11 @@ public class GamePushButton : PushButton
 			break;
 			
 		case ButtonAction.SpecialAttack2:	
-			IsActive = TowerBuilder.Current.CanCastSpecial(TowerBuilder.Current.currentTower.TypeOfTower, 2);
+			IsActive = TowerBuilder.Current.currentTower != null && TowerBuilder.Current.CanCastSpecial(TowerBuilder.Current.currentTower.TypeOfTower, 2);
 			break;
 
 		case ButtonAction.SpecialAttack3:
-			IsActive = TowerBuilder.Current.CanCastSpecial(TowerBuilder.Current.currentTower.TypeOfTower, 3);
+			IsActive = TowerBuilder.Current.currentTower != null && TowerBuilder.Current.CanCastSpecial(TowerBuilder.Current.currentTower.TypeOfTower, 3);
 			break;
 		
 		case ButtonAction.UpgradeTower:

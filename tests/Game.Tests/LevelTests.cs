@@ -30,7 +30,19 @@ public class LevelTests
         float before = Wallet.Instance.InGameCoins;
         int cost = GameState.Instance.TowerDB.GetSubDB("grouper").GetIntValue("cost1", 0);
 
-        BuildGrouper("BuildPad0");
+        // The build menu of an empty pad opens while the upgrade menu's special buttons stay in the scene.
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            BuildGrouper("BuildPad0");
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("Exception", log.ToString());
 
         Assert.Equal(150, cost);
         Assert.Equal(before - cost, Wallet.Instance.InGameCoins);
