@@ -382,6 +382,7 @@ public static partial class Scenes
         timeline.SetActive(true);
         GameObject tutorial = Make("TutorialUI", null, typeof(TutorialUI));
         Dialog("TutorialDialog", tutorial, LevelUI + new Vector3(0f, 2f, 0f)).isModal = false;
+        MakeNotification(LevelUI + new Vector3(0f, 3f, -1f));
 
         // The world camera rig: map navigation and input on the pivot, the perspective camera (CameraWorld) below it.
         GameObject rig = Make("MapNavigation", null);
@@ -470,6 +471,7 @@ public static partial class Scenes
         Make("LevelState", null, typeof(LevelState));
         LevelMusic();
         Collectibles();
+        Useables();
 
         // Build pads along the path and one out of reach of it, each with its hot-key marker.
         Vector3[] pads = { new Vector3(-10f, 0f, 5f), new Vector3(-5f, 0f, -5f), new Vector3(5f, 0f, 5f), new Vector3(8f, 0f, -5f), new Vector3(-18f, 0f, 18f) };
@@ -580,6 +582,45 @@ public static partial class Scenes
         hud.SetActive(true);
     }
 
+    /// <summary>
+    /// The level's useables (metagame data: one object per "useable" entry, named and numbered so) in a row behind the
+    /// collectibles; and the treasure chest that the old key opens and the pole the pirate flag is raised on (no level
+    /// of the data names theirs: every level holds them; their own code asks whether the key or the flag was found).
+    /// </summary>
+    static void Useables()
+    {
+        Database useables = MetaGameController.LevelDB.GetSubDB("useable", false);
+        for (int i = 0; useables != null && i < useables.NumSubDB; i++)
+        {
+            string item = useables.GetSubDB(i).Name;
+            MetaGameUseable useable = Shown(item, null, new Vector3(-6f + 4f * i, 0.5f, 16f), typeof(MetaGameUseable)).GetComponent<MetaGameUseable>();
+            useable.useableName = item;
+            useable.myID = i;
+        }
+
+        // The chest's second material is its lid, lit while the pointer is over it.
+        Vector3 at = new Vector3(10f, 0.5f, 12f);
+        GameObject chest = Shown("TreasureChest", null, at, typeof(BoxCollider), typeof(Animator));
+        chest.layer = Layers.UI;
+        UseOldKey key = chest.AddComponent<UseOldKey>();
+        key.normalMaterial = new Material(Shader.Find("Diffuse")) { name = "ChestLid" };
+        key.hoverMaterial = new Material(Shader.Find("Diffuse")) { name = "ChestHover" };
+        chest.renderer.materials = new[] { chest.renderer.sharedMaterial, key.normalMaterial };
+        key.anim = chest.GetComponent<Animator>();
+        key.chestObject = chest;
+        key.chestObject2 = Shown("ChestLock", chest, at);
+        key.coinPrefab = Part("Coin", typeof(CoinBounce));
+        key.emitPoint = chest;
+
+        GameObject pole = Shown("FlagPole", null, new Vector3(14f, 1f, 12f), typeof(BoxCollider));
+        pole.layer = Layers.UI;
+        UsePirateFlag flag = pole.AddComponent<UsePirateFlag>();
+        flag.flagObject = Shown("Flag", pole, pole.transform.position, typeof(RaiseTheFlag));
+        flag.PirateFlagMaterial = new Material(Shader.Find("Diffuse")) { name = "PirateFlag" };
+        flag.GhostFlagMaterial = new Material(Shader.Find("Diffuse")) { name = "GhostFlag" };
+        flag.HoverMaterial = new Material(Shader.Find("Diffuse")) { name = "FlagHover" };
+    }
+
     /// <summary>The pause menu (Escape, the pause button, focus loss): it pauses the game while open; Resume closes it.</summary>
     static GameObject PauseMenu()
     {
@@ -633,10 +674,13 @@ public static partial class Scenes
         Label("HighScore", end.scoreBackground, new Vector3(0f, 0.5f, 0f), "%HighScore%");
         Label("CoinAward", end.scoreBackground, new Vector3(0f, -0.5f, 0f), "coinaward");
         end.awardBackground = Make("Awards", prefab);
-        end.nextButton = GameButton("Next", prefab, new Vector3(4f, -3f, 0f), GamePushButton.ButtonAction.EndGameNextTab).gameObject;
+        // Next leads to the awards page (EndGameUI removes it where there are none), where a logged-in player may post them.
+        AwardViewerButton next = Pressable<AwardViewerButton>("Next", prefab, new Vector3(4f, -3f, 0f));
+        next.endGameUI = end;
+        end.nextButton = next.gameObject;
         end.resetButton = GameButton("Replay", prefab, new Vector3(-4f, -3f, 0f), GamePushButton.ButtonAction.Replay).gameObject;
         end.reefButton = GameButton("HomeReef", prefab, new Vector3(0f, -1.5f, 0f), GamePushButton.ButtonAction.HomeReef).gameObject;
-        end.facebookButton = Make("Post", prefab);
+        end.facebookButton = Pressable<PostAchievementButton>("Post", prefab, new Vector3(-4f, -3f, 0f)).gameObject;
         GameButton("KeepSearching", prefab, new Vector3(4f, -1.5f, 0f), GamePushButton.ButtonAction.KeepSearching);
         // Offered where a video is ready; with no ad provider the button removes itself.
         Pressable<WatchVideoButton>("WatchVideo", prefab, new Vector3(-4f, -1.5f, 0f));

@@ -101,8 +101,9 @@ public static partial class Scenes
         Make("NotificationManager", null, typeof(NotificationManager));
         GameObject prefabs = Make("PrefabInit", null, typeof(PrefabInit), typeof(MaterialManagement));
         prefabs.SetActive(false);
-        prefabs.AddComponent<PrefabManagement>().prefabList = new GameObject[0];
+        prefabs.AddComponent<PrefabManagement>().prefabList = TipPrefabs();
         prefabs.SetActive(true);
+        RegisterObjectivePictures();
         Make("TipManager", null, typeof(TipManager));
         Make("SelviroTutorial", null, typeof(SelviroTutorial));
         MakeDrawn("DarkScreenManager", null, typeof(DarkScreenManager));
@@ -112,6 +113,71 @@ public static partial class Scenes
         SelviroSplash splash = MakeDrawn("Splash", null, typeof(SelviroSplash)).GetComponent<SelviroSplash>();
         splash.loadingText = MakeDrawn("LoadingText", splash.gameObject, typeof(CCText)).GetComponent<CCText>();
         splash.progressBar = MakeDrawn("ProgressBar", Make("Progress", null), typeof(ProgressBarMesh)).GetComponent<ProgressBarMesh>();
+    }
+
+    /// <summary>
+    /// The tip dialogs that TipManager.ShowTip finds by name in PrefabManagement's list and opens through the centre
+    /// dialog: the tip's title, text and picture; the store tip also the product's price and its buy button.
+    /// </summary>
+    static GameObject[] TipPrefabs()
+    {
+        GameObject info = NewDialog("TipInformation", string.Empty);
+        TipShowInformation tip = info.AddComponent<TipShowInformation>();
+        tip.title = info.GetComponentInChildren<LocalizeText>();
+        tip.description = MakeLabel(info, string.Empty);
+        tip.image = MakeDrawn("Image", info);
+        MakeButton<CloseDialogButton>("TipClose", info, 0f, -1.5f, "ok");
+
+        GameObject store = NewDialog("TipStoreItem", string.Empty);
+        TipShowStoreItem offer = store.AddComponent<TipShowStoreItem>();
+        offer.title = store.GetComponentInChildren<LocalizeText>();
+        offer.description = MakeLabel(store, string.Empty);
+        offer.image = MakeDrawn("Image", store);
+        offer.priceText = MakeDrawn("Price", store, typeof(CCText)).GetComponent<CCText>();
+        GameObject buy = MakeDrawn("TipBuy", store, typeof(BoxCollider));
+        buy.transform.localPosition = new Vector3(-1.5f, -1.5f, -0.5f);
+        MakeLabel(buy, "buynow");
+        offer.storeButton = buy.AddComponent<StoreButton>();
+        offer.storeButton.closeDialog = true;
+        MakeButton<CloseDialogButton>("TipStoreClose", store, 1.5f, -1.5f, "nothankyou");
+        return new[] { info, store };
+    }
+
+    /// <summary>
+    /// The objectives' pictures (the paths of the game's objective icon tables, "objectives/<name>"), blank materials
+    /// like the album's: the HUD's sea star, the objectives dialog and the notifications show them.
+    /// </summary>
+    static void RegisterObjectivePictures()
+    {
+        foreach (System.Type table in new[] { typeof(objectives_matid), typeof(metagameicons_matid) })
+        {
+            foreach (System.Reflection.FieldInfo field in table.GetFields())
+            {
+                string path = (string)field.GetValue(null);
+                if (Resources.Load(path, typeof(Material)) == null)
+                {
+                    Engine.RegisterResource(path, new Material(Shader.Find("Diffuse")) { name = path.Substring(path.IndexOf('/') + 1) });
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The notification window at the given point of the UI plane (achievements and objectives won, the screen saver's
+    /// message): it closes itself, so it is not modal.
+    /// </summary>
+    static void MakeNotification(Vector3 at)
+    {
+        GameObject note = Make("Notification", null);
+        note.SetActive(false);
+        NotificationDialogController notification = note.AddComponent<NotificationDialogController>();
+        notification.landscapePos = at;
+        notification.persistent = true;
+        notification.isModal = false;
+        notification.titleText = MakeLabel(note, string.Empty);
+        notification.description = MakeLabel(note, string.Empty);
+        notification.image = MakeDrawn("Icon", note);
+        note.SetActive(true);
     }
 
     /// <summary>The menu's prefabs: welcome (first start of a user) leading to the profile dialog, the store, a build button.</summary>
@@ -623,19 +689,11 @@ public static partial class Scenes
         TutorialUI tutorialUI = tutorial.AddComponent<TutorialUI>();
         tutorialUI.imageIcon = MakeDrawn("Icon", tutorial);
         tutorialUI.text = MakeLabel(tutorial, string.Empty);
+        // Its close button completes the current step.
+        MakeButton<CloseTutorial>("CloseTutorial", tutorial, 3f, -1f, "ok").controller = hint;
         tutorial.SetActive(true);
 
-        // The notification window (the screen saver's message among others): it closes itself, so it is not modal.
-        GameObject note = Make("Notification", null);
-        note.SetActive(false);
-        NotificationDialogController notification = note.AddComponent<NotificationDialogController>();
-        notification.landscapePos = new Vector3(0f, 4f, -1f);
-        notification.persistent = true;
-        notification.isModal = false;
-        notification.titleText = MakeLabel(note, string.Empty);
-        notification.description = MakeLabel(note, string.Empty);
-        notification.image = MakeDrawn("Icon", note);
-        note.SetActive(true);
+        MakeNotification(new Vector3(0f, 4f, -1f));
 
         GameObject menu = Make("MainMenuUI", null);
         menu.SetActive(false);

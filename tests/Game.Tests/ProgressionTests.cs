@@ -61,33 +61,6 @@ public class ProgressionTests
         return g;
     }
 
-    /// <summary>The game's material resource of that name, registered blank where the data has none.</summary>
-    static Material Art(string name)
-    {
-        Material m = Resources.Load(name, typeof(Material)) as Material;
-        if (m == null)
-        {
-            m = new Material(Shader.Find("Diffuse")) { name = name.Substring(name.LastIndexOf('/') + 1) };
-            Engine.RegisterResource(name, m);
-        }
-        return m;
-    }
-
-    /// <summary>A notification window for the level, as the main menu holds one: the level scene has none.</summary>
-    static NotificationDialogController LevelNotification()
-    {
-        GameObject dialog = new GameObject("Notification");
-        dialog.SetActive(false);
-        NotificationDialogController note = dialog.AddComponent<NotificationDialogController>();
-        note.persistent = true;
-        note.isModal = false;
-        note.titleText = Drawn("Title", dialog, typeof(LocalizeText)).GetComponent<LocalizeText>();
-        note.description = Drawn("Description", dialog, typeof(LocalizeText)).GetComponent<LocalizeText>();
-        note.image = Drawn("Icon", dialog);
-        dialog.SetActive(true);
-        return note;
-    }
-
     static EelBop MakeEel()
     {
         EelBop bop = Drawn("Eel", null, typeof(BoxCollider), typeof(EelBop)).GetComponent<EelBop>();
@@ -104,7 +77,7 @@ public class ProgressionTests
         Assert.Equal(4, SelviroAchievements.Instance.EelBop.Count);
         Assert.True(GameDatabase.Instance.IsReefItemLocked("F", "7", true));
         LoadLevel(2);
-        NotificationDialogController note = LevelNotification();
+        NotificationDialogController note = NotificationDialogController.Instance;
         EelBop eel = MakeEel();
         Engine.RunFrames(2);
 
@@ -138,7 +111,7 @@ public class ProgressionTests
         Engine.RunFrames(120);
         Assert.False(note.IsThisDialogOpen);
         LoadLevel(3);
-        note = LevelNotification();
+        note = NotificationDialogController.Instance;
         MakeEel().OnInputRelease(true);
         Engine.RunFrames(60);
         Assert.Equal(5, ach.Count);
@@ -180,16 +153,14 @@ public class ProgressionTests
             }
         }
 
-        // At a level's end the award can be posted; with no social network the post goes nowhere and the button
-        // turns off; without an award it stays on.
+        // At a level's end the awards page shows the award, but without a social network offers no post.
         LoadLevel(1);
-        PostAchievementButton post = Drawn("Post", null, typeof(BoxCollider), typeof(PostAchievementButton)).GetComponent<PostAchievementButton>();
-        Engine.RunFrames(2);
-        post.OnInputRelease(true);
-        Assert.True(post.IsActive);
         LevelState.Instance.AddAward(SelviroAchievements.Instance.TreasureChest);
-        post.OnInputRelease(true);
-        Assert.False(post.IsActive);
+        UserInterface.Instance.ShowEndGameUI();
+        Engine.RunFrames(5);
+        Assert.Equal(string.Empty, Program.Tap("Next"));
+        Assert.NotNull(GameObject.Find("Awards"));
+        Assert.Null(GameObject.Find("Post"));
     }
 
     [Fact]
@@ -199,7 +170,7 @@ public class ProgressionTests
         // Nine gold sea stars were found in earlier levels.
         GameDatabase.Instance.UserDB.GetSubDB("obj", true).SetIntValue("obj_collect10gold", 9);
         LoadLevel(1);
-        NotificationDialogController note = LevelNotification();
+        NotificationDialogController note = NotificationDialogController.Instance;
         Assert.Equal(2, MissionManager.Instance.GetNumActiveMissions());
         Assert.Same(SelviroObjectives.DefendEggs, MissionManager.Instance.GetActiveMissionByIndex(0));
         Assert.Same(SelviroObjectives.Collect10Stars_1, MissionManager.Instance.GetActiveMissionByIndex(1));
@@ -256,8 +227,6 @@ public class ProgressionTests
     public void TappedCollectiblesAreCountedForTheLevelSavedFlownToTheHudAndListedInTheAlbum()
     {
         Boot();
-        // The sea star's HUD picture (the scene's materials have none).
-        Art("objectives/collect_starfish");
         MetaGameController meta = LoadLevel(2);
         // The HUD shows the sea star first, then the finds of the level's objectives.
         Assert.Equal(new[] { "seastar", "cowry1", "giantclam" }, Array.ConvertAll(meta.spriteImages, i => i.collectedName)[..3]);
@@ -319,43 +288,19 @@ public class ProgressionTests
         found.GetSubDB("Island2", true).GetSubDB("Level8", true).SetBoolValue("pirateflag", true);
         LoadLevel(1);
         GameObject shell = EnemyController.Instance.Shell;
-
-        // The level's chest, flag pole and sparkle (the scene holds none).
-        Material lid = Art("chest_lid"), hover = Art("chest_hover");
-        GameObject chest = Drawn("Chest", null, typeof(BoxCollider), typeof(Animator));
-        chest.renderer.materials = new[] { Art("chest_body"), lid };
-        UseOldKey key = chest.AddComponent<UseOldKey>();
-        key.anim = chest.GetComponent<Animator>();
-        key.chestObject = chest;
-        key.chestObject2 = Drawn("ChestLock", chest);
-        key.normalMaterial = lid;
-        key.hoverMaterial = hover;
-        key.coinPrefab = Engine.NewPrefab("Coin");
-        key.coinPrefab.AddComponent<CoinBounce>();
-        key.emitPoint = chest;
-        key.numCoins = 10;
-
-        GameObject pole = Drawn("FlagPole", null, typeof(BoxCollider));
-        UsePirateFlag flag = pole.AddComponent<UsePirateFlag>();
-        flag.flagObject = Drawn("Flag", pole, typeof(RaiseTheFlag));
-        flag.PirateFlagMaterial = Art("pirate_flag");
-        flag.GhostFlagMaterial = Art("ghost_flag");
-        flag.HoverMaterial = Art("flag_hover");
-
-        MetaGameUseable sparkle = Drawn("Sparkle", null, typeof(MetaGameUseable)).GetComponent<MetaGameUseable>();
-        sparkle.useableName = "sparkle";
-        sparkle.myID = 0;
-        Engine.RunFrames(3);
+        UseOldKey key = GameObject.Find("TreasureChest").GetComponent<UseOldKey>();
+        UsePirateFlag flag = GameObject.Find("FlagPole").GetComponent<UsePirateFlag>();
+        MetaGameUseable sparkle = GameObject.Find("sparkle").GetComponent<MetaGameUseable>();
 
         // Hovering lights the chest's lid.
         RaycastHit hit = new RaycastHit();
         key.OnInputEnter(ref hit);
-        Assert.StartsWith("chest_hover", chest.renderer.materials[1].name);
+        Assert.StartsWith("ChestHover", key.chestObject.renderer.materials[1].name);
         key.OnInputLeave();
-        Assert.StartsWith("chest_lid", chest.renderer.materials[1].name);
+        Assert.StartsWith("ChestLid", key.chestObject.renderer.materials[1].name);
 
         float sandDollars = Wallet.Instance.PurchasedCoins;
-        key.OnInputRelease(true);
+        Assert.Equal(string.Empty, Program.Tap("TreasureChest"));
         Engine.RunFrames(30);
         Assert.Equal(sandDollars + 10, Wallet.Instance.PurchasedCoins);
         Assert.Equal(10, Array.FindAll((CoinBounce[])UnityEngine.Object.FindObjectsOfType(typeof(CoinBounce)), c => c.gameObject.activeInHierarchy).Length);
@@ -363,16 +308,18 @@ public class ProgressionTests
         Assert.True(SelviroAchievements.Instance.TreasureChest.IsAwarded);
         Assert.False(GameDatabase.Instance.IsReefItemLocked("D", "10", true));
         key.OnInputRelease(true);
-        Engine.RunFrames(30);
+        // The award's and the objective's notifications come and go (a closing dialog drops a press in its frame).
+        Engine.RunFrames(200);
         Assert.Equal(sandDollars + 10, Wallet.Instance.PurchasedCoins);
 
-        flag.OnInputRelease(true);
+        Assert.Equal(string.Empty, Program.Tap("FlagPole"));
         Assert.True(SelviroAchievements.Instance.FlyColors.IsAwarded);
         Assert.False(GameDatabase.Instance.IsReefItemLocked("F", "15", true));
         Assert.Same(flag.PirateFlagMaterial, flag.flagObject.renderer.sharedMaterial);
         flag.OnInputRelease(true);
         Assert.Equal(1, GameDatabase.Instance.ReefItemCount("F", "15"));
 
+        // The sparkle, used as InputHandler does (with simulated touch a press on the world starts a pan): once only.
         int shells = CountShells(shell);
         sparkle.Use();
         Engine.RunFrames(15);
@@ -423,11 +370,8 @@ public class ProgressionTests
         Assert.Equal("tut_b1", TutorialUI.Instance.text.textID);
         Assert.True(TutorialUI.Instance.DlgController.IsThisDialogOpen);
 
-        // The hint's close button (the scene's hint window has none) completes the step and closes it.
-        CloseTutorial close = Drawn("CloseTutorial", TutorialUI.Instance.gameObject, typeof(BoxCollider), typeof(CloseTutorial)).GetComponent<CloseTutorial>();
-        close.controller = TutorialUI.Instance.DlgController;
-        Engine.RunFrames(1);
-        close.OnInputRelease(true);
+        // The hint's close button completes the step and closes it.
+        Assert.Equal(string.Empty, Program.Tap("CloseTutorial"));
         Engine.RunFrames(30);
         Assert.False(TutorialUI.Instance.DlgController.IsThisDialogOpen);
         Assert.True(SelviroTutorial.Instance.IsCompleted("b1"));
@@ -445,14 +389,6 @@ public class ProgressionTests
     public void TimedTipsComeThroughTheCentreDialogWithTheirPrefabAndSkipTipsThatDoNotApply()
     {
         Boot();
-        // The tip dialog prefab (the scene's prefab list holds none).
-        GameObject prefab = Engine.NewPrefab("TipInformation");
-        TipShowInformation info = prefab.AddComponent<TipShowInformation>();
-        info.title = Drawn("Title", prefab, typeof(LocalizeText)).GetComponent<LocalizeText>();
-        info.description = Drawn("Description", prefab, typeof(LocalizeText)).GetComponent<LocalizeText>();
-        info.image = Drawn("Image", prefab);
-        prefab.AddComponent<DialogController>();
-        Engine.RegisterResource("prefabs/TipInformation", prefab);
         LoadMenu();
         // The dolphins have been seen, so their tip is done; no fish is named, so the feeding tip waits; the tip
         // interval of an earlier run has run out.

@@ -65,15 +65,19 @@ public class SocialTests : IDisposable
         PlayerSession.Tap(buttons[3]);
         Assert.Equal(new[] { "invite" }, SocialStandIn.Sent.ToArray());
 
-        // The level's achievement is posted under the player's name.
-        PlayerSession.Tap(dialog.GetComponentInChildren<CloseDialogButton>());
-        PlayerSession.RunUntil(() => dialog == null);
-        PostAchievementButton post = UiRig.Button<PostAchievementButton>("Post", null, 0f, 1f);
-        Engine.RunFrames(1);
+        // A level's achievement is posted from the end screen's awards page under the player's name.
+        GameState.Instance.CurrentIsland = 1;
+        GameState.Instance.CurrentLevel = 1;
+        Application.LoadLevel("Island1Level1");
+        Engine.RunFrames(60);
         SelviroAchievementItem blasts = new SelviroAchievementItem("TestBlasts", 1);
         blasts.Count++;
         LevelState.Instance.AddAward(blasts);
-        PlayerSession.Tap(post);
+        UserInterface.Instance.ShowEndGameUI();
+        Engine.RunFrames(5);
+        Assert.Equal(string.Empty, Program.Tap("Next"));
+        PostAchievementButton post = PlayerSession.Find<EndGameUI>().facebookButton.GetComponent<PostAchievementButton>();
+        Assert.Equal(string.Empty, Program.Tap("Post"));
         Assert.Equal(2, SocialStandIn.Sent.Count);
         Assert.EndsWith("| Ann unlocked achTestBlaststitle", SocialStandIn.Sent[1]);
         Assert.False(post.IsActive);
