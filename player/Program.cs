@@ -133,13 +133,19 @@ public static class Program
         {
             return error;
         }
+        Click(at);
+        return string.Empty;
+    }
+
+    /// <summary>A press and release of the left button at a screen point, a frame each.</summary>
+    public static void Click(Vector3 at)
+    {
         Engine.SetMousePosition(at);
         Engine.RunFrames(1);
         Engine.SetMouseButton(0, true);
         Engine.RunFrames(1);
         Engine.SetMouseButton(0, false);
         Engine.RunFrames(1);
-        return string.Empty;
     }
 
     /// <summary>Presses the mouse at FROM's screen point, moves it to TO's in five frames and releases it there (names

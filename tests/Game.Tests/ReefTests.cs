@@ -96,17 +96,6 @@ public class ReefTests
         return p;
     }
 
-    /// <summary>A press and release of the left button at a screen point, a frame each.</summary>
-    static void Click(Vector3 at)
-    {
-        Engine.SetMousePosition(at);
-        Engine.RunFrames(1);
-        Engine.SetMouseButton(0, true);
-        Engine.RunFrames(1);
-        Engine.SetMouseButton(0, false);
-        Engine.RunFrames(1);
-    }
-
     static ReefBuilderPushButton BuildButton(string prefabName)
     {
         foreach (ReefBuilderPushButton b in (ReefBuilderPushButton[])UnityEngine.Object.FindObjectsOfType(typeof(ReefBuilderPushButton)))
@@ -345,7 +334,7 @@ public class ReefTests
         Deselect();
         GameObject statue = Placed()[0].gameObject;
 
-        Click(OnReef(statue));
+        Program.Click(OnReef(statue));
         Assert.Equal(statue, ReefBuilder.Instance.CurrentSelectedObject);
         Assert.True(MainMenuUI.Instance.selectionCursor.activeSelf);
         Engine.RunFrames(60);
@@ -372,7 +361,7 @@ public class ReefTests
         Assert.True((statue.transform.position - moved).magnitude < 0.01f);
         Assert.True(Quaternion.Angle(statue.transform.rotation, rotation) < 0.1f);
 
-        Click(OnReef(statue));
+        Program.Click(OnReef(statue));
         Assert.Equal(statue, ReefBuilder.Instance.CurrentSelectedObject);
         Tap("Sell");
         Tap("Deny");
