@@ -57,12 +57,7 @@ static class PlayerSession
     {
         RunUntil(() => Shown(c));
         Vector3 point = c.collider != null ? c.collider.bounds.center : c.transform.position;
-        Engine.SetMousePosition(GuiManager.Instance.camera.WorldToScreenPoint(point));
-        Engine.RunFrames(1);
-        Engine.SetMouseButton(0, true);
-        Engine.RunFrames(1);
-        Engine.SetMouseButton(0, false);
-        Engine.RunFrames(1);
+        Program.Click(GuiManager.Instance.camera.WorldToScreenPoint(point));
     }
 
     public static void Type(string text)
