@@ -25,6 +25,7 @@ public class SelviroSplash : SplashScreenController
     }
     else
     {
+      SelviroObjectives.UpdateMissionList();
       base.LoadMainMenu();
     }
   }
