@@ -130,6 +130,7 @@ public static partial class Scenes
         }
         Pressable<ReverseCheckbox>("Reverse", null, new Vector3(-4f, -3.5f, 0f)).description = modeText;
         Pressable<SlackTideCheckbox>("SlackTide", null, new Vector3(4f, -3.5f, 0f)).description = modeText;
+        LevelChoiceParts(modeText);
     }
 
     /// <summary>The loading screen the LevelLoader shows: the load's progress text and a tip (TipViewer) with its picture.</summary>
@@ -149,7 +150,7 @@ public static partial class Scenes
     static GameObject ReplayDialog()
     {
         GameObject dialog = NewDialog("ReplayDialog", "continue");
-        MakeButton<LevelSelectPushButton>("ContinueLevel", dialog, -1.5f, -1f, "continue").buttonAction = LevelSelectPushButton.ButtonAction.Play;
+        MakeButton<PlayCurrentLevelButton>("ContinueLevel", dialog, -1.5f, -1f, "continue");
         MakeButton<ResetLevelButton>("RestartLevel", dialog, 1.5f, -1f, "restart");
         return dialog;
     }

@@ -399,7 +399,7 @@ public static partial class Scenes
         create.invalidLoginNamePrefab = MessageDialog("InvalidLogin");
         create.invalidPasswordPrefab = MessageDialog("InvalidPassword");
         create.nonmatchingPasswordPrefab = MessageDialog("PasswordsDiffer");
-        create.connectServerPrefab = Engine.NewPrefab("Connecting");
+        create.connectServerPrefab = ConnectingPrefab();
         create.serverErrorPrefab = Engine.NewPrefab("ServerError");
 
         LoginParseProfile logIn = MakeButton<LoginParseProfile>("LogIn", dialog, 2f, -2.5f, "continue");
@@ -803,6 +803,7 @@ public static partial class Scenes
         MakeButton<MainMenuPushButton>("RotateCounterClockwise", ui.selectionCursor, 7.5f, 0f, string.Empty).buttonAction = MainMenuPushButton.ButtonAction.RotateObjectCounterClockwise;
         MakeButton<MainMenuPushButton>("Sell", ui.selectionCursor, 7.5f, -1.5f, "sell").buttonAction = MainMenuPushButton.ButtonAction.SellObject;
         ui.selectionCursor.SetActive(false);
+        MenuParts(ui);
         menu.SetActive(true);
     }
 
@@ -827,5 +828,6 @@ public static partial class Scenes
         wall.transform.localPosition = new Vector3(0f, 0f, 10f);
         MakeLabel(wall, "unlocktocontinue");
         MakeButton<GamePushButton>("MainMenu", wall, 0f, -2f, "mainmenu").buttonAction = GamePushButton.ButtonAction.HomeReef;
+        MakeButton<LoadSceneButton>("LevelSelect", wall, 0f, -3f, "back").sceneName = "SelectLevel";
     }
 }
