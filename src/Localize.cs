@@ -416,12 +416,13 @@ public class Localize
 					this.currentLanguage,
 					" Restoring to old language"
 				}), new object[0]);
-				// On a failed load the previous language is written back and re-resolved, so
-				// currentDB keeps the older table.
+				// On a failed load the previous language is written back and re-resolved, and
+				// its table is taken.
 				PlayerPrefs.SetString(Localize.c_Language, this.LanguageToLanguageCode(oldLanguage));
 				this.currentLanguage = this.GetSystemLanguage();
+				languageDatabase = this.GetLanguageDatabase(this.currentLanguage);
 			}
-			else
+			if (languageDatabase != null)
 			{
 				this.currentDB = languageDatabase;
 				if (FontMapper.Instance != null)

@@ -282,14 +282,12 @@ public class StoreTests
         Engine.RunFrames(40);
         // The code entry opens; the billing plug-in leaves promotional items alone.
         Assert.Equal(string.Empty, Program.Tap("Code"));
-        // A short code: a full-length one (19 characters) never returns while the store holds reef items without a
-        // product ID (KeyBuilder.IsKeyValid doubles an empty ID until it is 16 long).
-        Program.Execute("text ABCDEFGH");
-        Assert.Equal("ABCD-EFGH", UnityEngine.Object.FindObjectOfType<GuiTextEntry>().FormattedText);
+        Program.Execute("text ABCDEFGHJKLMNPQR");
+        Assert.Equal("ABCD-EFGH-JKLM-NPQR", UnityEngine.Object.FindObjectOfType<GuiTextEntry>().FormattedText);
         Program.Tap("Redeem");
         Assert.Equal("InvalidCode", TakeDialog());
-        Assert.False(PlayerProfile.Instance.GetProfileBool("ABCD-EFGH", false, false));
-        Assert.Equal(KeyBuilder.ValidateResult.Invalid, promos.RedeemCode("ABCD-EFGH"));
+        Assert.False(PlayerProfile.Instance.GetProfileBool("ABCD-EFGH-JKLM-NPQR", false, false));
+        Assert.Equal(KeyBuilder.ValidateResult.Invalid, promos.RedeemCode("ABCD-EFGH-JKLM-NPQR"));
         TakeDialog();
 
         // An empty entry.
