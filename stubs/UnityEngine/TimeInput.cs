@@ -60,7 +60,8 @@ namespace UnityEngine
         public static bool fullScreen { get; set; }
         public static bool showCursor { get; set; } = true;
         public static Resolution currentResolution { get { return new Resolution { width = w, height = h }; } }
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
+        // The modes a desktop monitor offers, smallest first as Unity lists them; 800x600 is below the game's low-resolution limit.
+        public static Resolution[] resolutions { get { return new[] { Mode(800, 600), Mode(1024, 768), Mode(1280, 720), Mode(1600, 900), Mode(1920, 1080) }; } }
         public static Resolution[] GetResolution { get { return resolutions; } }
 
         public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, 0); }
@@ -71,6 +72,7 @@ namespace UnityEngine
         }
 
         internal static void SetSize(int width, int height) { w = width; h = height; }
+        static Resolution Mode(int width, int height) { return new Resolution { width = width, height = height, refreshRate = 60 }; }
         internal static void Reset() { w = 1024; h = 768; fullScreen = false; showCursor = true; }
         static Screen() { Reset(); }
     }

@@ -313,7 +313,7 @@ public class ProfileTests
         // Full screen chosen with a display mode.
         options = PlayerSession.OpenOptions();
         PlayerSession.Tap(PlayerSession.Control<FullScreenStateButton>(options, "FullScreen"));
-        PlayerSession.Tap(PlayerSession.Find<DisplayViewer>());
+        PlayerSession.Tap(Array.Find((DisplayViewer[])UnityEngine.Object.FindObjectsOfType(typeof(DisplayViewer)), v => v.ScreenResolution.width == 1280 && v.ScreenResolution.height == 720));
         PlayerSession.Tap(PlayerSession.Control<SaveUserOptions>(options, "SaveOptions"));
         PlayerSession.RunUntil(() => options == null);
         Assert.True(Screen.fullScreen);
