@@ -39,6 +39,7 @@ public static class Program
         Billing.Register();
         SocialStandIn.Register();
         Scenes.Install();
+        Scenes.ListenForRestLogIn();
         Application.LoadLevel(Scenes.First);
         Engine.RunFrames(1);
     }
@@ -283,7 +284,7 @@ public static class Program
         return null;
     }
 
-    /// <summary>Lists the active objects, indented by depth, with the texts they show.</summary>
+    /// <summary>Lists the active objects, indented by depth, with the texts they show (and their fonts) and the sounds they play.</summary>
     public static string Dump()
     {
         StringBuilder sb = new StringBuilder();
@@ -309,12 +310,13 @@ public static class Program
         if (text != null && !string.IsNullOrEmpty(text.Text))
         {
             sb.Append(" \"").Append(text.Text.Replace("\n", "\\n")).Append('"');
+            if (text.Font != null) sb.Append(" (").Append(text.Font.name).Append(')');
         }
         foreach (AudioSource source in t.GetComponents<AudioSource>())
         {
-            if (source.isPlaying && source.clip != null)
+            foreach ((AudioClip clip, float volume) in Engine.SoundsPlaying(source))
             {
-                sb.Append(" [").Append(source.clip.name).Append(' ').Append(source.volume.ToString("0.00")).Append(']');
+                sb.Append(" [").Append(clip.name).Append(' ').Append(volume.ToString("0.00")).Append(']');
             }
         }
         sb.Append('\n');

@@ -76,6 +76,7 @@ public static partial class Scenes
 
     static partial void BuildSplash()
     {
+        SplashMedia();
         MakeGuiCamera();
 
         // The persistent managers (each keeps its object with DontDestroyOnLoad). PlayerProfile comes first: the game

@@ -172,9 +172,11 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type systemTypeInstance)
         {
-            Object reg = Engine.FindResource(path);
-            if (reg != null && systemTypeInstance.IsInstanceOfType(reg)) return reg;
-            if (reg is GameObject g && typeof(Component).IsAssignableFrom(systemTypeInstance)) return g.GetComponent(systemTypeInstance);
+            foreach (Object reg in Engine.FindResources(path))
+            {
+                if (systemTypeInstance.IsInstanceOfType(reg)) return reg;
+                if (reg is GameObject g && typeof(Component).IsAssignableFrom(systemTypeInstance)) return g.GetComponent(systemTypeInstance);
+            }
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
             if (texts.TryGetValue(path, out TextAsset cached)) return cached;
             string file = FindFile(path);

@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+        static readonly Dictionary<string, List<Object>> resources = new Dictionary<string, List<Object>>(StringComparer.OrdinalIgnoreCase);
         static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
         static string pendingLevel;
@@ -50,10 +50,15 @@ namespace UnityEngine
         public static void SetApplicationDataPath(string path) { Application.dataPathValue = path; }
         public static void SetScreen(int width, int height) { Screen.SetSize(width, height); }
 
-        /// <summary>Makes Resources.Load(path) return obj. A GameObject registered here becomes a prefab (not part of the scene).</summary>
+        /// <summary>
+        /// Makes Resources.Load(path) return obj, in place of one of its type (as in Unity, assets of other types may share
+        /// the path). A GameObject registered here becomes a prefab (not part of the scene).
+        /// </summary>
         public static void RegisterResource(string path, Object obj)
         {
-            resources[path] = obj;
+            if (!resources.TryGetValue(path, out List<Object> shared)) resources[path] = shared = new List<Object>();
+            shared.RemoveAll(o => o.GetType() == obj.GetType());
+            shared.Add(obj);
             GameObject g = obj as GameObject ?? (obj as Component)?.gameObject;
             if (g != null) g.transform.root.gameObject.assetRoot = true;
         }
@@ -65,11 +70,17 @@ namespace UnityEngine
             gameObjects.Add(g);
             return g;
         }
-        internal static Object FindResource(string path) { return resources.TryGetValue(path, out Object o) && o ? o : null; }
+        internal static IEnumerable<Object> FindResources(string path) { return resources.TryGetValue(path, out List<Object> shared) ? shared.FindAll(o => o) : new List<Object>(); }
+        /// <summary>What the source is playing: its clip while it plays, and its one-shots until each has played through (clip, volume).</summary>
+        public static IEnumerable<(AudioClip clip, float volume)> SoundsPlaying(AudioSource source)
+        {
+            if (source.isPlaying && source.clip != null) yield return (source.clip, source.volume);
+            foreach (var shot in source.oneShots) if (!AudioSource.Over(shot.clip, shot.startedAt)) yield return (shot.clip, shot.volume * source.volume);
+        }
         internal static IEnumerable<Object> ResourcesUnder(string folder)
         {
-            foreach (KeyValuePair<string, Object> kv in resources)
-                if (kv.Value && kv.Key.StartsWith(folder, StringComparison.OrdinalIgnoreCase)) yield return kv.Value;
+            foreach (KeyValuePair<string, List<Object>> kv in resources)
+                if (kv.Key.StartsWith(folder, StringComparison.OrdinalIgnoreCase)) foreach (Object o in kv.Value) if (o) yield return o;
         }
 
         // ---------------------------------------------------------------- input feeding

@@ -47,8 +47,8 @@ public class SoundTests
         Engine.RegisterResource("soundeffects/ButtonPressed", new AudioClip { name = "ButtonPressed" });
         AudioManager mixer = (AudioManager)UnityEngine.Object.FindObjectOfType(typeof(AudioManager));
 
-        // No clip for the hover effect: nothing plays, and the mixer makes no sources.
-        SoundEffect.Instance.Play(SoundEffect.Effect.ButtonHover);
+        // No clip for an effect the build configuration doesn't name: nothing plays, and the mixer makes no sources.
+        SoundEffect.Instance.Play(SoundEffect.Effect.None);
         SoundEffect.Instance.Play("NoSuchEffect");
         Assert.Empty(mixer.GetComponents<AudioSource>());
 

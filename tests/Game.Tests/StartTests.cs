@@ -19,6 +19,6 @@ public class StartTests
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(MainMenuUI)));
         Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(SelviroSplash)));
-        Assert.Contains("    Play\n      Label \"Play\"\n", Program.Dump());
+        Assert.Contains("    Play\n      Label \"Play\"", Program.Dump());
     }
 }
