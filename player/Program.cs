@@ -105,7 +105,7 @@ public static class Program
                 Engine.SetFocus(arg == "on");
                 return string.Empty;
             case "dump":
-                return Dump();
+                return arg.Length == 0 ? Dump() : Detail(arg);
             case "quit":
                 Application.Quit();
                 return string.Empty;
@@ -294,6 +294,41 @@ public static class Program
             {
                 DumpTree(sb, g.transform, 0);
             }
+        }
+        return sb.ToString();
+    }
+
+    /// <summary>
+    /// What the list leaves out of one active object: its place, turn and size; its renderer (shown or hidden, material,
+    /// texture, alpha); its camera (aspect, field of view, viewport); its animator's speed; its mesh.
+    /// </summary>
+    static string Detail(string name)
+    {
+        GameObject g = Find(name);
+        if (g == null)
+        {
+            return "no active object named " + name + "\n";
+        }
+        StringBuilder sb = new StringBuilder();
+        sb.Append(g.name).Append(" at ").Append(g.transform.position).Append(" turned ").Append(g.transform.eulerAngles).Append(" scale ").Append(g.transform.localScale).Append('\n');
+        Material m = g.renderer != null ? g.renderer.sharedMaterial : null;
+        if (m != null)
+        {
+            sb.Append("  renderer ").Append(g.renderer.enabled ? "shown" : "hidden").Append(", material ").Append(m.name).Append(", texture ").Append(m.mainTexture != null ? m.mainTexture.name : "none").Append(", alpha ").Append(m.color.a.ToString("0.000")).Append('\n');
+        }
+        if (g.camera != null)
+        {
+            sb.Append("  camera aspect ").Append(g.camera.aspect.ToString("0.000")).Append(", field of view ").Append(g.camera.fieldOfView.ToString("0.0")).Append(", viewport ").Append(g.camera.rect).Append('\n');
+        }
+        Animator animator = g.GetComponentInChildren<Animator>();
+        if (animator != null)
+        {
+            sb.Append("  animator speed ").Append(animator.speed.ToString("0.000")).Append('\n');
+        }
+        MeshFilter filter = g.GetComponent<MeshFilter>();
+        if (filter != null && filter.sharedMesh != null)
+        {
+            sb.Append("  mesh ").Append(filter.sharedMesh.vertexCount).Append(" vertices, size ").Append(filter.sharedMesh.bounds.size).Append('\n');
         }
         return sb.ToString();
     }
