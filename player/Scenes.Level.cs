@@ -142,6 +142,7 @@ public static partial class Scenes
         load.text = Label("LoadingText", prefab, new Vector3(0f, 1f, -0.5f), null);
         GameObject tip = Shown("Tip", prefab, new Vector3(1f, -1f, -0.5f), typeof(LocalizeText));
         tip.AddComponent<TipViewer>().imageIcon = Shown("TipIcon", prefab, new Vector3(-4f, -1f, -0.5f));
+        Spinner(prefab);
         return prefab;
     }
 
@@ -528,6 +529,7 @@ public static partial class Scenes
         zone.layer = LayerMask.NameToLayer("AllowTraps");
         zone.transform.position = new Vector3(0f, -0.4f, 2f);
         zone.GetComponent<BoxCollider>().size = new Vector3(6f, 0.2f, 6f);
+        LevelArt(gui, cam3D.camera, emitterPos);
     }
 
     /// <summary>The level's music: its four layers (blank clips), mixed over two looping sources, silent at first, by the crabs and the eggs taken.</summary>

@@ -803,6 +803,7 @@ public static partial class Scenes
         MakeButton<MainMenuPushButton>("RotateCounterClockwise", ui.selectionCursor, 7.5f, 0f, string.Empty).buttonAction = MainMenuPushButton.ButtonAction.RotateObjectCounterClockwise;
         MakeButton<MainMenuPushButton>("Sell", ui.selectionCursor, 7.5f, -1.5f, "sell").buttonAction = MainMenuPushButton.ButtonAction.SellObject;
         ui.selectionCursor.SetActive(false);
+        ReefArt(cam3D.camera, ui);
         menu.SetActive(true);
     }
 
