@@ -805,6 +805,7 @@ public static partial class Scenes
         MakeButton<MainMenuPushButton>("Sell", ui.selectionCursor, 7.5f, -1.5f, "sell").buttonAction = MainMenuPushButton.ButtonAction.SellObject;
         ui.selectionCursor.SetActive(false);
         MenuParts(ui);
+        ReefArt(cam3D.camera, ui);
         menu.SetActive(true);
     }
 
