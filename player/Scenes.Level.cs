@@ -520,6 +520,7 @@ public static partial class Scenes
         pause.create = true;
         Pressable<SpeedControlButton>("Speed", hud, LevelUI + new Vector3(-7.5f, 1.8f, 0f));
         SpeedDial(hud, LevelUI + new Vector3(7.5f, 2.3f, 0f));
+        LevelHud(hud, ui);
         hud.SetActive(true);
 
         LobsterTrap(new Vector3(-15f, 0f, -12f));

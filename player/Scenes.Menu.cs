@@ -400,7 +400,7 @@ public static partial class Scenes
         create.invalidPasswordPrefab = MessageDialog("InvalidPassword");
         create.nonmatchingPasswordPrefab = MessageDialog("PasswordsDiffer");
         create.connectServerPrefab = Engine.NewPrefab("Connecting");
-        create.serverErrorPrefab = Engine.NewPrefab("ServerError");
+        create.serverErrorPrefab = ServerErrorPrefab();
 
         LoginParseProfile logIn = MakeButton<LoginParseProfile>("LogIn", dialog, 2f, -2.5f, "continue");
         logIn.loginID = create.loginID;
@@ -676,6 +676,7 @@ public static partial class Scenes
         GameObject drone = Make("DroneFish", null, typeof(FishBehavior));
         drone.transform.position = Reef + new Vector3(0f, 5f, 0f);
         rig.AddComponent<BuildScreenInputHandler>().droneFish = drone.GetComponent<FishBehavior>();
+        rig.GetComponent<BuildScreenInputHandler>().targetIndicator = TargetIndicator(Reef);
         rig.SetActive(true);
         ReefBuilder builder = Make("ReefBuilder", null, typeof(ReefBuilder)).GetComponent<ReefBuilder>();
 
