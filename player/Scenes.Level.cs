@@ -108,6 +108,7 @@ public static partial class Scenes
         LevelSelectPushButton next = Pressable<LevelSelectPushButton>("Next", ui, new Vector3(6f, 0f, 0f));
         next.buttonAction = LevelSelectPushButton.ButtonAction.MoveIslandNext;
         Pressable<LevelSelectPushButton>("MainMenu", ui, new Vector3(-7f, 4f, 0f)).buttonAction = LevelSelectPushButton.ButtonAction.MainMenu;
+        select.islandAmbientList = IslandAmbience(islands);
         select.leftArrow = previous.gameObject;
         select.rightArrow = next.gameObject;
         ui.SetActive(true);
@@ -512,7 +513,7 @@ public static partial class Scenes
         GameButton("Special2", ui.UpgradeDialog.gameObject, LevelUI + new Vector3(-3f, -4.2f, 0f), GamePushButton.ButtonAction.SpecialAttack2);
         GameButton("Special3", ui.UpgradeDialog.gameObject, LevelUI + new Vector3(3f, -4.2f, 0f), GamePushButton.ButtonAction.SpecialAttack3);
         ui.StoreUIPrefab = Engine.NewPrefab("StoreUI");
-        ui.MetaGameView = Engine.NewPrefab("MetaGameView");
+        ui.MetaGameView = MetaGameViewPrefab();
         ui.EndGamePrefab = EndGamePrefab();
         ui.EscMenuPrefab = PauseMenu();
         OpenDialogButton pause = Pressable<OpenDialogButton>("Pause", hud, LevelUI + new Vector3(-7.5f, 3f, 0f));
@@ -521,6 +522,7 @@ public static partial class Scenes
         Pressable<SpeedControlButton>("Speed", hud, LevelUI + new Vector3(-7.5f, 1.8f, 0f));
         SpeedDial(hud, LevelUI + new Vector3(7.5f, 2.3f, 0f));
         hud.SetActive(true);
+        LevelParts(builders, pause.gameObject);
 
         LobsterTrap(new Vector3(-15f, 0f, -12f));
         // Where the trap may be dropped (the layer TrapIndicator looks for): around the crabs' way home.

@@ -65,10 +65,17 @@ public static partial class Scenes
         return g.GetComponent<T>();
     }
 
-    /// <summary>A dialog prefab with a title: made through the CenterDialogController, it opens itself (modal) and is destroyed once closed.</summary>
-    static GameObject NewDialog(string name, string titleID)
+    /// <summary>
+    /// A dialog prefab with a title: made through the CenterDialogController, it opens itself (modal) and is destroyed
+    /// once closed. The components given come before its DialogController, so they start before it opens.
+    /// </summary>
+    static GameObject NewDialog(string name, string titleID, params System.Type[] first)
     {
         GameObject dialog = Engine.NewPrefab(name);
+        foreach (System.Type t in first)
+        {
+            dialog.AddComponent(t);
+        }
         dialog.AddComponent<DialogController>();
         MakeLabel(dialog, titleID).transform.localPosition = new Vector3(0f, 2f, -0.5f);
         return dialog;
@@ -94,6 +101,7 @@ public static partial class Scenes
         objectives.seaStarMat1 = stars[0]; objectives.seaStarMat2 = stars[1]; objectives.seaStarMat3 = stars[2];
         objectives.seaStarMat4 = stars[3]; objectives.seaStarMat5 = stars[4]; objectives.seaStarMat6 = stars[5];
         objectives.seaStarMat7 = stars[6]; objectives.seaStarMat8 = stars[7]; objectives.seaStarMat9 = stars[8];
+        PurchaseDialogs(state.GetComponent<GameState>());
         Make("PromotionCodeStore", null, typeof(PromotionCodeStore));
         Make("GameSaverParse", null, typeof(GameSaverParse));
         Make("FishVsCrabFormatter", null, typeof(FishVsCrabFormatter));
@@ -328,31 +336,35 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The options dialog: profile options (objectives shown, 3D by default), the 2D view toggle, the mouse and scroll
-    /// sensitivities, graphics quality, full screen with the display modes (ScreenManager's resolutions), the button
-    /// that applies and saves them, and one that quits the game.
+    /// The options dialog: the display tab's page with profile options (objectives shown, 3D by default), the 2D view
+    /// toggle, the mouse and scroll sensitivities, graphics quality, full screen with the display modes (ScreenManager's
+    /// resolutions); the social tab; the button that applies and saves them, and one that quits the game.
     /// </summary>
     static GameObject OptionsDialogPrefab()
     {
-        GameObject dialog = NewDialog("OptionsDialog", "options");
-        TabManager tabs = dialog.AddComponent<TabManager>();
+        // The tabs lay themselves out when the dialog opens, so they start first.
+        GameObject dialog = NewDialog("OptionsDialog", "options", typeof(TabManager));
+        TabManager tabs = dialog.GetComponent<TabManager>();
         TabButton displayTab = MakeButton<TabButton>("DisplayTab", dialog, -6f, 4.3f, string.Empty);
         displayTab.manager = tabs;
         tabs.tabList = new[] { displayTab };
+        GameObject page = displayTab.page = Make("DisplayPage", dialog);
+        page.transform.localPosition = new Vector3(0f, 0f, -0.5f);
+        SocialTab(dialog, tabs);
 
-        MakeButton<UserOptionCheckbox>("ShowObjectives", dialog, -6f, 3f, string.Empty).userKey = "showobjectives";
-        MakeButton<UserOptionCheckbox>("Default3D", dialog, -6f, 2f, string.Empty).userKey = "default3d";
-        MakeButton<Toggle2DButton>("View2D", dialog, -6f, 1f, string.Empty);
-        MakeSlider<SliderBar>("MouseSensitivity", dialog, 2f, 3f).profileKey = "MouseSensetivity";
-        MakeSlider<SliderBar>("ScrollSensitivity", dialog, 2f, 2f).profileKey = "ScrollSensetivity";
-        LocalizeText qualityName = MakeLabel(dialog, string.Empty);
+        MakeButton<UserOptionCheckbox>("ShowObjectives", page, -6f, 3f, string.Empty).userKey = "showobjectives";
+        MakeButton<UserOptionCheckbox>("Default3D", page, -6f, 2f, string.Empty).userKey = "default3d";
+        MakeButton<Toggle2DButton>("View2D", page, -6f, 1f, string.Empty);
+        MakeSlider<SliderBar>("MouseSensitivity", page, 2f, 3f).profileKey = "MouseSensetivity";
+        MakeSlider<SliderBar>("ScrollSensitivity", page, 2f, 2f).profileKey = "ScrollSensetivity";
+        LocalizeText qualityName = MakeLabel(page, string.Empty);
         qualityName.transform.localPosition = new Vector3(5f, 1f, -0.5f);
-        MakeSlider<GraphicsQualitySlider>("Quality", dialog, 2f, 1f).description = qualityName;
-        LocalizeText visualsName = MakeLabel(dialog, string.Empty);
+        MakeSlider<GraphicsQualitySlider>("Quality", page, 2f, 1f).description = qualityName;
+        LocalizeText visualsName = MakeLabel(page, string.Empty);
         visualsName.transform.localPosition = new Vector3(5f, 4f, -0.5f);
-        MakeSlider<VisualEffectSliderBar>("Visuals", dialog, 2f, 4f).description = visualsName;
+        MakeSlider<VisualEffectSliderBar>("Visuals", page, 2f, 4f).description = visualsName;
 
-        GameObject displayList = Make("DisplayModes", dialog);
+        GameObject displayList = Make("DisplayModes", page);
         GameObject modes = Make("ModeList", displayList, typeof(AutoAlign), typeof(DisplayModeViewer));
         modes.transform.localPosition = new Vector3(2f, -0.5f, -0.5f);
         modes.GetComponent<AutoAlign>().align = AutoAlign.Alignment.VerticalDown;
@@ -363,7 +375,7 @@ public static partial class Scenes
         mode.GetComponent<BoxCollider>().size = new Vector3(4f, 0.6f, 0.2f);
         mode.GetComponent<DisplayViewer>().screenResolution = MakeLabel(mode, "%width%x%height%");
         viewer.achievementItem = mode;
-        MakeButton<FullScreenStateButton>("FullScreen", dialog, -6f, 0f, "fullscreen").displayList = displayList;
+        MakeButton<FullScreenStateButton>("FullScreen", page, -6f, 0f, "fullscreen").displayList = displayList;
 
         // The trailer again, and the other games (gone where no provider offers them).
         MakeButton<PlayMovieButton>("Trailer", dialog, -6f, -1f, string.Empty);
@@ -740,7 +752,7 @@ public static partial class Scenes
         achievements.toolTip = "achievements";
         achievements.dialog = AchievementsDialogPrefab();
         achievements.create = true;
-        MakeButton<OpenDialogButton>("Objectives", bar, -6.3f, -2.8f, string.Empty).dialog = ObjectivesDialog();
+        MakeButton<ToggleDialogButton>("Objectives", bar, -6.3f, -2.8f, string.Empty).controller = ObjectivesDialog().GetComponent<DialogController>();
         OpenDialogButton album = MakeButton<OpenDialogButton>("Album", bar, 6f, -2.8f, string.Empty);
         album.dialog = AlbumDialogPrefab();
         album.create = true;
@@ -803,6 +815,7 @@ public static partial class Scenes
         MakeButton<MainMenuPushButton>("RotateCounterClockwise", ui.selectionCursor, 7.5f, 0f, string.Empty).buttonAction = MainMenuPushButton.ButtonAction.RotateObjectCounterClockwise;
         MakeButton<MainMenuPushButton>("Sell", ui.selectionCursor, 7.5f, -1.5f, "sell").buttonAction = MainMenuPushButton.ButtonAction.SellObject;
         ui.selectionCursor.SetActive(false);
+        ReefParts(ui, builder);
         menu.SetActive(true);
     }
 
