@@ -127,7 +127,7 @@ static class PlayerSession
 
     public static T Control<T>(GameObject dialog, string name) where T : Component
     {
-        return dialog.transform.Find(name).GetComponent<T>();
+        return (dialog.transform.Find(name) ?? dialog.transform.Find("DisplayPage/" + name)).GetComponent<T>();
     }
 
     /// <summary>Presses a slider at the given fraction of its length and lets go.</summary>
