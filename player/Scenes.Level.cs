@@ -381,7 +381,9 @@ public static partial class Scenes
         for (int i = 0; i < waves.maxIcons; i++) waves.waveIcons[i] = Shown("WaveIcon" + i, timeline, timeline.transform.position);
         timeline.SetActive(true);
         GameObject tutorial = Make("TutorialUI", null, typeof(TutorialUI));
-        Dialog("TutorialDialog", tutorial, LevelUI + new Vector3(0f, 2f, 0f)).isModal = false;
+        DialogController hint = Dialog("TutorialDialog", tutorial, LevelUI + new Vector3(0f, 2f, 0f));
+        hint.isModal = false;
+        TutorialHint(tutorial.GetComponent<TutorialUI>(), hint);
         MakeNotification(LevelUI + new Vector3(0f, 3f, -1f));
 
         // The world camera rig: map navigation and input on the pivot, the perspective camera (CameraWorld) below it.
@@ -686,7 +688,7 @@ public static partial class Scenes
         Pressable<WatchVideoButton>("WatchVideo", prefab, new Vector3(-4f, -1.5f, 0f));
         end.secondPageControllerFocus = GameButton("Continue", prefab, new Vector3(0f, -3f, 0f), GamePushButton.ButtonAction.MainMenu).gameObject;
         end.align = prefab.AddComponent<AutoAlign>();
-        end.awards = new AwardViewer[0];
+        end.awards = AwardSlots(end.awardBackground);
         return prefab;
     }
 }

@@ -94,6 +94,7 @@ public static partial class Scenes
         objectives.seaStarMat1 = stars[0]; objectives.seaStarMat2 = stars[1]; objectives.seaStarMat3 = stars[2];
         objectives.seaStarMat4 = stars[3]; objectives.seaStarMat5 = stars[4]; objectives.seaStarMat6 = stars[5];
         objectives.seaStarMat7 = stars[6]; objectives.seaStarMat8 = stars[7]; objectives.seaStarMat9 = stars[8];
+        state.GetComponent<GameState>().gamePausePrefab = GamePausePrefab();
         Make("PromotionCodeStore", null, typeof(PromotionCodeStore));
         Make("GameSaverParse", null, typeof(GameSaverParse));
         Make("FishVsCrabFormatter", null, typeof(FishVsCrabFormatter));
