@@ -533,6 +533,12 @@ public class LevelState : MonoBehaviour
 		remainingEggs = startingEggs;
 
 		numberOfBuilders = FindObjectsOfType(typeof(TowerBuilder)).Length;
+
+		// In a level (the scene with the level's interface) the tutorial's steps are the input style's.
+		if (UserInterface.Instance != null)
+		{
+			SelviroTutorial.Instance.UpdateTutorialSettings();
+		}
 	}
 
 	void Update()
@@ -566,6 +572,12 @@ public class LevelState : MonoBehaviour
 		}
 
 		eventList.ProcessEventList();
+
+		// The current step shows once the one before it is done.
+		if (UserInterface.Instance != null)
+		{
+			SelviroTutorial.Instance.ShowTutorial();
+		}
 	}
 
 	void OnDestroy()
