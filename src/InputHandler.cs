@@ -326,7 +326,7 @@ public class InputHandler : MonoBehaviour
 	private bool MouseCheckButtons()
 	{
 		// While a drag is in progress a release ends the drag and does not count as a click.
-		if(navigationStarted)
+		if(isNavigating)
 		{
 			return false;
 		}
