@@ -506,6 +506,12 @@ public class EnemyController : MonoBehaviour {
             // Saved positions are applied to the eggs in the order the scene search returns them,
             // by index. Each egg is then sent back with FloatBack.
             for (int i = 0; i < eggs.Length; i++) {
+                // Eggs past the saved ones were lost before the checkpoint.
+                if (wdb.GetStringValue("egg" + i, null) == null) {
+                    Destroy(eggs[i].gameObject);
+                    LevelState.Instance.RemainingEggs--;
+                    continue;
+                }
                 SerializeData d = new SerializeData(wdb.GetStringValue("egg" + i, string.Empty));
                 eggs[i].transform.position = d.GetVector3();
                 eggs[i].FloatBack();
