@@ -11,6 +11,8 @@ public static partial class Scenes
     static GameObject GamePausePrefab()
     {
         GameObject prefab = NewDialog("GamePause", "options");
+        // It opens where the scene's centre dialog is (each scene has its UI plane elsewhere).
+        prefab.GetComponent<DialogController>().localPos = true;
         prefab.AddComponent<DialogAutoPause>();
         MakeButton<CloseDialogButton>("Resume", prefab, 0f, -1f, "continue");
         return prefab;
@@ -45,6 +47,6 @@ public static partial class Scenes
         Vector3 at = hint.landscapePos;
         tutorial.imageIcon = Shown("TutorialIcon", hint.gameObject, at + new Vector3(-3f, 0f, -0.5f));
         tutorial.text = Label("TutorialText", hint.gameObject, at + new Vector3(0f, 0f, -0.5f), null);
-        MakeButton<CloseTutorial>("CloseTutorial", hint.gameObject, 3f, -1f, "ok").controller = hint;
+        MakeButton<CloseTutorial>("CloseTutorial", hint.gameObject, 0f, -1f, "ok").controller = hint;
     }
 }
