@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -7,25 +6,6 @@ using Xunit;
 // slots, the level's tutorial steps, the sparkle's tap, a checkpoint's lost eggs, the steal notifications' text.
 public class LevelPartsTests
 {
-    /// <summary>A new start of the program on the data folder (a new one if none); returns the folder.</summary>
-    static string Boot(string data = null)
-    {
-        data ??= Path.Combine(Path.GetTempPath(), "h19b-" + Guid.NewGuid().ToString("N"));
-        Program.Boot(data);
-        Engine.RunFrames(5);
-        return data;
-    }
-
-    /// <summary>An island 1 level, loaded as the level select does it (island and level set first).</summary>
-    static void LoadLevel(int level)
-    {
-        GameState.Instance.CurrentIsland = 1;
-        GameState.Instance.CurrentLevel = level;
-        Application.LoadLevel("Island1Level" + level);
-        Engine.RunFrames(60);
-        Assert.Equal("Island1Level" + level, Application.loadedLevelName);
-    }
-
     static void Tap(string name, int frames)
     {
         Assert.Equal(string.Empty, Program.Tap(name));
@@ -35,8 +15,8 @@ public class LevelPartsTests
     [Fact]
     public void FocusLossInALevelOpensTheSplashsPauseDialogUntilResumed()
     {
-        Boot();
-        LoadLevel(1);
+        ProgressionTests.Boot();
+        ProgressionTests.LoadLevel(1);
         Tap("BuildPad4", 30);
         Tap("BuildGrouper", 10);
 
@@ -59,8 +39,8 @@ public class LevelPartsTests
     [Fact]
     public void TheAwardsPageShowsEachAchievementAndAwardInASlotAndDropsTheSpareSlots()
     {
-        Boot();
-        LoadLevel(1);
+        ProgressionTests.Boot();
+        ProgressionTests.LoadLevel(1);
         LevelState.Instance.AddAward(SelviroAchievements.Instance.TreasureChest);
         LevelState.Instance.AddAward(new AwardItem(null, "obj_treasure", "obj_treasure_complete"));
         UserInterface.Instance.ShowEndGameUI();
@@ -80,15 +60,12 @@ public class LevelPartsTests
     [Fact]
     public void ALevelShowsTheInputStylesTutorialStepsEachOnceTheOneBeforeIsDone()
     {
-        Boot();
+        ProgressionTests.Boot();
         // The main menu makes the reef's first step the current one.
-        Application.LoadLevel("MainMenu");
-        Engine.RunFrames(60);
-        Tap("OK", 30);
-        Tap("Cancel", 100);
+        ProgressionTests.LoadMenu();
         Assert.Equal("b1", SelviroTutorial.Instance.GetCurrent().Name);
 
-        LoadLevel(1);
+        ProgressionTests.LoadLevel(1);
         TutorialUI hint = TutorialUI.Instance;
         Assert.Equal("tut_m1", hint.text.textID);
         Assert.True(hint.DlgController.IsThisDialogOpen);
@@ -110,8 +87,8 @@ public class LevelPartsTests
     [Fact]
     public void TappingTheSparkleThrowsItsShellsOnceButADragOverItDoesNot()
     {
-        Boot();
-        LoadLevel(1);
+        ProgressionTests.Boot();
+        ProgressionTests.LoadLevel(1);
         GameObject shell = EnemyController.Instance.Shell;
         int shells = CountShells(shell);
 
@@ -133,8 +110,8 @@ public class LevelPartsTests
     [Fact]
     public void ACheckpointTakenAfterAnEggWasLostRestoresOnlyTheSavedEggs()
     {
-        string data = Boot();
-        LoadLevel(1);
+        string data = ProgressionTests.Boot();
+        ProgressionTests.LoadLevel(1);
         Tap("BuildPad4", 30);
         Tap("BuildGrouper", 10);
         GameState.Instance.GameSpeed = 3f;
@@ -160,8 +137,8 @@ public class LevelPartsTests
 
         // The player leaves and comes back: the level goes on from the checkpoint with the saved eggs only.
         Engine.SetFocus(false);
-        Boot(data);
-        LoadLevel(1);
+        ProgressionTests.Boot(data);
+        ProgressionTests.LoadLevel(1);
         Assert.True(EnemyController.Instance.IsGameRestored);
         Engine.RunFrames(2);
         Assert.Equal(saved, LevelState.Instance.RemainingEggs);
@@ -172,7 +149,7 @@ public class LevelPartsTests
     [Fact]
     public void TheStealAndAdvanceNotificationsHaveEnglishText()
     {
-        Boot();
+        ProgressionTests.Boot();
         foreach (string id in new[] { "tutstealcrab", "tutstealshrimp", "tutadvancing" })
         {
             Assert.True(Localize.HasString(id), id);

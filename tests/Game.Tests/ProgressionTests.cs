@@ -9,7 +9,7 @@ using Xunit;
 public class ProgressionTests
 {
     /// <summary>A new start of the program on the data folder (a new one if none); the splash has made its managers.</summary>
-    static string Boot(string data = null)
+    internal static string Boot(string data = null)
     {
         data ??= Path.Combine(Path.GetTempPath(), "j14-" + Guid.NewGuid().ToString("N"));
         Program.Boot(data);
@@ -27,7 +27,7 @@ public class ProgressionTests
     }
 
     /// <summary>An island 1 level, loaded as the level select does it (island and level set first).</summary>
-    static MetaGameController LoadLevel(int level)
+    internal static MetaGameController LoadLevel(int level)
     {
         GameState.Instance.CurrentIsland = 1;
         GameState.Instance.CurrentLevel = level;
@@ -38,7 +38,7 @@ public class ProgressionTests
     }
 
     /// <summary>The main menu; a new player's welcome and profile dialogs are closed as the player does.</summary>
-    static void LoadMenu()
+    internal static void LoadMenu()
     {
         bool welcome = GameDatabase.Instance.UserDB.GetBoolValue("Welcome", true);
         Application.LoadLevel("MainMenu");
