@@ -537,10 +537,9 @@ public class Grouper : Tower
 			RotateToFaceTarget(fishStartingPos, new Vector3(-90, 0, 90));
 			float distsGroBase = (fish.position - fishStartingPos).magnitude;
 			
-			// The snap to fishStartingPos stays stable only while one frame's step (movementSpeed
-			// times deltaTime times game speed) is usually under 0.3 units; larger steps can
-			// overshoot.
-			if (distsGroBase < baseThreshold)
+			// The fish snaps to fishStartingPos once it is within 0.3 units or one frame's step
+			// (movementSpeed times deltaTime times game speed), so a large step can't overshoot.
+			if (distsGroBase < Mathf.Max(baseThreshold, dv.magnitude))
 			{
 				fish.position = fishStartingPos;
 				// Clearing lastPos hands the fish back to the animation and makes the next
