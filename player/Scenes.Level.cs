@@ -635,7 +635,8 @@ public static partial class Scenes
         GameObject prefab = Engine.NewPrefab("PauseMenu");
         // DialogAutoPause first: it listens for the open the dialog does at its own start.
         prefab.AddComponent<DialogAutoPause>();
-        prefab.AddComponent<DialogController>();
+        // It opens where the scene's centre dialog is, on the level's UI plane.
+        prefab.AddComponent<DialogController>().localPos = true;
         MakeLabel(prefab, "options").transform.localPosition = new Vector3(0f, 2f, -0.5f);
         MakeButton<CloseDialogButton>("Resume", prefab, -1.5f, -1f, "continue");
         MakeButton<GamePushButton>("Quit", prefab, 1.5f, -1f, "mainmenu").buttonAction = GamePushButton.ButtonAction.MainMenu;

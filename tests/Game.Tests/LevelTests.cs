@@ -437,7 +437,8 @@ public class LevelTests
             Engine.RunFrames(30);
             Assert.True(GameState.Instance.PauseGame, how);
             Assert.Equal(time, LevelState.Instance.GameTime);
-            Assert.NotNull(GameObject.Find("PauseMenu(Clone)"));
+            // It opens on the level's UI plane, where the centre dialog is.
+            Assert.Equal(CenterDialogController.Instance.transform.position, GameObject.Find("PauseMenu(Clone)").transform.position);
 
             if (how == "focus") Engine.SetFocus(true);
             Assert.Equal(string.Empty, Program.Tap("Resume"));
