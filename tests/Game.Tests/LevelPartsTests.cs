@@ -92,7 +92,7 @@ public class LevelPartsTests
         GameObject shell = EnemyController.Instance.Shell;
         int shells = CountShells(shell);
 
-        Assert.Equal(string.Empty, Program.Drag("sparkle BuildPad0"));
+        Assert.Equal(string.Empty, Program.Drag("sparkle seastar"));
         Engine.RunFrames(15);
         Assert.Equal(shells, CountShells(shell));
 

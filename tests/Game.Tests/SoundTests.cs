@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -47,15 +48,17 @@ public class SoundTests
         Engine.RegisterResource("soundeffects/ButtonPressed", new AudioClip { name = "ButtonPressed" });
         AudioManager mixer = (AudioManager)UnityEngine.Object.FindObjectOfType(typeof(AudioManager));
 
-        // No clip for an effect the build configuration doesn't name: nothing plays, and the mixer makes no sources.
+        // No clip for an effect the build configuration doesn't name: nothing plays (once the level's opening sounds are over).
+        Engine.RunFrames(40);
         SoundEffect.Instance.Play(SoundEffect.Effect.None);
         SoundEffect.Instance.Play("NoSuchEffect");
-        Assert.Empty(mixer.GetComponents<AudioSource>());
+        Assert.Empty(mixer.GetComponents<AudioSource>().SelectMany(Engine.SoundsPlaying));
 
         // The scene's mixer is the one found, with a source per priority.
         SoundEffect.Instance.Play("buttonpressed");
         Assert.Same(mixer, AudioManager.Instance);
         Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(AudioManager)));
+        Assert.Contains(mixer.GetComponents<AudioSource>().SelectMany(Engine.SoundsPlaying), s => s.clip.name == "ButtonPressed");
         Assert.Equal(new[] { 128, 0 }, Array.ConvertAll(mixer.GetComponents<AudioSource>(), s => s.priority));
     }
 }
