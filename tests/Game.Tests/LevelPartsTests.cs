@@ -6,7 +6,7 @@ using Xunit;
 // slots, the level's tutorial steps, the sparkle's tap, a checkpoint's lost eggs, the steal notifications' text.
 public class LevelPartsTests
 {
-    static void Tap(string name, int frames)
+    internal static void Tap(string name, int frames)
     {
         Assert.Equal(string.Empty, Program.Tap(name));
         Engine.RunFrames(frames);
