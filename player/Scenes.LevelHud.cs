@@ -39,9 +39,9 @@ public static partial class Scenes
         dropper.lobsterTrapPrefab = Part("DroppedTrap", typeof(TrapIndicator));
         dropper.initialDropPoint = new Vector3(-15f, 6f, -12f);
 
-        MenuParts(ui.BuildDialog, "Build", false);
+        TowerMenuParts(ui.BuildDialog, "Build", false);
         Pressable<BuildCurrentTowerButton>("BuildCurrent", ui.BuildDialog.gameObject, ui.BuildDialog.landscapePos + new Vector3(6f, -0.3f, 0f));
-        MenuParts(ui.UpgradeDialog, "Upgrade", true);
+        TowerMenuParts(ui.UpgradeDialog, "Upgrade", true);
         Pressable<UpgradeCurrentTowerButton>("UpgradeCurrent", ui.UpgradeDialog.gameObject, ui.UpgradeDialog.landscapePos + new Vector3(6f, -0.3f, 0f));
 
         // A press on the spot above a pad (where its fish stands) acts on the pad.
@@ -78,7 +78,7 @@ public static partial class Scenes
     /// the scroll wheel, and the sand-dollar build that the info bar shows where the shells are short: its button with
     /// its price, or the word that the sand dollars are short too (or, free to play, the offer to buy some).
     /// </summary>
-    static void MenuParts(DialogController dialog, string name, bool upgrade)
+    static void TowerMenuParts(DialogController dialog, string name, bool upgrade)
     {
         Vector3 at = dialog.landscapePos;
         for (int i = 0; i < 3; i++)

@@ -1,5 +1,5 @@
 // Parts of the splash and level scenes that their code reads but no scene held: the pause dialog GameState opens on focus
-// loss, the end screen's award slots, the level's tutorial hint.
+// loss, the end screen's award slots, the level's tutorial hint, its ambience, default focus and selectable pads.
 using UnityEngine;
 
 public static partial class Scenes
@@ -48,5 +48,19 @@ public static partial class Scenes
         tutorial.imageIcon = Shown("TutorialIcon", hint.gameObject, at + new Vector3(-3f, 0f, -0.5f));
         tutorial.text = Label("TutorialText", hint.gameObject, at + new Vector3(0f, 0f, -0.5f), null);
         MakeButton<CloseTutorial>("CloseTutorial", hint.gameObject, 0f, -1f, "ok").controller = hint;
+    }
+
+    /// <summary>
+    /// A level's parts: its ambience (slots 6 to 10 the sunken ship's, on only from island 3's fourth level,
+    /// SunkenShipAudio), the pause button as the controller's default focus, the pads as selectable objects.
+    /// </summary>
+    static void LevelParts(TowerBuilder[] pads, GameObject pause)
+    {
+        Ambience("LevelAmbience", null, 11).gameObject.AddComponent<SunkenShipAudio>();
+        pause.AddComponent<GuiSetDefaultFocus>();
+        foreach (TowerBuilder pad in pads)
+        {
+            pad.gameObject.AddComponent<SelectableObject>();
+        }
     }
 }

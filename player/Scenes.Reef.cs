@@ -1,8 +1,7 @@
 // The home reef's own parts that its code reads (the selected fish's info with its name and feed dialogs, the fish name
 // labels, the build page's refresh, the points of interest and hideouts), the menu's social bar, current player and
 // options' social tab, and the parts of the other scenes that the code of these components puts there: GameState's
-// purchase dialogs (splash), the islands' ambience (level select), a level's ambience, default focus, selectable pads
-// and collectibles' progress view.
+// purchase dialogs (splash), the islands' ambience (level select) and a level's collectibles' progress view.
 using UnityEngine;
 
 public static partial class Scenes
@@ -226,20 +225,6 @@ public static partial class Scenes
             list[i] = Ambience(islands[i].name + "Ambience", islands[i], 1);
         }
         return list;
-    }
-
-    /// <summary>
-    /// A level's parts: its ambience (slots 6 to 10 the sunken ship's, on only from island 3's fourth level,
-    /// SunkenShipAudio), the pause button as the controller's default focus, the pads as selectable objects.
-    /// </summary>
-    static void LevelParts(TowerBuilder[] pads, GameObject pause)
-    {
-        Ambience("LevelAmbience", null, 11).gameObject.AddComponent<SunkenShipAudio>();
-        pause.AddComponent<GuiSetDefaultFocus>();
-        foreach (TowerBuilder pad in pads)
-        {
-            pad.gameObject.AddComponent<SelectableObject>();
-        }
     }
 
     /// <summary>
