@@ -619,6 +619,7 @@ public static partial class Scenes
         key.chestObject2 = Shown("ChestLock", chest, at);
         key.coinPrefab = Part("Coin", typeof(CoinBounce));
         key.emitPoint = chest;
+        key.awardClip = new AudioClip { name = "chestaward", length = 1f };
 
         GameObject pole = Shown("FlagPole", null, new Vector3(14f, 1f, 12f), typeof(BoxCollider));
         pole.layer = Layers.UI;
@@ -627,6 +628,7 @@ public static partial class Scenes
         flag.PirateFlagMaterial = new Material(Shader.Find("Diffuse")) { name = "PirateFlag" };
         flag.GhostFlagMaterial = new Material(Shader.Find("Diffuse")) { name = "GhostFlag" };
         flag.HoverMaterial = new Material(Shader.Find("Diffuse")) { name = "FlagHover" };
+        flag.awardClip = new AudioClip { name = "flagaward", length = 1f };
     }
 
     /// <summary>The pause menu (Escape, the pause button, focus loss): it pauses the game while open; Resume closes it.</summary>

@@ -114,7 +114,7 @@ public static partial class Scenes
         bop.coinPrefab = coin;
         bop.emitPoint = Make("EelMouth", eel);
         bop.emitPoint.transform.position = eel.transform.position + Vector3.up;
-        bop.clip = new AudioClip { name = "eelbop" };
+        bop.clip = new AudioClip { name = "eelbop", length = 1f };
 
         GameObject frog = Shown("Frogfish", null, new Vector3(-12f, 0.5f, -8f), typeof(BoxCollider), typeof(Animation), typeof(FishBehavior));
         frog.layer = Layers.UI;
@@ -128,7 +128,7 @@ public static partial class Scenes
         blast.blastParent = Make("CannonMouth", cannon);
         blast.blastParent.transform.position = cannon.transform.position + new Vector3(-1f, 0.5f, 0f);
         blast.blastEffect = Part("CannonSmoke", typeof(MeshFilter), typeof(MeshRenderer));
-        blast.cannonBlastClip = new AudioClip { name = "cannonblast" };
+        blast.cannonBlastClip = new AudioClip { name = "cannonblast", length = 1f };
 
         GiantClam clam = Shown("GiantClam", null, new Vector3(12f, 0f, -12f), typeof(Animation), typeof(ParticleSystem), typeof(GiantClam)).GetComponent<GiantClam>();
         clam.emitter = clam.GetComponent<ParticleSystem>();

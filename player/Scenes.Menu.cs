@@ -678,7 +678,9 @@ public static partial class Scenes
         cam3D.tag = "MainCamera";
         cam3D.transform.localPosition = new Vector3(0f, 20f, -30f);
         gui.auxCamera = cam3D.camera;
+        // Both are main cameras: the 3D one comes first while it is on, the top-down one is main once it is off.
         GameObject cam2D = Make("2D Camera", rig, typeof(Camera), typeof(CameraWorld));
+        cam2D.tag = "MainCamera";
         cam2D.camera.orthographic = true;
         cam2D.transform.localPosition = new Vector3(0f, 50f, 0f);
         MapNavigation nav = rig.AddComponent<MapNavigation>();

@@ -39,13 +39,13 @@ public class MetaGameCompletionItem
             helperText.renderer.enabled = true;
         }
 
-        // The box swaps only when it currently shows one of the two known materials. The material
-        // getter may return an instance copy, in which case neither comparison matches.
-        if (checkBox.material == uncheckedMat && metagameObject.IsComplete)
+        // The box swaps only when it currently shows one of the two known materials (the shared one:
+        // the material getter would hand out an instance copy that matches neither).
+        if (checkBox.sharedMaterial == uncheckedMat && metagameObject.IsComplete)
         {
             checkBox.material = checkedMat;
         }
-        if (checkBox.material == checkedMat && (!metagameObject.IsComplete))
+        if (checkBox.sharedMaterial == checkedMat && (!metagameObject.IsComplete))
         {
             checkBox.material = uncheckedMat;
         }

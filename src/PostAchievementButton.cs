@@ -11,8 +11,8 @@ public class PostAchievementButton : PushButton
         int count = 0;
         SelviroAchievementItem achievement = null;
         
-        // Titles are joined with commas, e.g. "A,B". achievement ends up holding the last one
-        // enumerated.
+        // Localized titles are joined with commas, e.g. "A,B". achievement ends up holding the last
+        // one enumerated.
         LevelState.Instance.EnumAchievements(delegate(SelviroAchievementItem i)
         {
             if (count > 0)
@@ -20,7 +20,7 @@ public class PostAchievementButton : PushButton
                 title += ",";
             }
             achievement = i;
-            title += i.Title;
+            title += Localize.GetString(i.Title);
             count++;
         });
 

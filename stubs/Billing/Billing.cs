@@ -56,14 +56,17 @@ public static class Billing
 	}
 
 	/// <summary>
-	/// Restores the owned (non-consumable) items this store was paid for.
+	/// Restores the owned (non-consumable) items this store was paid for, in the platform store's
+	/// window, which closes when it is done.
 	/// </summary>
 	static void Restore()
 	{
+		Store.Instance.NotifyStoreOpened();
 		foreach (string id in paidItems)
 		{
 			Store.Instance.NotifyPurchaseRestore(Store.Instance.FindStoreItem(id));
 		}
+		Store.Instance.NotifyStoreClosed();
 	}
 
 	/// <summary>

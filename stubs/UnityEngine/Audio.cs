@@ -1,4 +1,4 @@
-// Stand-in for Unity 4's audio state holders (AudioSource, AudioClip): keep their fields, play nothing.
+// Stand-in for Unity 4's audio state holders (AudioSource, AudioClip): keep their fields and what is playing, output nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -32,8 +32,19 @@ namespace UnityEngine
         }
         // A clip of no known length (0) plays on.
         internal static bool Over(AudioClip clip, float startedAt) { return clip != null && clip.length > 0f && Time.time - startedAt >= clip.length; }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
+        // A new object at the point plays the clip once and is destroyed when the clip has played through; no clip, no sound.
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+        {
+            if (clip == null) return;
+            GameObject go = new GameObject("One shot audio");
+            go.transform.position = position;
+            AudioSource source = go.AddComponent<AudioSource>();
+            source.clip = clip;
+            source.volume = volume;
+            source.Play();
+            Object.Destroy(go, clip.length);
+        }
     }
 
     public class AudioClip : Object

@@ -98,6 +98,7 @@ public class LevelHudTests
         Tap("Cannon", 2);
         Assert.Equal(1, achievements.CannonBlast.Count);
         Assert.NotNull(GameObject.Find("CannonSmoke(Clone)"));
+        Assert.Equal("cannonblast", GameObject.Find("One shot audio").audio.clip.name);
 
         Tap("Frogfish", 2);
         Assert.Equal(1, achievements.FrogBop.Count);

@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 // The level's parts that no scene held and the slips on their paths: the focus-loss pause dialog, the end screen's award
-// slots, the level's tutorial steps, the sparkle's tap, a checkpoint's lost eggs, the steal notifications' text.
+// slots, the level's tutorial steps, the sparkle's tap, the progress view, a checkpoint's lost eggs, the steal
+// notifications' text.
 public class LevelPartsTests
 {
     internal static void Tap(string name, int frames)
@@ -100,6 +101,21 @@ public class LevelPartsTests
         Assert.Equal(shells + 5, CountShells(shell));
         Tap("sparkle", 15);
         Assert.Equal(shells + 5, CountShells(shell));
+    }
+
+    [Fact]
+    public void TheProgressViewNamesTheLevelsCollectiblesAndChecksEachOnceFound()
+    {
+        ProgressionTests.Boot();
+        ProgressionTests.LoadLevel(1);
+        Tap("seastar", 60);
+        Tap("sparkle", 60);
+        Program.Execute("key M");
+        Engine.RunFrames(40);
+
+        MetaGameCompletionItem[] rows = PlayerSession.Find<MetaGameCompletionUI>().GetComponentsInChildren<MetaGameCompletionItem>();
+        Assert.Equal(new[] { "Sparkle", "Sea Star" }, Array.ConvertAll(rows, r => r.titleText.Text));
+        Assert.All(rows, r => Assert.Equal("Checked", r.checkBox.sharedMaterial.name));
     }
 
     static int CountShells(GameObject prefab)

@@ -68,6 +68,21 @@ public class MenuPartsTests
     }
 
     [Fact]
+    public void AfterARestoreTheNextFocusLossStillPausesTheGame()
+    {
+        Menu();
+        Assert.Equal(string.Empty, Program.Tap("Store"));
+        Engine.RunFrames(40);
+        Assert.Equal(string.Empty, Program.Tap("Restore"));
+        Engine.RunFrames(40);
+        Assert.False(Store.Instance.IsPurchasePending);
+
+        Engine.SetFocus(false);
+        Engine.RunFrames(10);
+        Assert.NotNull(GameObject.Find("GamePause(Clone)"));
+    }
+
+    [Fact]
     public void TheFullVersionMarkAndTheCollectionFishWaitForThePurchase()
     {
         GameObject menu = Menu();

@@ -333,6 +333,7 @@ public class ProfileTests
         Assert.False(PlayerSession.Control<UserOptionCheckbox>(options, "ShowObjectives").ClickState);
         Assert.True(PlayerSession.Control<Toggle2DButton>(options, "View2D").ClickState);
         Assert.False(MapNavigation.Instance.is3DView);
+        Assert.Same(MapNavigation.Instance.camera2D, Camera.main);
         Assert.Equal(0.8f, PlayerSession.Control<SliderBar>(options, "MouseSensitivity").Percentage, 2);
         Assert.Equal(0.2f, PlayerSession.Control<SliderBar>(options, "Quality").Percentage, 2);
         PlayerSession.Tap(PlayerSession.Control<SaveUserOptions>(options, "SaveOptions"));

@@ -70,16 +70,31 @@ public class SocialTests : IDisposable
         GameState.Instance.CurrentLevel = 1;
         Application.LoadLevel("Island1Level1");
         Engine.RunFrames(60);
-        SelviroAchievementItem blasts = new SelviroAchievementItem("TestBlasts", 1);
-        blasts.Count++;
-        LevelState.Instance.AddAward(blasts);
+        LevelState.Instance.AddAward(SelviroAchievements.Instance.CannonBlast);
         UserInterface.Instance.ShowEndGameUI();
         Engine.RunFrames(5);
         Assert.Equal(string.Empty, Program.Tap("Next"));
         PostAchievementButton post = PlayerSession.Find<EndGameUI>().facebookButton.GetComponent<PostAchievementButton>();
         Assert.Equal(string.Empty, Program.Tap("Post"));
         Assert.Equal(2, SocialStandIn.Sent.Count);
-        Assert.EndsWith("| Ann unlocked achTestBlaststitle", SocialStandIn.Sent[1]);
+        Assert.EndsWith("| Ann unlocked Cannoneer", SocialStandIn.Sent[1]);
         Assert.False(post.IsActive);
+    }
+
+    [Fact]
+    public void SeveralAchievementsArePostedTogetherUnderTheirNames()
+    {
+        string data = PlayerSession.NewDataFolder();
+        PlayerSession.Start(data);
+        File.WriteAllText(Path.Combine(data, "social.txt"), Network);
+        SocialNetworking.Instance.Login();
+        ProgressionTests.LoadLevel(1);
+        LevelState.Instance.AddAward(SelviroAchievements.Instance.Island1);
+        LevelState.Instance.AddAward(SelviroAchievements.Instance.CannonBlast);
+        UserInterface.Instance.ShowEndGameUI();
+        Engine.RunFrames(5);
+        Assert.Equal(string.Empty, Program.Tap("Next"));
+        Assert.Equal(string.Empty, Program.Tap("Post"));
+        Assert.StartsWith("post: Coconut Island,Cannoneer | Ann completed", SocialStandIn.Sent[0]);
     }
 }
