@@ -41,7 +41,9 @@ public class TreasureTests
         Assert.Equal("Island3Level2", Application.loadedLevelName);
         Assert.Null(GameObject.Find("key"));
         sandDollars = Wallet.Instance.PurchasedCoins;
-        LevelPartsTests.Tap("TreasureChest", 30);
+        LevelPartsTests.Tap("TreasureChest", 2);
+        Assert.Equal("chestaward", GameObject.Find("One shot audio").audio.clip.name);
+        Engine.RunFrames(28);
         Assert.Equal(sandDollars + 10, Wallet.Instance.PurchasedCoins);
         Assert.True(SelviroAchievements.Instance.TreasureChest.IsAwarded);
     }
