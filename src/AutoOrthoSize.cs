@@ -81,7 +81,7 @@ public class AutoOrthoSize : MonoBehaviour {
     {
         // Captured once; changing the size in the inspector later is overwritten by the next
         // SetSize.
-        baselineSize = camera.orthographicSize;
+        if( baselineSize == 0 ){ baselineSize = camera.orthographicSize; }
         SetSize();
     }
     
