@@ -932,10 +932,9 @@ public class BuildScreenInputHandler : MonoBehaviour
 					// drag
 					if(ReefBuilder.Instance.CurrentDragObject == null)
 					{
-						// The tapped object, not the found build object, is compared with the
-						// selection. Only a second tap on an already-selected object starts a
-						// drag.
-						if(obj == ReefBuilder.Instance.CurrentSelectedObject)
+						// The found build object is compared with the selection. Only a second
+						// tap on an already-selected object starts a drag.
+						if(buildObj.gameObject == ReefBuilder.Instance.CurrentSelectedObject)
 						{
 							ReefBuilder.Instance.CurrentDragObject = buildObj.gameObject;
 							ReefBuilder.Instance.IsDragObjectOld = true;
@@ -1017,8 +1016,11 @@ public class BuildScreenInputHandler : MonoBehaviour
 				}
 			}
 		}
-		Instance.SnapToPosition(droneFish.gameObject.transform.position);
-		UpdateCameraSnapping();
+		if(droneFish != null)
+		{
+			Instance.SnapToPosition(droneFish.gameObject.transform.position);
+			UpdateCameraSnapping();
+		}
 	}
 
 	/// <summary>
