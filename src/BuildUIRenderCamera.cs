@@ -46,8 +46,8 @@ public class BuildUIRenderCamera : MonoBehaviour
 
 	public void MoveToTab(int newTab)
 	{
-		// Only an index that is too high is rejected. The page goes back to 0, but the computed
-		// position is never applied to the transform.
+		// Only an index that is too high is rejected. The page goes back to 0 and the computed
+		// position is applied to the transform.
 		if(newTab >= buildTabs.Length)
 		{
 			Debug.LogError("Switching to tab "+ newTab + " but there are only " + buildTabs.Length + " set up on the camera.");
@@ -57,6 +57,7 @@ public class BuildUIRenderCamera : MonoBehaviour
 		currentPage = 0;
 		Vector3 pos = CameraStartPosition;
 		pos.y = buildTabs[currentTab].yPosition;
+		transform.position = pos;
 	}
 
 	void Start()
