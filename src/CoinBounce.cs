@@ -68,6 +68,7 @@ public class CoinBounce : MonoBehaviour {
 					if(Mathf.Abs(normal.x) > .01f) velocity.x *= normal.x;
 					if(Mathf.Abs(normal.y) > .01f) velocity.y *= normal.y;
 					if(Mathf.Abs(normal.z) > .01f) velocity.z *= normal.z;
+					break;
 				}
 			}
 		}
