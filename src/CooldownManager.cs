@@ -13,8 +13,8 @@ public class CooldownManager : MonoBehaviour {
 
 
 	/// <summary>
-	/// A manager is created on first use if none is in the scene; only that path runs Setup, so a
-	/// manager placed in the scene never gets its tables.
+	/// A manager is created on first use if none is in the scene; a manager placed in the scene
+	/// gets its tables set up on first use as well.
 	/// </summary>
 	public static CooldownManager Instance {
 		get {
@@ -23,6 +23,9 @@ public class CooldownManager : MonoBehaviour {
 			}
 			m_cd = FindObjectOfType(typeof(CooldownManager)) as CooldownManager;
 			if (m_cd != null) {
+				if (m_cd.cooldowns == null) {
+					m_cd.Setup();
+				}
 				return m_cd;
 			}
 			//doesn't exist so we have to make one
