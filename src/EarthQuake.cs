@@ -21,9 +21,9 @@ public class EarthQuake : MonoBehaviour {
 			return;
 		for(int i = 0; i < path.states.Length; i++) 
 		{
-			// Adding 1000 to this control point's weight steers searches around it; the same is
-			// added again here as in DoAnimation.
-			path.states[i].SearchWeights[controlPoint] += 1000;
+			// Adding 1000 to this control point's weight steers searches around it; the amount
+			// added in DoAnimation is taken off again here.
+			path.states[i].SearchWeights[controlPoint] -= 1000;
 			path.states[i].Reset();
 			path.states[i].GetSearchResult();
 		}
