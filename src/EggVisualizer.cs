@@ -55,7 +55,7 @@ public class EggVisualizer : uigamescreen {
 	
 	void DelayStart() {
 		// Run through a zero-delay level event so every EggPatch exists before counting; patches
-		// is null until then, and Update would fail on it.
+		// is null until then, and Update skips drawing.
 		patches = (EggPatch[])FindSceneObjectsOfType(typeof(EggPatch)); 
 		
 		numEggs = 0;
@@ -75,6 +75,7 @@ public class EggVisualizer : uigamescreen {
 	
 	// Update is called once per frame
 	void Update () {
-		DrawEggs ();
+		if (patches != null)
+			DrawEggs ();
 	}
 }
