@@ -70,6 +70,7 @@ public class EndGameUI : MonoBehaviour {
 		// Losing, or winning with nothing to show, removes the path to the awards page.
 		if (!LevelState.Instance.HasAwards || LevelState.Instance.winState == LevelState.WinState.Lost) {
 			DestroyObject(nextButton);
+			GuiManager.Instance.ControllerFocus = resetButton;
 			align.AlignItems();
 		} else {
 			int index = 0;
