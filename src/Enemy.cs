@@ -366,10 +366,6 @@ public class Enemy : GuiObject
 		baseHealth = (int)(subDB.GetIntValue("totalhealth", 8) * EnemyController.Instance.LevelDamageScale);
 		currency = subDB.GetIntValue("coins", 25);
 		
-		// curHealth is set before the play-mode scaling below, so in those modes the enemy starts
-		// below baseHealth and counts as damaged for Speed.
-		curHealth = baseHealth;
-		
 		enemyType = type;
 		
 		switch (GameState.Instance.CurrentPlayMode)
@@ -386,6 +382,10 @@ public class Enemy : GuiObject
 				baseSpeed *= (1.0f + 0.01f * Mathf.Clamp(LevelState.Instance.NumberCrabsKilled,0,100));	break;
 		
 		}
+		
+		// curHealth is set after the play-mode scaling, so the enemy starts at full health in
+		// every mode.
+		curHealth = baseHealth;
 		
 		// Species comes from the name text; anything matching neither keyword keeps its existing
 		// value.
@@ -511,7 +511,7 @@ public class Enemy : GuiObject
 			// shrink straight away. The shrink waits a further 1.5 s of game time in either case.
 			if (!IsSwimming)
 			{
-				if (childAnim["die"] != null)
+				if (childAnim != null && childAnim["die"] != null)
 				{
 					childAnim.wrapMode = WrapMode.ClampForever;
 					childAnim.Play("die");
@@ -525,7 +525,7 @@ public class Enemy : GuiObject
 			}
 			else
 			{
-				if (childAnim["swimdie"] != null)
+				if (childAnim != null && childAnim["swimdie"] != null)
 				{
 					childAnim.wrapMode = WrapMode.Loop;
 					childAnim.Play("swimdie");

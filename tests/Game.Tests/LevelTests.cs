@@ -531,6 +531,7 @@ public class LevelTests
             crab = (Enemy)UnityEngine.Object.FindObjectOfType(typeof(Enemy));
         }
         Assert.Equal(11, crab.baseHealth);
+        Assert.Equal(11, crab.curHealth);
 
         // Green Seas: a built fish can't be upgraded.
         LoadLevel(1, null, GameState.PlayMode.GreenSeas);
