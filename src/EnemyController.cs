@@ -1290,11 +1290,11 @@ public class EnemyController : MonoBehaviour {
     }
 
     public void ReachGoal(object data) {
-        if (data.GetType() != typeof(Enemy)) {
+        if (data is Enemy) {
             Enemy enemy = (Enemy)data;
             if (!redirecting) {
                 RemoveTrackedEnemy(enemy);
-                Destroy(this.gameObject);
+                Destroy(enemy.gameObject);
             }
         }
     }
@@ -1428,6 +1428,7 @@ public class EnemyController : MonoBehaviour {
 
         Vector3? best = null;
         int numHit = 0;
+        List<Vector3> candidates = new List<Vector3>();
 
         while (enemies.NextEnumeration()) {
             TrackedEnemy trackedEnemy = enemies.GetCurrentEnumeration() as TrackedEnemy;
@@ -1440,11 +1441,14 @@ public class EnemyController : MonoBehaviour {
             float enemyDist = delta.magnitude;
 
             if (enemyDist <= towerRange) {
-                int totHit = GetHitPointsWithinRange(trackedEnemy.enemy.transform.position, bombRange);
-                if (totHit > numHit) {
-                    numHit = totHit;
-                    best = trackedEnemy.enemy.transform.position;
-                }
+                candidates.Add(trackedEnemy.enemy.transform.position);
+            }
+        }
+        foreach (Vector3 candidate in candidates) {
+            int totHit = GetHitPointsWithinRange(candidate, bombRange);
+            if (totHit > numHit) {
+                numHit = totHit;
+                best = candidate;
             }
         }
         return best;
