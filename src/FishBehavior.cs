@@ -397,7 +397,7 @@ public enum State
 				Renderer r = GetComponentInChildren<Renderer>();
 				if(r != null)
 				{
-					this.renderer.sharedMaterial.shader = shad;
+					r.sharedMaterial.shader = shad;
 				}
 			}
 		}
@@ -670,9 +670,8 @@ public enum State
 				return;
 			}
 		}
-		// Reached only when no avoidance steering was chosen; the fish re-anchors to the nearest
-		// path point plus twice targetDistance so it does not double back.
-		didAvoid = true;
+		// Reached only when no avoidance steering was chosen; after a frame that did steer, the fish
+		// re-anchors to the nearest path point plus twice targetDistance so it does not double back.
 		if(didAvoid && array != null)
 		{
 			if(!array.IsNormalized)
