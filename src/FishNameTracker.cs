@@ -11,7 +11,7 @@ public class FishNameTracker : MonoBehaviour {
 
 	void Update () {
 		// Labels are hidden while any object is selected or the fish has no name.
-		if (fb == null || string.IsNullOrEmpty(fb.FishName) || ReefBuilder.Instance.CurrentSelectedObject != null) {
+		if (fb == null || string.IsNullOrEmpty(fb.FishName) || (ReefBuilder.Instance != null && ReefBuilder.Instance.CurrentSelectedObject != null)) {
 			renderer.enabled = false;
 			return;
 		}
