@@ -83,6 +83,7 @@ public class GameDatabase
         {
             Instance.currentUserDB = null;
             Instance.gameDB = null;
+            Instance.reefBuildDB = null;
         }
         if (state == GameSaver.State.UserDataOnly)
         {
@@ -151,7 +152,8 @@ public class GameDatabase
                 break;
             case "showobjectives":
             case "default3d":
-                PlayerProfile.Instance.SetProfileBool (name, value);
+                if (PlayerProfile.Instance != null)
+                    PlayerProfile.Instance.SetProfileBool (name, value);
                 break;
         }
     }
@@ -553,6 +555,7 @@ public class GameDatabase
     /// </summary>
     void UpdateCurrentUser ()
     {
+            reefBuildDB = null;
             DatabaseManager.Instance.ManageDatabase ("User", currentUserDB, true);
             DatabaseManager.Instance.ManageDatabase ("obj", ObjectivesDB, true);
             DatabaseManager.Instance.ManageDatabase ("ach", AchivementDB, true);
@@ -774,6 +777,8 @@ public class GameDatabase
     {
             DatabaseManager.Instance.ReplaceDatabase ("GameDB", GetNewGameDatabase ());
             gameDB = DatabaseManager.Instance.FindDatabase ("GameDB");
+            currentUserDB = null;
+            reefBuildDB = null;
             Save (); 
     }
 
@@ -783,7 +788,7 @@ public class GameDatabase
     /// <param name="callback">Callback.</param>
     public void EnumerateUsers (Database.EnumSubDatabaseCallback callback)
     {
-        gameDB.EnumSubDatabases((db) => {
+        GameDB.EnumSubDatabases((db) => {
             if (db.Name.ToLower ().Contains ("user_"))
                 callback (db);
             return true;
@@ -794,10 +799,12 @@ public class GameDatabase
     /// </summary>
     public void ResetCurrentUserDatabase ()
     {
-        if (GameDB.GetSubDB ("User_" + currentUser) != null)
+        string userName = DatabaseLoader.ValidateName ("user_" + currentUser);
+        if (GameDB.GetSubDB (userName) != null)
         {
-            GameDB.RemoveSubDB ("User_" + currentUser);
-            currentUserDB = GameDB.CreateSubDB ("User_" + currentUser);
+            GameDB.RemoveSubDB (userName);
+            currentUserDB = GameDB.CreateSubDB (userName);
+            reefBuildDB = null;
             SetNewUserDatabase(currentUserDB, currentUser);
             DatabaseManager.Instance.ReplaceDatabase ("User", currentUserDB); // cascade out to the UserDB which is and needs to track the current users database.
             DatabaseManager.Instance.ManageDatabase ("obj", ObjectivesDB, true);
@@ -1050,7 +1057,7 @@ public class GameDatabase
     {
         if (user == string.Empty)
             return null;
-        db.Name = "User_" + currentUser;
+        db.Name = DatabaseLoader.ValidateName ("user_" + user);
         db.CreateSubDB ("MetaGame");
         db.CreateSubDB ("HighScores"); // high scores 
 
