@@ -141,8 +141,8 @@ public class GameSaverParse : MonoBehaviour
         try {
             string result = GetCache(DataKey(username, className, key)).data;
 
-            // Returns true only when the cached string is null or empty.
-            return string.IsNullOrEmpty(result);
+            // Returns true only when the cached string is not null or empty.
+            return !string.IsNullOrEmpty(result);
         } catch { }
 
         return false;
@@ -344,7 +344,7 @@ public class GameSaverParse : MonoBehaviour
             saveObj["user"] = userName;
             // The continuation runs off the main thread and unlocks the record whether the save
             // succeeded or not.
-            saveObj.SaveAsync().ContinueWith((Task obj) => {
+            saveTask = saveObj.SaveAsync().ContinueWith((Task obj) => {
                 cache.locked = false;
                 
                 if (cache != null) {
@@ -414,6 +414,9 @@ public class GameSaverParse : MonoBehaviour
                 foreach (ParseObject obj in objQuery.Result) {
                     Debug.Log ("Found non cached key for : " + className + "_" + key + ": " + obj.ObjectId);
                     objID = obj.ObjectId;
+                    if (pc != null) {
+                        pc.objectID = objID;
+                    }
                 }            
             } else {
                 objID = pc.objectID;
@@ -447,7 +450,9 @@ public class GameSaverParse : MonoBehaviour
                                     SetUserData(userName, className, key, pdl.data);
                                 }
                                 Debug.Log ("Setup data callback for " + node.ObjectId);
-                                parseDataCallback.Add (pdl);
+                                lock (parseDataCallback) {
+                                    parseDataCallback.Add (pdl);
+                                }
                             } else {
                                 Debug.Log ("Data did not contain expected key " + key);
                             }
@@ -569,14 +574,17 @@ public class GameSaverParse : MonoBehaviour
         dispatch.Dispatch(currentState);
 
         // Callbacks queued from worker threads are drained here, in order, on the main thread.
-        while(parseDataCallback.Count > 0)
+        lock (parseDataCallback)
         {
-            if(parseDataCallback[0].callback != null)
+            while(parseDataCallback.Count > 0)
             {
-                parseDataCallback[0].callback(parseDataCallback[0].data);
-            }
+                if(parseDataCallback[0].callback != null)
+                {
+                    parseDataCallback[0].callback(parseDataCallback[0].data);
+                }
 
-            parseDataCallback.RemoveAt(0);
+                parseDataCallback.RemoveAt(0);
+            }
         }
 
         if (saveTask != null) {
@@ -591,15 +599,12 @@ public class GameSaverParse : MonoBehaviour
             saveDataPendingNotify = null;
         }
 
-        // The early return also skips parse event handling whenever no deferred data is waiting or
-        // a save is pending.
-        if(newData == null || isPending)
+        // Deferred data is resubmitted only when it is waiting and no save is pending.
+        if(newData != null && !isPending)
         {
-            return;
+            SaveGameCallback(newData, GameSaver.State.UserDataOnly);
+            newData = null;
         }
-
-        SaveGameCallback(newData, GameSaver.State.UserDataOnly);
-        newData = null;
 
 		if(parseEvents != null)
 		{
