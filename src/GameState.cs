@@ -688,7 +688,7 @@ public class GameState : MonoBehaviour
 		
 		// DT defaults to now, so the first run adds no extra days; the stored value is replaced
 		// before the gap is used.
-		int iTargetDate = PlayerPrefs.GetInt("DT", Utils.DateToInt());
+		int iTargetDate = Utils.DateToInt() - PlayerPrefs.GetInt("DT", Utils.DateToInt());
 		PlayerPrefs.SetInt("DT", Utils.DateToInt());
 		
 		// The difference is treated as minutes: one day is taken off then divided by 1440, so a

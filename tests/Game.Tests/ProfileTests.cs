@@ -322,6 +322,8 @@ public class ProfileTests
         PlayerSession.Start(folder);
 
         Assert.Equal("Marina", GameDatabase.Instance.CurrentUser);
+        // The restart is one more session since a purchase; no day has passed since the last start.
+        Assert.Equal(1, GameDatabase.Instance.SessionsSincePurchase);
         Assert.False(GameDatabase.Instance.GetUserOption("showobjectives"));
         Assert.False(GameDatabase.Instance.GetUserOption("default3d"));
         Assert.Equal(0.8f, UserPreferences.Instance.MouseSensetivity, 2);
