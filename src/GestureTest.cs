@@ -180,7 +180,10 @@ public class GestureTest : MonoBehaviour {
 				} else {
 					Debug.Log("Pinch zoom in passed");
 				}
-				if( out_results[1].gesture != GestureUtils.Gesture.RotateCW )
+				if( out_results.Length < 2 )
+				{
+					Debug.LogError("Rotate CW was expected. No second result was returned");
+				} else if( out_results[1].gesture != GestureUtils.Gesture.RotateCW )
 				{
 					Debug.LogError("Rotate CW was expected. "+out_results[1].gesture+" was returned");
 				} else {
@@ -211,7 +214,10 @@ public class GestureTest : MonoBehaviour {
 				} else {
 					Debug.Log("Pinch zoom out passed");
 				}
-				if( out_results[1].gesture != GestureUtils.Gesture.RotateCCW )
+				if( out_results.Length < 2 )
+				{
+					Debug.LogError("Rotate CCW was expected. No second result was returned");
+				} else if( out_results[1].gesture != GestureUtils.Gesture.RotateCCW )
 				{
 					Debug.LogError("Rotate CCW was expected. "+out_results[1].gesture+" was returned");
 				} else {
