@@ -176,15 +176,17 @@ public class Grouper : Tower
 			wall.transform.localRotation = Quaternion.identity;
 			wall.transform.localScale = new Vector3(0.978f, 0.978f, 0.978f);
 		}
-		// Runs even when wallPrefab is unset, in which case wall may be null here.
-		foreach (Renderer r in wall.GetComponentsInChildren(typeof(Renderer)))
-			r.enabled = false;
+		// Skipped when wallPrefab is unset, in which case wall may be null here.
+		if (wall != null)
+			foreach (Renderer r in wall.GetComponentsInChildren(typeof(Renderer)))
+				r.enabled = false;
 	}
 	
 	private void FinishBuildWall()
 	{
-		foreach (Renderer r in wall.GetComponentsInChildren(typeof(Renderer)))
-			r.enabled = true;
+		if (wall != null)
+			foreach (Renderer r in wall.GetComponentsInChildren(typeof(Renderer)))
+				r.enabled = true;
 		towerObject.animation.Play("idle1");
 		attackState = AttackState.None;
 		actionQueue = ActionQueue.None;
@@ -385,7 +387,7 @@ public class Grouper : Tower
  
 	private void StateStartChewing ()
 	{
-		float chewTime = (float)currentEnemy.curHealth / (float)towerBuilder.TowerDamage(this.TypeOfTower, false);
+		float chewTime = (float)currentEnemy.curHealth / (float)towerBuilder.TowerDamage(this.TypeOfTower, false) / GameState.Instance.GameSpeed;
 		chewStartTime = Time.time;
 		chewEndTime = Time.time + chewTime;
 		
@@ -393,10 +395,9 @@ public class Grouper : Tower
 		
 		towerObject.animation.CrossFade("chew");
 		
-		// Chew time divides by the game speed twice, so the spit starts sooner at high speed than
-		// the curHealth/damage ratio alone gives; e.g. 200 health, 50 damage, speed 2 gives 4 / 2
-		// / 2 = 1 second.
-		Invoke("FinishChewing", chewTime / GameState.Instance.GameSpeed / GameState.Instance.GameSpeed );
+		// Chew time is the curHealth/damage ratio divided by the game speed; e.g. 200 health,
+		// 50 damage, speed 2 gives 4 / 2 = 2 seconds.
+		Invoke("FinishChewing", chewTime );
 	}
  
 	
@@ -407,9 +408,7 @@ public class Grouper : Tower
 			attackState = AttackState.None;
 			return;
 		}
-		// t runs from 0 at chew start to 1 at chewEndTime, which is measured unscaled by game
-		// speed, so FinishChewing can fire before t reaches 1 and the crab is spat out only partly
-		// shrunk.
+		// t runs from 0 at chew start to 1 at chewEndTime, which is when FinishChewing fires.
 		float t = (Time.time - chewStartTime) / (chewEndTime - chewStartTime);
 		
 		currentEnemy.transform.localScale = Vector3.Lerp(chewStartScale, new Vector3(0.01f, 0.01f, 0.01f), t);
