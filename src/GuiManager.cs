@@ -27,7 +27,7 @@ public class GuiManager : MonoBehaviour
     /// guiLayer is used both as a layer index (1 &lt;&lt; guiLayer in the hit test) and as a layer
     /// value in SetupGuiGameObject.
     /// </summary>
-    public int guiLayer = 1 << 8;
+    public int guiLayer = Layers.UI;
     public int GUILayer { get { return guiLayer; } }
     public float uiDepth = -0.1f;
     public float UIDepth { get { return uiDepth; } }
@@ -534,9 +534,8 @@ public class GuiManager : MonoBehaviour
             }
             else
             {
-                // This starts at the parent, so the object's own DialogController is not checked,
-                // and an object with no parent would throw here.
-                realGO = go.transform.parent.gameObject;
+                // This starts at the parent, so the object's own DialogController is not checked.
+                realGO = go.transform.parent != null ? go.transform.parent.gameObject : null;
                 while (realGO != null)
                 {
                     DialogController dg = realGO.GetComponent<DialogController>();

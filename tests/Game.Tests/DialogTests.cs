@@ -89,6 +89,7 @@ public class DialogTests
     {
         UiRig.Start();
         GuiTextEntry entry = UiRig.Drawn("Name", null, typeof(BoxCollider), typeof(CCText), typeof(GuiTextEntry)).GetComponent<GuiTextEntry>();
+        entry.gameObject.layer = Layers.UI;
         Engine.RunFrames(1);
         UiRig.Key(KeyCode.X);
         Assert.Equal("", entry.Text);

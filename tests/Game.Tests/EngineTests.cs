@@ -75,6 +75,7 @@ public class EngineTests
         GameObject right = new GameObject("right");
         right.AddComponent<BoxCollider>();
         right.transform.position = new Vector3(5, 0, 0);
+        left.layer = right.layer = Layers.UI;
         Engine.RunFrames(1);
 
         Engine.SetMousePosition(cam.WorldToScreenPoint(right.transform.position));
