@@ -117,9 +117,6 @@ public class HighScoreLevelViewer : MonoBehaviour {
 			if (done)
 			{
 				swap = false;
-				lastLevel = GameState.Instance.CurrentLevel;
-				lastIsland = GameState.Instance.CurrentIsland;
-				lastMode = GameState.Instance.CurrentPlayMode;
 				up = true;
 			}
 		}
