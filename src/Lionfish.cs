@@ -121,8 +121,8 @@ public class Lionfish : Tower
                     }
                 }
 
-                // The closest enemy to the end of the path wins across every pass, so a later,
-                // broader pass can still replace a leader found by an earlier pass.
+                // Within a pass the closest enemy to the end of the path wins; the first pass
+                // that finds any leader ends the search, so broader passes cannot replace it.
                 if( leader != null )
                 {
                     if( leader.DistanceToEndOfPath > enemy.DistanceToEndOfPath )
@@ -133,6 +133,9 @@ public class Lionfish : Tower
                     leader = enemy;
                 }
             }
+
+            if (leader != null)
+                break;
         }
 
         if (leader != null)
