@@ -161,15 +161,15 @@ public class List : System.Object
         if (item2next != null && item2next != item1) item2next.prev = item1;
         if (item2prev != null && item2prev != item1) item2prev.next = item1;
 
-        item1.next = item2next; item1.prev = item2prev;
-        item2.next = item1next; item2.prev = item1prev;
+        item1.next = (item2next == item1) ? item2 : item2next; item1.prev = (item2prev == item1) ? item2 : item2prev;
+        item2.next = (item1next == item2) ? item1 : item1next; item2.prev = (item1prev == item2) ? item1 : item1prev;
 
         // Head and tail are updated after the links change, because head or tail may be either
         // item.
         if (item1 == head) head = item2;
+        else if (item2 == head) head = item1;
         if (item1 == tail) tail = item2;
-        if (item2 == head) head = item2;
-        if (item2 == tail) tail = item2;
+        else if (item2 == tail) tail = item1;
 
         Utils.Assert(ValidateList(), "The list was invalid after swapping.");
 
@@ -240,6 +240,7 @@ public class List : System.Object
                 // Moves the cursor back so NextEnumeration continues correctly after a removal
                 // during enumeration.
                 walk = head;
+                enumFirst = true;
             }
         }
         else if (elem == tail)
