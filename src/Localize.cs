@@ -96,7 +96,12 @@ public class Localize
 		catch
 		{
 			Utils.LogError("Exception trying to get the system language", new object[0]);
-			this.CurrentLanguage = Localize.SupportedLanguages.English;
+			this.currentLanguage = Localize.SupportedLanguages.English;
+			this.currentDB = this.GetLanguageDatabase(this.currentLanguage);
+			if (this.currentDB != null)
+			{
+				this.thousandsSeparator = new DatabaseString(this.currentDB, "thousands", ",");
+			}
 		}
 	}
 
@@ -358,11 +363,11 @@ public class Localize
 		}
 		if ((text2 == null || text2.Length == 0) && this.prebuiltDB != null)
 		{
-			this.currentDB = this.prebuiltDB.GetSubDB(this.LanguageToLanguageCode(lang), false);
-			if (this.currentDB != null)
+			Database prebuiltSubDB = this.prebuiltDB.GetSubDB(this.LanguageToLanguageCode(lang), false);
+			if (prebuiltSubDB != null)
 			{
 				Utils.Log("Returning localization database from the compiled language DB", new object[0]);
-				return this.currentDB;
+				return prebuiltSubDB;
 			}
 		}
 		if (text2 == null || text2.Length == 0)
