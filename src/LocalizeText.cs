@@ -180,11 +180,11 @@ public class LocalizeText : CCText
 			{
 				this.localScale.y *= one.x / one.y;
 			}
-			if (float.IsNaN(this.localScale.x) || float.IsNaN(this.localScale.x))
+			if (float.IsNaN(this.localScale.x) || float.IsInfinity(this.localScale.x))
 			{
 				this.localScale.x = 0f;
 			}
-			if (float.IsNaN(this.localScale.y) || float.IsNaN(this.localScale.y))
+			if (float.IsNaN(this.localScale.y) || float.IsInfinity(this.localScale.y))
 			{
 				this.localScale.y = 0f;
 			}
