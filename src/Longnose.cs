@@ -312,6 +312,10 @@ public class Longnose : Tower
             Object.DestroyObject(currentRock.gameObject);
             currentRock = null;
             attackState = AttackState.None;
+            towerObject.animation.Stop("idle1");
+            towerObject.animation["attack1"].speed = 1.0f;
+            lastPos = null;
+            lastRot = null;
             return;
         }
 
@@ -354,6 +358,16 @@ public class Longnose : Tower
 		if (currentEnemy == null)
 		{
 			currentEnemy = FindEnemy();
+		}
+		if (currentEnemy == null)
+		{
+			Object.DestroyObject(currentBomb.gameObject);
+			currentBomb = null;
+			towerObject.animation.Stop("idle1");
+			towerObject.animation["attack4"].speed = 1.0f;
+			lastPos = null;
+			lastRot = null;
+			return;
 		}
 		currentBomb.transform.parent = null;
 		currentBomb.Launch(currentEnemy.transform.position);
