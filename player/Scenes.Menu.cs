@@ -340,7 +340,7 @@ public static partial class Scenes
     /// <summary>
     /// The options dialog: the display tab's page with profile options (objectives shown, 3D by default), the 2D view
     /// toggle, the mouse and scroll sensitivities, graphics quality, full screen with the display modes (ScreenManager's
-    /// resolutions); the social tab; the button that applies and saves them, and one that quits the game.
+    /// resolutions), the idle menu's screen saver; the social tab; the button that applies and saves them, and one that quits the game.
     /// </summary>
     static GameObject OptionsDialogPrefab()
     {
@@ -378,6 +378,7 @@ public static partial class Scenes
         mode.GetComponent<DisplayViewer>().screenResolution = MakeLabel(mode, "%width%x%height%");
         viewer.achievementItem = mode;
         MakeButton<FullScreenStateButton>("FullScreen", page, -6f, 0f, "fullscreen").displayList = displayList;
+        MakeButton<StateButton>("ScreenSaver", page, -6f, -3f, "screensavertitle").profileKey = "screensaver";
 
         // The trailer again, and the other games (gone where no provider offers them).
         MakeButton<PlayMovieButton>("Trailer", dialog, -6f, -1f, string.Empty);

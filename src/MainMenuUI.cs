@@ -797,7 +797,7 @@ public class MainMenuUI : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (screenSaverTime.ElapsedTime > 120 && !uiHidden)
+        if (screensaverEnabled && screenSaverTime.ElapsedTime > 120 && !uiHidden)
         {
             // Random.Range with int arguments excludes the maximum, so the result is 0 through 3
             // and the default case covers 3.

@@ -187,6 +187,13 @@ public class ReefTests
         DismissWelcome();
         Vector3 barShown = MainMenuUI.Instance.currentNormalButtonBar.transform.localPosition;
         Engine.FrameStep = 0.5f;
+        Engine.RunFrames(260);
+        Assert.True(MainMenuUI.Instance.IsShown);
+
+        GameObject options = PlayerSession.OpenOptions();
+        PlayerSession.Tap(PlayerSession.Control<StateButton>(options, "ScreenSaver"));
+        PlayerSession.Tap(PlayerSession.Control<SaveUserOptions>(options, "SaveOptions"));
+        RunUntil(() => !GuiManager.Instance.IsModal);
         Engine.RunFrames(200);
         Assert.True(MainMenuUI.Instance.IsShown);
         Engine.RunFrames(60);
