@@ -403,14 +403,14 @@ public class MapNavigation : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Needs at least two touches. Positions are normalised screen directions, so the spread
-	/// between them is small. lastTouchDist is updated before the phase checks, which stops a jump
-	/// when the pinch starts.
+	/// Needs at least two touches. Positions are divided by the screen height, so the spread
+	/// between them is a fraction of the screen. lastTouchDist is updated before the phase
+	/// checks, which stops a jump when the pinch starts.
 	/// </summary>
 	public void Zoom()
 	{
-		Vector2 firstTouch = Input.GetTouch(0).position.normalized;
-		Vector2 secondTouch = Input.GetTouch(1).position.normalized;
+		Vector2 firstTouch = Input.GetTouch(0).position / Screen.height;
+		Vector2 secondTouch = Input.GetTouch(1).position / Screen.height;
 		float difference = Vector2.Distance(firstTouch, secondTouch);
 		float deltaTouchDist = lastTouchDist - difference;
 		lastTouchDist = difference;
