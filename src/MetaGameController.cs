@@ -329,7 +329,7 @@ public partial class MetaGameController : MonoBehaviour
         // No break here, unlike Use: every object with a matching name is credited.
         foreach (MetagameObject mo in MetagameObjects)
         {
-            if (mo.MetagameName == obj.CollectableName)
+            if (mo.MetagameName.ToLower() == obj.CollectableName.ToLower())
             {
                 mo.NumFound++;
             }
