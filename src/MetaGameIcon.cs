@@ -38,7 +38,7 @@ public class MetaGameIcon : MonoBehaviour
 		
 		// The shrink and the grow both start at time 0; the move then starts halfway through the
 		// first step, and the final shrink overlaps the end of the move by 0.3 s.
-		var time = anim.AddAnimation(0, new MSA_Zoom(anim.gameObject, collect.transform.localScale, Vector3.zero, 0.25f));
+		var time = anim.AddAnimation(0, new MSA_Zoom(collect.gameObject, collect.transform.localScale, Vector3.zero, 0.25f));
 		anim.AddAnimation(0, new MSA_Zoom(anim.gameObject, Vector3.one * 0.5f, Vector3.one * 4f, 0.25f));
         // Travel time is derived from the distance between the two points, using 70 as the rate.
         time += anim.AddAnimation(time / 2.0f, new MSA_Move(anim.gameObject, posA, posB, false, Utils.TimeToTravel(posA, posB, 70)));
