@@ -74,7 +74,7 @@ public class MissionManager
 	public MissionItem AddMission ( MissionItem item )
 	{
 		missionList.Add(item);
-		item.MissionManagerIndex = missionList.Count;
+		item.MissionManagerIndex = missionList.Count - 1;
 		return item;
 	}
 
