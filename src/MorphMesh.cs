@@ -80,11 +80,12 @@ public class MorphMesh : MonoBehaviour
 		{
 			return;
 		}
-		// At t near 0 the stored meshA arrays are used directly and the blend is skipped.
+		// At t near 0 the stored arrays of the start mesh (meshA forward, meshB backward) are used
+		// directly and the blend is skipped.
 		if (Mathf.Approximately(t, 0f))
 		{
-			this.morphMesh.vertices = this.meshAVertices;
-			this.morphMesh.normals = this.meshANormals;
+			this.morphMesh.vertices = forward ? this.meshAVertices : this.meshBVertices;
+			this.morphMesh.normals = forward ? this.meshANormals : this.meshBNormals;
 			this.morphMesh.triangles = this.triangleList;
 			return;
 		}
@@ -95,15 +96,13 @@ public class MorphMesh : MonoBehaviour
 			{
 				this.morphVertices[i] = Vector3.Lerp(this.meshAVertices[i], this.meshBVertices[i], t);
 				this.morphNormals[i] = Vector3.Normalize(Vector3.Lerp(this.meshANormals[i], this.meshBNormals[i], t));
-				// Only the forward direction negates the normal's x component.
-				this.morphNormals[i].x = -this.morphNormals[i].x;
 			}
 		}
 		else
 		{
 			for (int j = 0; j < num; j++)
 			{
-				// Backward goes from B to A, so t=0 here would still produce meshA through the
+				// Backward goes from B to A, so t=0 here produces meshB through the
 				// early return above.
 				this.morphVertices[j] = Vector3.Lerp(this.meshBVertices[j], this.meshAVertices[j], t);
 				this.morphNormals[j] = Vector3.Normalize(Vector3.Lerp(this.meshBNormals[j], this.meshANormals[j], t));
