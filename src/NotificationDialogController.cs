@@ -45,6 +45,8 @@ public class NotificationDialogController : DialogController
             image.renderer.sharedMaterial = icon;
         }
 
+        CancelInvoke("CloseNotification");
+        IsOkToClose = false;
         OpenDialog();
 
         // The delay is scaled by timeScale; with timeScale 0 it closes on the next check.
