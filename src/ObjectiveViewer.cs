@@ -56,6 +56,7 @@ public class ObjectiveViewer : GuiObject
             // themselves.
             if (objectiveID != 0)
             {
+                DialogController.GetParentDialog(gameObject).DialogOpenEvent -= new DialogController.ClosedCallback(DelayStart);
                 DestroyObject(gameObject);
                 return;
             }
