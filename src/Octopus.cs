@@ -507,6 +507,12 @@ public class Octopus : Tower {
     /// the animation until eaten.
     /// </summary>
     private void GrabCrab() {
+        if (currentEnemy == null || currentEnemy.state != Enemy.enemyState.Moving) {
+            currentEnemy = null;
+            currentSide = EnemyController.EnemySide.Other;
+            attackState = AttackState.None;
+            return;
+        }
         //appear to be picked up by the crab arm on the current side
         currentEnemy.RemoveFromPlay();
         switch (currentSide) {
@@ -558,6 +564,12 @@ public class Octopus : Tower {
     /// non-General enemies take 75%, e.g. 15 becomes 11.
     /// </summary>
     void Slam() {
+        if (currentEnemy == null || currentEnemy.state != Enemy.enemyState.Moving) {
+            currentEnemy = null;
+            currentSide = EnemyController.EnemySide.Other;
+            attackState = AttackState.None;
+            return;
+        }
         int damage = 10;
         Database db = GameState.Instance.TowerDB.GetSubDB("Octopus", false);
         if (currentSide == EnemyController.EnemySide.Center) {
@@ -644,7 +656,9 @@ public class Octopus : Tower {
             towerObject.animation.Play("idle1");
         }
         attackState = AttackState.None;
-        actionQueue = ActionQueue.None;
+        if (actionQueue == ActionQueue.Ink) {
+            actionQueue = ActionQueue.None;
+        }
     }
 
     /// <summary>
@@ -697,6 +711,7 @@ public class Octopus : Tower {
         }
         ss.Launch(currentEnemy);
         CooldownManager.Instance.AddCooldown(this, 2);
+        currentEnemy = null;
         attackState = AttackState.None;
     }
     
