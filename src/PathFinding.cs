@@ -411,7 +411,7 @@ public class PathFinding : MonoBehaviour {
 				SearchPathInternal(startNode, searchThrough[i], ref result, result.CurrentWeight);
 				// NodeList is not reset between legs, so the final path holds every leg in order
 				// with each via node appearing at the end of one leg and the start of the next.
-				result.CurrentWeight = result.FinalWeight;
+				ContinueFromLastLeg(ref result);
 				startNode = searchThrough[i];
 			}
 		}
@@ -443,7 +443,7 @@ public class PathFinding : MonoBehaviour {
 			}
 			// Entries of stateList are indexes into states, not node indexes.
 			SearchPathInternal(states[stateList[i]].start, states[stateList[i]].destination, ref result, result.CurrentWeight);
-			result.CurrentWeight = result.FinalWeight;
+			ContinueFromLastLeg(ref result);
 		}
 	}
 	
@@ -471,8 +471,19 @@ public class PathFinding : MonoBehaviour {
 				nodeList[park].Searched = false;
 			}
 			SearchPathInternal(stateList[i].start, stateList[i].destination, ref result, result.CurrentWeight);
-			result.CurrentWeight = result.FinalWeight;
+			ContinueFromLastLeg(ref result);
 		}
+	}
+	
+	private void ContinueFromLastLeg(ref SearchResult result)
+	{
+		result.CurrentWeight = result.FinalWeight;
+		result.FinalWeight = float.MaxValue;
+		int needed = result.FinalCount + nodeList.Length;
+		if( result.NodeList.Length < needed ) System.Array.Resize(ref result.NodeList, needed);
+		if( result.FinalNodeList.Length < needed ) System.Array.Resize(ref result.FinalNodeList, needed);
+		for(int i=0; i<result.FinalCount; i++) result.NodeList[i] = result.FinalNodeList[i];
+		result.Count = result.FinalCount;
 	}
 	
 	private void SearchPathInternal(int startNode, int destination, ref SearchResult result, float weight)
@@ -502,11 +513,14 @@ public class PathFinding : MonoBehaviour {
 				result.FinalCount = result.Count;
 				result.FinalWeight = weight;
 			}
+			result.Count = stackframe;
 			return;
 		}
 		if( nodeList[startNode].Connections == null ) {
+			result.Count = stackframe;
 			return;
 		}
+		nodeList[startNode].Searched = true;
 		for( int i=0; i<nodeList[startNode].Connections.Length; i++ ) {
 			// The next node to look at
 			int nodeToSearch = nodeList[startNode].Connections[i];
@@ -524,6 +538,7 @@ public class PathFinding : MonoBehaviour {
 			nodeList[nodeToSearch].Searched = false;
 		}
 		// Reset the allocations on the return trip
+		nodeList[startNode].Searched = false;
 		result.Count = stackframe;
 	}
 
