@@ -20,8 +20,8 @@ public class PopulateStore : MonoBehaviour
 		    validationErrorText.SetTextID(Config.GetString("ConnectStoreError", "ConnectToGenericStoreError").Value);
 	    
         Store.Instance.EnumStoreItems(Store.SurfaceType.Store, delegate(StoreItem item) {
-		    if( item.Currency == StoreItem.CurrencyType.IAP || 
-					item.Currency == StoreItem.CurrencyType.Promotional ) {
+		    if( item.IsVisible && ( item.Currency == StoreItem.CurrencyType.IAP || 
+					item.Currency == StoreItem.CurrencyType.Promotional ) ) {
                 totalItems++;
             }
         });
