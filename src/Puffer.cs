@@ -232,6 +232,7 @@ public class Puffer : Tower
 	{
 		//Lets make sure our morphs are ready
 		if (!morphReady || !fishRenderer) {
+			attackState = AttackState.None;
 			return;
 		}
 		//Lets tell the renderer we need it to show our morph
@@ -407,6 +408,7 @@ public class Puffer : Tower
 				morphObject.transform.parent = null;
 			}
 		}
+		morphReady = false;
 		//Wait for our fish to be ready. This may be several seconds and we don't want to unsync the morph.
 		while (state != TowerState.Ready && !restoreTower) {
 			yield return new WaitForSeconds (2);
@@ -419,7 +421,6 @@ public class Puffer : Tower
 			yield return 0;
 		}
 		//If our Morph isn't ready, lets set it up
-		morphReady = false;
 		// morphReady stays false on every early exit below, so Morph does nothing until setup
 		// completes.
 		fishRenderer = fish.gameObject.GetComponent (typeof(Renderer)) as Renderer;
