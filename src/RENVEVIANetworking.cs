@@ -49,19 +49,19 @@ public class RENVEVIANetworking : MonoBehaviour {
 	public void Get( string url, Dictionary<string,object> header = null, System.Action<WWW> callback = null ) 
 	{
 			
-		WWWForm  form = new WWWForm();
+		Dictionary<string,string> headers = new Dictionary<string,string>();
 		if ( header != null ) {
 			foreach ( KeyValuePair<string,object> pair in header )
 			{
 				if ( pair.Value is string )
-					form.AddField( pair.Key, pair.Value as string );
+					headers[pair.Key] = pair.Value as string;
 				if ( pair.Value != null && pair.Value is int )
-					form.AddField( pair.Key, (int)pair.Value );
+					headers[pair.Key] = ((int)pair.Value).ToString();
 			}
 		}
 		// Only the part before '?' is logged, so query parameters stay out of the log.
 		Debug.Log( "Make URL Request: " + (url != null ? url.Split('?')[0] : url) );
-		WWW com = new WWW(url, form);
+		WWW com = new WWW(url, null, headers);
 		Result res = new Result();
 		res.www = com;
 		res.callback = callback;
@@ -80,8 +80,8 @@ public class RENVEVIANetworking : MonoBehaviour {
 
 	public void ParseAuthenticate ( string username, string password, System.Action<WWW> callback )
 	{
-		string p = HTTP.URL.Encode("username=" + username ) 
-			+ "&" + HTTP.URL.Encode("password=" + password);
+		string p = "username=" + HTTP.URL.Encode( username ) 
+			+ "&password=" + HTTP.URL.Encode( password );
 		
 		ParseGetRequest("/login?" + p, callback);
 	}
