@@ -100,6 +100,6 @@ public class RaiseTheFlag : MonoBehaviour {
 		tmp.z = 38;
 
 		viewCamera.transform.localPosition = tmp;
-		viewCamera.transform.LookAt(-transform.position, Vector3.up);
+		viewCamera.transform.LookAt(transform.position, Vector3.up);
 	}
 }
