@@ -749,7 +749,7 @@ public class ReefBuilder : MonoBehaviour
 					fb.enabled = true;
 
 					// count the fish that just got positioned - it's a "new" purchase and not one from the inventory
-					if (consumingItem)
+					if (!consumingItem && !IsDragObjectOld)
 					{
 						SelviroAchievements.Instance.FishCollector.Count++;
 					}

@@ -313,6 +313,17 @@ public class ReefTests
         Assert.True(Place("Barrel", ReefSpot) != null);
         Assert.Equal(99f, Wallet.Instance.PurchasedCoins);
         Assert.Equal(0, GameDatabase.Instance.ReefItemCount("d", "0"));
+
+        // A fish counts for the Fish Collector when it is bought, not when it comes out of the inventory.
+        int collected = SelviroAchievements.Instance.FishCollector.Count;
+        Wallet.Instance.PurchasedCoins = 1000f;
+        GameDatabase.Instance.AddReefItem("f", "5", 1);
+        MainMenuUI.Instance.UpdateBuildButtons();
+        Assert.True(Place("Butterfly", ReefSpot + new Vector3(-150f, 0f, 0f)) != null);
+        Assert.Equal(collected, SelviroAchievements.Instance.FishCollector.Count);
+        Assert.True(Place("Butterfly", ReefSpot + new Vector3(150f, 0f, 0f)) != null);
+        Assert.Equal(850f, Wallet.Instance.PurchasedCoins);
+        Assert.Equal(collected + 1, SelviroAchievements.Instance.FishCollector.Count);
     }
 
     [Fact]
