@@ -29,7 +29,7 @@ public class ReefDayNight : MonoBehaviour
 
 	void Update()
 	{		
-		if(PlayerProfile.Instance.GetProfileBool("reefdaynightenabled", true, false) == false)
+		if(PlayerProfile.Instance != null && PlayerProfile.Instance.GetProfileBool("reefdaynightenabled", true, false) == false)
 		{
 			EnvironmentManager.Instance.sceneDepth = 45;
 			return;
@@ -46,7 +46,7 @@ public class ReefDayNight : MonoBehaviour
 		else
 		{
 			// The profile value 0..1 maps to a half-cycle lasting 60 to 600 seconds.
-			dayNightRate = Mathf.Lerp(1.0f/60.0f, 1.0f/600.0f, Mathf.Clamp01(PlayerProfile.Instance.GetProfilefloat("reefdaynightrate", 0.25f, false)));
+			dayNightRate = Mathf.Lerp(1.0f/60.0f, 1.0f/600.0f, Mathf.Clamp01(PlayerProfile.Instance != null ? PlayerProfile.Instance.GetProfilefloat("reefdaynightrate", 0.25f, false) : 0.25f));
 		}
 		
 		if(dir == true)
