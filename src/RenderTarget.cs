@@ -54,6 +54,12 @@ public class RenderTarget : MonoBehaviour {
             height<<=1;            
         
         Debug.Log("Creating a render target " + width + "x" + height + " to handle " + Screen.width + "x" + Screen.height );
+        if (target) {
+            if (targetCamera)
+                targetCamera.targetTexture = null;
+            target.Release();
+            Destroy(target);
+        }
         target = new RenderTexture(width, height, 24, RenderTextureFormat.ARGB32 );
         if (!target)
             return;
