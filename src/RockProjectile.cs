@@ -119,11 +119,16 @@ public class RockProjectile : MonoBehaviour
     
     void Update ()
     {
-        // Before launch and after the hit the rock holds its spawn local position, so it stays put
+        // Before launch the rock holds its spawn local position, so it stays put
         // on its holder.
-        if(!started || damageDealt)
+        if(!started)
         {
             transform.localPosition = localPos;
+            return;
+        }
+
+        if(damageDealt)
+        {
             return;
         }
 
