@@ -308,9 +308,9 @@ public class ScrollArea : GuiObject
 		// Set scroll pos	
 		CameraActor.startPos = minpos;
 		
-		// Content not taller than the ortho size is treated as fitting; both ends are then equal
+		// Content not taller than the view height is treated as fitting; both ends are then equal
 		// and scroll widgets are hidden.
-		if ( align.LayoutBounds.size.y > CameraActor.camera.orthographicSize )
+		if ( align.LayoutBounds.size.y > CameraActor.camera.orthographicSize * 2.0f )
 		{
 			T = 0.0f;
 			CameraActor.endPos = maxpos;
@@ -598,6 +598,10 @@ public class ScrollArea : GuiObject
 	
 	private void OnApplicationResume()
 	{
+		if ( !virtualWindowCamera )
+		{
+			return;
+		}
 		if ( virtualWindowCamera.camera.targetTexture == null )
 		{
 			virtualWindowCamera.camera.targetTexture = RenderTargetManager.Instance.CreateRenderTarget( renderTargetType );
