@@ -113,8 +113,8 @@ public class SelviroAchievements : MonoBehaviour
   /// <param name="item"></param>
   private void AchievementAwarded(AchievementItem item)
   {
-    // Awards made outside a level are skipped entirely, including any item unlock and save.
-    if (LevelState.Instance != null)
+    // Awards are handled in and outside a level; only the medal screen award below needs a level.
+    if (item != null)
     {
       // This cast assumes every awarded item is an SelviroAchievementItem; any other type leaves
       // selviroItem null and the next call throws.
