@@ -157,9 +157,8 @@ public class SelviroObjectiveItem : MissionItem
         bool found = false;
         foreach (MetaGameCollectible item in list)
         {
-          // This is a lowercase substring match against the stored key, so the key itself must be
-          // lowercase to ever match.
-          if (item.CollectableName.ToLower().Contains(metagamekey))
+          // This is a lowercase substring match against the lowercased key.
+          if (item.CollectableName.ToLower().Contains(MetagameKey))
           {
             found = true;
             break;
@@ -196,7 +195,7 @@ public class SelviroObjectiveItem : MissionItem
         if (!string.IsNullOrEmpty(unlockReefDB) &&
             !string.IsNullOrEmpty(unlockReefID))
         {
-          // With a reef unlock but no material, no award is shown and no reef item is granted.
+          // With a reef unlock but no material, no award is shown.
           if (!string.IsNullOrEmpty(unlockMaterial))
           {
             Material m =
@@ -207,14 +206,10 @@ public class SelviroObjectiveItem : MissionItem
             { m = Image; }
 
             LevelState.Instance.AddAward(new AwardItem(m, unlockMaterialName + "title", unlockMaterialName + "desc", 0));
-
-            if (!string.IsNullOrEmpty(unlockReefID) &&
-            !string.IsNullOrEmpty(unlockReefDB))
-            {
-              GameDatabase.Instance.UnlockReefItem(unlockReefDB, unlockReefID);
-              GameDatabase.Instance.AddReefItem(unlockReefDB, unlockReefID, 1);
-            }
           }
+
+          GameDatabase.Instance.UnlockReefItem(unlockReefDB, unlockReefID);
+          GameDatabase.Instance.AddReefItem(unlockReefDB, unlockReefID, 1);
         }
         else if (!string.IsNullOrEmpty(unlockMaterial))
         {
