@@ -167,7 +167,8 @@ public class SplashScreenController : GuiObject {
     }
     Utils.Log("Screen resolution after: " + Screen.width + "x" + Screen.height);
     Utils.Log("Screen size: " + Utils.ScreenSize);
-    Utils.FindRootParentObject(progressBar.gameObject).SetActive(false);
+    if (progressBar != null)
+      Utils.FindRootParentObject(progressBar.gameObject).SetActive(false);
     this.renderer.material.SetFloat("_T", 0);
     this.renderer.material.SetTexture("_MainTex1", startTexture);
     Utils.Log("Leaving SplashScreenController: Start");
@@ -195,6 +196,7 @@ public class SplashScreenController : GuiObject {
         while (textureList.Count > 0) {
           textureList.RemoveAt(0);
         }
+        started = true;
         inTransition = false;
       }
     }

@@ -21,4 +21,16 @@ public class StartTests
         Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(SelviroSplash)));
         Assert.Contains("    Play\n      Label \"Play\"", Program.Dump());
     }
+
+    [Fact]
+    public void AClickFromTheFirstFrameSkipsTheSplashToTheMainMenu()
+    {
+        Program.Boot(Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N")));
+        Engine.SetMouseButton(0, true);
+        Engine.RunFrames(30);
+        Engine.SetMouseButton(0, false);
+        Engine.RunFrames(60);
+
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+    }
 }
