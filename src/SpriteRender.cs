@@ -68,6 +68,8 @@ public class SpriteRender : MonoBehaviour
 		}
 		
 		int   v = 0;
+		nextIndex   = 0;
+		calcNormals = normals;
 		
 		while(nextIndex < triangles.Length)
 		{
@@ -229,7 +231,7 @@ public class SpriteRender : MonoBehaviour
 		activeSprites++;
 		dirty      =  true;
 		
-		return false;
+		return true;
 	}
 	
 	public bool AddSpriteRotated(float x, float y, float z, float width, float height, float rotation, ref Rect uv, Color c)
@@ -279,7 +281,7 @@ public class SpriteRender : MonoBehaviour
 		activeSprites++;
 		dirty      =  true;
 		
-		return false;
+		return true;
 	}
 
 	public bool DrawLineSegment(Vector3 start, Vector3 end, float width, ref Rect uv)
@@ -371,7 +373,7 @@ public class SpriteRender : MonoBehaviour
 		}
 
 		// Returns false when the range covers too few points to draw.
-		if (renderLength <= 0)
+		if (renderLength < 0)
 		{
 			return false;
 		}
