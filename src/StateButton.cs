@@ -110,9 +110,8 @@ public class StateButton : GuiObject {
   public override void OnInputRelease(bool releasedOverObject) {
     //toggle our click state
     PressedState = false;
-    // Click state toggles on every release, even one outside the button; only the action needs a
-    // release over it.
-    ClickState = !ClickState;
+    // Click state toggles only on a release over the button, as does the action.
+    if (releasedOverObject) ClickState = !ClickState;
 
     //if we want to do a standard press-and-release-over action, do it
     if (releasedOverObject) {
