@@ -14,10 +14,10 @@ public class TipShowStoreItem : MonoBehaviour {
         title.SetTextID(curTip.Title);
         description.SetTextID(curTip.Description);
 
-        // The price comes from the store entry for the tip's product ID, and that entry must exist
-        // or reading its price fails.
+        // The price comes from the store entry for the tip's product ID, when that entry exists.
         StoreItem storeItem = Store.Instance.FindStoreItem(curTip.ProductID);
 
-        priceText.Text = storeItem.GetPriceString;
+        if (storeItem != null)
+            priceText.Text = storeItem.GetPriceString;
 	}
 }
