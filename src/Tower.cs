@@ -89,7 +89,7 @@ public abstract class Tower : MonoBehaviour {
 		// Be sure to only call when we want the tower to be upgradable!
 		return (
 			currentStage != null &&
-			currentStage < maxStages && 
+			currentStage + 1 < maxStages && 
 			(state == TowerState.Ready || state == TowerState.Attacking)
 		);
 	}
@@ -182,19 +182,19 @@ public abstract class Tower : MonoBehaviour {
         }
         
 		// Initialize the tower upgrade state
-        if (currentStage != null) {
-            currentStage++;
-        }
-        else {
-            currentStage = 0;
-        }
+        int nextStage = (currentStage != null) ? (int)currentStage + 1 : 0;
 
-        // Guards against indexing past towerStages or building an empty slot. currentStage has
-        // already been advanced at this point.
-        if ((currentStage == towerStages.Length) || (towerStages[(int)currentStage] == null)) {
+        // Guards against indexing past towerStages or building an empty slot. currentStage is
+        // only advanced once the next stage is known to exist.
+        if ((nextStage >= towerStages.Length) || (towerStages[nextStage] == null)) {
             Debug.LogError("Either we're at our max level upgrade or this upgrade level is not defined.");
+            if (towerObject != null) {
+                FindSpecialTransforms();
+                TowerBuilt();
+            }
             return;
         }
+        currentStage = nextStage;
 
         state = TowerState.Building;
 		
@@ -245,11 +245,11 @@ public abstract class Tower : MonoBehaviour {
     }
 
     /// <summary>
-    /// normalVec points from the enemy to the tower. A threshold of -0.34 accepts enemies within
+    /// normalVec points from the tower to the enemy. A threshold of -0.34 accepts enemies within
     /// about 110 degrees of forward, since cos 110° ≈ -0.34.
     /// </summary>
     public bool IsEnemyInFrontOfTower(Enemy e) {
-        Vector3 normalVec = Vector3.Normalize(this.transform.position - e.transform.position);
+        Vector3 normalVec = Vector3.Normalize(e.transform.position - this.transform.position);
         float dot = Vector3.Dot(normalVec, this.transform.forward);
 
         return dot > -0.34f; // adjust based on angle allowed for target.

@@ -172,6 +172,12 @@ public class LevelTests
         TapPad(4, "Upgrade", 30);
         Assert.Equal(2, Pad(4).TowerStage);
         Assert.Equal(150f, Wallet.Instance.InGameCoins);
+        // Nor with the shells for it: the level's cap holds.
+        Wallet.Instance.InGameCoins = 1000f;
+        Assert.False(Pad(4).CanUpgradeTower());
+        TapPad(4, "Upgrade", 30);
+        Assert.Equal(2, Pad(4).TowerStage);
+        Assert.Equal(1000f, Wallet.Instance.InGameCoins);
     }
 
     [Fact]
