@@ -7,12 +7,13 @@ public class TutorialItem {
 	bool okToShow = true;
 
 	/// <summary>
-	/// Notifies the manager only on a false-to-true change, before the stored flag updates.
+	/// Notifies the manager only on a false-to-true change, after the stored flag updates.
 	/// </summary>
 	public virtual bool IsCompleted
 	{
 		set {
 			if ( completed != value && value == true ) {
+				completed = value;
 				TutorialManager.Instance.NotifyTutorialItemComplete ( this );
 			}
 			completed = value;
