@@ -73,7 +73,8 @@ public class TutorialManager {
 		if ( currentItem.Value < list.Count )
 		{
 			if ( list[currentItem.Value] == item ) {
-				FindNextItem();
+				if ( FindNextItem() == null )
+					currentItem.Value = list.Count;
 			}
 		}
 	}
