@@ -847,8 +847,8 @@ public class Enemy : GuiObject
             cap.radius = 1.5f;
         }
         currentSpeed = Speed;
-        // Layer 12 is the enemy layer other code filters on.
-        go.layer = 12;
+        // The UI layer is the enemy layer other code filters on.
+        go.layer = Layers.UI;
 
     }
 	private void OnTriggerEnter(Collider collider)

@@ -910,7 +910,7 @@ public enum State
 
 					foreach(RaycastHit hit in hits)
 					{
-						if(hit.collider.gameObject.layer != 11 )
+						if(hit.collider.gameObject.layer != Layers.ShellCollisionLayer )
 							continue;
 						
 

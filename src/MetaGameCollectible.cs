@@ -159,8 +159,8 @@ public class MetaGameCollectible
             this.gameObject.AddComponent( typeof( SphereCollider ) );
         }
 
-        // Put on layer 12 so touch input can hit the added collider.
-        this.gameObject.layer = 12;
+        // Put on the UI layer so touch input can hit the added collider.
+        this.gameObject.layer = Layers.UI;
 
         if (MetaGameController.Instance.IsCollected(CollectableName, DatabaseName))
         {

@@ -435,7 +435,7 @@ public class ReefBuilder : MonoBehaviour
 				SphereCollider col = obj.AddComponent<SphereCollider>();
 				col.radius = 1.5f / transform.localScale.x;
 			}
-			obj.layer = 12;
+			obj.layer = Layers.UI;
 		}
 
 		script.ReefBuilderDB = db;
@@ -591,7 +591,7 @@ public class ReefBuilder : MonoBehaviour
 			foreach (RaycastHit hit in validHits)
 			{
 				// we only want to check other hits that could be on the Reef
-				if (hit.collider.gameObject.layer != 11)
+				if (hit.collider.gameObject.layer != Layers.ShellCollisionLayer)
 				{
 					continue;
 				}
@@ -613,7 +613,7 @@ public class ReefBuilder : MonoBehaviour
 			foreach (RaycastHit hit in validHits)
 			{
 				// we only want to check other hits that could be on the Reef
-				if (hit.collider.gameObject.layer != 11)
+				if (hit.collider.gameObject.layer != Layers.ShellCollisionLayer)
 				{
 					continue;
 				}

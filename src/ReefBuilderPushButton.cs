@@ -367,9 +367,9 @@ public class ReefBuilderPushButton : PushButton
 		{
 			foreach(RaycastHit hit in backgroundHits)
 			{
-				// Uses the first hit on layer 11 and lifts it by 3 units. With no hit, the item
+				// Uses the first hit on the ground layer and lifts it by 3 units. With no hit, the item
 				// spawns at the world origin.
-				if(hit.collider.gameObject.layer == 11)
+				if(hit.collider.gameObject.layer == Layers.ShellCollisionLayer)
 				{
 					bubblePos = hit.point;
 					bubblePos.y += 3f;

@@ -35,8 +35,8 @@ public class RequiresSocial : MonoBehaviour
 		
 		if(enable)
 		{
-			// Objects that pass are moved to layer 12.
-			gameObject.layer = 12;
+			// Objects that pass are moved to the UI layer.
+			gameObject.layer = Layers.UI;
 		}
 		
 		if(destroyOnFail)
