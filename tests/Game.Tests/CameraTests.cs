@@ -9,7 +9,7 @@ public class CameraTests
 {
     static void Boot()
     {
-        Program.Boot(Path.Combine(Path.GetTempPath(), "j15cam-" + Guid.NewGuid().ToString("N")));
+        Program.Boot(Path.Combine(Path.GetTempPath(), "camera-" + Guid.NewGuid().ToString("N")));
     }
 
     static void Hold(KeyCode key, int frames)

@@ -4,7 +4,7 @@ using Parse;
 using UnityEngine;
 using Xunit;
 
-// Cloud accounts and cloud saves (issue 6): the cloud dialog's create and log-in buttons through GameSaverParse and the
+// Cloud accounts and cloud saves: the cloud dialog's create and log-in buttons through GameSaverParse and the
 // Parse stand-in, GameDatabase's cloud user, saves read back from the cloud, log-out. The stand-in's server lives as
 // long as the test process, so each test uses its own account names.
 public class CloudTests

@@ -72,7 +72,7 @@ public class LayoutTests
         Console.SetOut(log);
         try
         {
-            Program.Boot(Path.Combine(Path.GetTempPath(), "j15env-" + Guid.NewGuid().ToString("N")));
+            Program.Boot(Path.Combine(Path.GetTempPath(), "layout-" + Guid.NewGuid().ToString("N")));
             for (int i = 0; i < 3000 && Application.loadedLevelName != "MainMenu"; i++)
             {
                 Engine.RunFrames(1);

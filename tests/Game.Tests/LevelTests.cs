@@ -71,12 +71,12 @@ public class LevelTests
         Assert.True(crab.transform.position.x > start.x + 2f, "crab at " + crab.transform.position + " from " + start);
     }
 
-    // ---------------------------------------------------------------- playing a level (issue 12)
+    // ---------------------------------------------------------------- playing a level
 
     /// <summary>A new start of the program, then the level loaded as the level select does it (island and level set first).</summary>
     static string LoadLevel(int level, string data = null, GameState.PlayMode mode = GameState.PlayMode.Standard)
     {
-        data = data ?? Path.Combine(Path.GetTempPath(), "j12-" + Guid.NewGuid().ToString("N"));
+        data = data ?? Path.Combine(Path.GetTempPath(), "level-" + Guid.NewGuid().ToString("N"));
         Program.Boot(data);
         UnityEngine.Random.seed = 1;
         Engine.RunFrames(5);
@@ -581,7 +581,7 @@ public class LevelTests
         }
     }
 
-    // ---------------------------------------------------------------- level select and loading a level (issue 11)
+    // ---------------------------------------------------------------- level select and loading a level
 
     /// <summary>A new start of the program on the data folder, then the level select.</summary>
     static void LoadSelect(string data, Action<Database> before = null)
@@ -603,7 +603,7 @@ public class LevelTests
     [Fact]
     public void TheLevelSelectOpensOnTheLastLevelAndMovesOnlyPastCompletedOnes()
     {
-        LoadSelect(Path.Combine(Path.GetTempPath(), "j12-" + Guid.NewGuid().ToString("N")), user =>
+        LoadSelect(Path.Combine(Path.GetTempPath(), "level-" + Guid.NewGuid().ToString("N")), user =>
         {
             user.SetBoolValue(GameDatabase.GetLevelCompleteString(1, 1), true);
             user.SetIntValue(GameDatabase.GetLevelFlagString(1, 1), 2);
@@ -646,7 +646,7 @@ public class LevelTests
     [Fact]
     public void PastTheEighthLevelANonPremiumPlayerMeetsTheBuyWallOnlyWhereConfigShowsIt()
     {
-        LoadSelect(Path.Combine(Path.GetTempPath(), "j12-" + Guid.NewGuid().ToString("N")));
+        LoadSelect(Path.Combine(Path.GetTempPath(), "level-" + Guid.NewGuid().ToString("N")));
         GameObject eighth = new GameObject("Level1_8");
         eighth.transform.parent = GameObject.Find("Island1").transform;
         eighth.transform.localPosition = new Vector3(20f, 0f, 0f);

@@ -174,7 +174,7 @@ static class PlayerSession
     }
 }
 
-// Local profiles (issue 9): the profile dialog, the profile list, saves kept across a restart, settings per profile.
+// Local profiles: the profile dialog, the profile list, saves kept across a restart, settings per profile.
 public class ProfileTests
 {
     [Fact]

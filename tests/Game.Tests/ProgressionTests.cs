@@ -11,7 +11,7 @@ public class ProgressionTests
     /// <summary>A new start of the program on the data folder (a new one if none); the splash has made its managers.</summary>
     internal static string Boot(string data = null)
     {
-        data ??= Path.Combine(Path.GetTempPath(), "j14-" + Guid.NewGuid().ToString("N"));
+        data ??= Path.Combine(Path.GetTempPath(), "progress-" + Guid.NewGuid().ToString("N"));
         Program.Boot(data);
         Engine.RunFrames(5);
         return data;

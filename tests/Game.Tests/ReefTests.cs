@@ -157,7 +157,7 @@ public class ReefTests
         return n;
     }
 
-    // ---------------------------------------------------------------- job 1: the main menu
+    // ---------------------------------------------------------------- the main menu
 
     [Fact]
     public void MainMenuWelcomesOnceSelectsATabLoadsTheBuildButtonsAndPlayGoesToLevelSelect()
@@ -239,7 +239,7 @@ public class ReefTests
         Assert.True(Engine.QuitRequested);
     }
 
-    // ---------------------------------------------------------------- job 2: building the home reef
+    // ---------------------------------------------------------------- building the home reef
 
     [Fact]
     public void BuildModeListsTheCatalogueAndAnItemDraggedOntoTheReefIsPaidForSavedAndRebuilt()

@@ -10,7 +10,7 @@ public class SoundTests
 {
     static void LoadLevel1()
     {
-        Program.Boot(Path.Combine(Path.GetTempPath(), "j15snd-" + Guid.NewGuid().ToString("N")));
+        Program.Boot(Path.Combine(Path.GetTempPath(), "sound-" + Guid.NewGuid().ToString("N")));
         Engine.RunFrames(5);
         Application.LoadLevel("Island1Level1");
         Engine.RunFrames(5);

@@ -14,7 +14,7 @@ static class UiRig
     {
         Engine.Reset();
         Program.ForgetGameState();
-        string data = Path.Combine(Path.GetTempPath(), "j15-" + Guid.NewGuid().ToString("N"));
+        string data = Path.Combine(Path.GetTempPath(), "ui-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         Engine.SetDataPath(data);
         Engine.SetScreen(1280, 720);
