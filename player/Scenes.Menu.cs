@@ -340,7 +340,8 @@ public static partial class Scenes
     /// <summary>
     /// The options dialog: the display tab's page with profile options (objectives shown, 3D by default), the 2D view
     /// toggle, the mouse and scroll sensitivities, graphics quality, full screen with the display modes (ScreenManager's
-    /// resolutions), the idle menu's screen saver; the social tab; the button that applies and saves them, and one that quits the game.
+    /// resolutions), the idle menu's screen saver; the social tab; the button that applies and saves them, and one that
+    /// quits the game.
     /// </summary>
     static GameObject OptionsDialogPrefab()
     {
