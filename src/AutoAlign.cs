@@ -345,6 +345,10 @@ public class AutoAlign : MonoBehaviour
 
         }
         
+        // A last row that is not full still adds its height.
+        if( align == Alignment.BoxDown && rowCount > 0 ) { size.y = Mathf.Max(size.y, Mathf.Abs(curY - maxHeight)); }
+        if( align == Alignment.BoxUp && rowCount > 0 ) { size.y = Mathf.Max(size.y, curY + maxHeight); }
+        
         return size;
     }
     

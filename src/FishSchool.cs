@@ -79,6 +79,7 @@ class FishSchool : MonoBehaviour {
                     fishSchool = newObject.AddComponent<FishSchool>();
                     
                     fishSchool.hotSpotType = hotSpotType;
+                    fishSchool.fishPrefab = fishPrefab;
                     
                     newObject.transform.position = this.transform.position;
                 }
@@ -133,8 +134,11 @@ class FishSchool : MonoBehaviour {
         nextSchoolMoveTime = Time.timeSinceLevelLoad + Random.Range(minSchoolStayTime, maxSchoolStayTime);
         
         // Only one fish is created here, offset up to 5 units sideways and from 1 below to 5 above
-        // the hotspot. CreateFish can return null, which would throw on this line.
-        CreateFish(fishPrefab).gameObject.transform.position = position + new Vector3(Random.Range(-5f, 5f), Random.Range(-1f, 5f), Random.Range(-5f, 5f));
+        // the hotspot. CreateFish returns null when the prefab is missing or has no FishBehavior.
+        FishBehavior fish = CreateFish(fishPrefab);
+        if (fish != null) {
+            fish.gameObject.transform.position = position + new Vector3(Random.Range(-5f, 5f), Random.Range(-1f, 5f), Random.Range(-5f, 5f));
+        }
     }
 
     void Update () {

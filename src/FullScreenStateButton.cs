@@ -13,10 +13,8 @@ public class FullScreenStateButton : StateButton {
 	
 	public override void DoUpdateButtonState ()
 	{
-		// The display list follows the state from before this update refresh, so it lags one
-		// update behind the stored option.
-		displayList.SetActive(ClickState);
 		ClickState = GameDatabase.Instance.GetUserOption(userKey);
+		displayList.SetActive(ClickState);
 		base.DoUpdateButtonState ();
 	}
 	

@@ -182,7 +182,8 @@ public class GameDatabase
     public void SetParseInfo(string name, string password)
     {
         UserDB.SetStringValue ("parseuser", name);
-        UserDB.SetStringValue("parsepass", password);
+        // The password is kept on this device only: the user data goes into the save and to the server.
+        PlayerPrefs.SetString ("parsepass" + UserDB.Name, password);
         Save ();
     }
     public bool GetParseInfo(ref string name, ref string password)
@@ -195,7 +196,7 @@ public class GameDatabase
         }
 
         name = UserDB.GetStringValue("parseuser", string.Empty);
-        password = UserDB.GetStringValue("parsepass", string.Empty);
+        password = PlayerPrefs.GetString("parsepass" + UserDB.Name, string.Empty);
         return IsParseUser;
     }
     public bool IsParseUser
@@ -693,11 +694,11 @@ public class GameDatabase
        if (userChanged && Config.GetBool ("server", true).Value)
        {
             // KLUDGE enhancement for true login support as well.
-            if (currentUserDB.HasString ("parseuser") && currentUserDB.HasString ("parsepass"))
+            if (currentUserDB.HasString ("parseuser") && PlayerPrefs.HasKey ("parsepass" + currentUserDB.Name))
             {
                 Utils.Log ("Authenticate parse user");
                 if(GameSaverParse.Instance != null)
-                    GameSaverParse.Instance.AuthenticateUser (currentUserDB.GetStringValue ("parseuser", ""), currentUserDB.GetStringValue ("parsepass", ""), false);
+                    GameSaverParse.Instance.AuthenticateUser (currentUserDB.GetStringValue ("parseuser", ""), PlayerPrefs.GetString ("parsepass" + currentUserDB.Name, ""), false);
             }
             else
             {

@@ -41,8 +41,8 @@ public class Ink : MonoBehaviour
 			particleSystem.Play();
 		}
 		
-		StartCoroutine("WaitForFinish");
         enemiesAffected = new ArrayList();
+		StartCoroutine("WaitForFinish");
 	}
 	
 	IEnumerator WaitForFinish()

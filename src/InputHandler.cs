@@ -395,7 +395,8 @@ public class InputHandler : MonoBehaviour
 		//Touch up to see if we click anything
 		if(Input.touchCount == 1)
 		{
-			if(navigationStarted)
+			// While a drag is in progress a lift ends the drag and does not count as a tap.
+			if(isNavigating)
 			{
 				return false;
 			}

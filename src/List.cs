@@ -613,15 +613,15 @@ public class EventList
                 continue;
 
             // Assumes sorted order: PurgeType.Before drops events from the head until one is at or
-            // after the given time. PurgeType.After stops at the first head event at or before it,
-            // so later ones are only dropped if the head is already late.
+            // after the given time. PurgeType.After passes over the events at or before it and drops
+            // every later one.
             if ((pt == PurgeType.After && item.time > time) || (pt == PurgeType.Before && item.time < time))
             {
                 eventList.Remove(item);
                 // Restarts from the head after each removal, because Remove moves the cursor.
                 eventList.ResetEnumeration();
             }
-            else {
+            else if (pt == PurgeType.Before) {
                 break;
             }
         }

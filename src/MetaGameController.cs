@@ -574,11 +574,9 @@ public partial class MetaGameController : MonoBehaviour
             {
                 if (mo.IsComplete)
                 {
-                    // Inverted relative to the name: returns true while the useable is still
-                    // incomplete, and false when it is complete or unknown.
-                    return false;
+                    return true;
                 }
-                return true;
+                return false;
             }
         }
         

@@ -81,8 +81,7 @@ public class MetaGameUseable : MonoBehaviour
             gameObject.AddComponent(typeof(SphereCollider));
         }
 
-        // IsUseableDone returns true while the useable is not yet complete.
-        if (!MetaGameController.Instance.IsUseableDone(useableName))
+        if (MetaGameController.Instance.IsUseableDone(useableName))
         {
             if (animation)
             {

@@ -36,8 +36,7 @@ public class RadialUI : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Inactive buttons are filtered out and ClockwisePushButtons is overwritten, so they stay
-	/// removed for every later call.
+	/// Only the buttons active at this call are counted.
 	/// </summary>
 	public GamePushButton GetButtonForY(float y) {
         List<GamePushButton> buttons = new List<GamePushButton>();
@@ -49,22 +48,22 @@ public class RadialUI : MonoBehaviour {
             }
         }
 
-        ClockwisePushButtons = buttons.ToArray();
+        GamePushButton[] activeButtons = buttons.ToArray();
         
         // y becomes its distance from 1, and the range 0..2 is split into equal bands. With 4
         // buttons each band is 0.5, so y = 0.3 gives 0.7 and picks index 1.
         y -= 1; // value from -1 to 1
         y = Mathf.Abs(y);
-        float inc = 2.0f / ClockwisePushButtons.Length;
+        float inc = 2.0f / activeButtons.Length;
 
-        for (int i = 0; i < ClockwisePushButtons.Length; i++)
+        for (int i = 0; i < activeButtons.Length; i++)
         {
             if (y <= (i + 1) * inc)
             {
-                return ClockwisePushButtons[i];
+                return activeButtons[i];
             }
         }
-        return  ClockwisePushButtons[ClockwisePushButtons.Length-1];
+        return activeButtons.Length > 0 ? activeButtons[activeButtons.Length - 1] : null;
 	}
 
 
@@ -79,24 +78,29 @@ public class RadialUI : MonoBehaviour {
             }
         }
 
-        ClockwisePushButtons = buttons.ToArray();
+        GamePushButton[] activeButtons = buttons.ToArray();
 
         // The total span grows as sensitivity falls: sensitivity 1 gives 5 and sensitivity 0 gives
         // 10. With 5 buttons at sensitivity 1, each band is 1.
-        float inc = (5f + (1f-UserPreferences.Instance.ScrollSensetivity)*5f) / ClockwisePushButtons.Length;
+        float inc = (5f + (1f-UserPreferences.Instance.ScrollSensetivity)*5f) / activeButtons.Length;
         
-        for (int i = 0; i < ClockwisePushButtons.Length; i++)
+        for (int i = 0; i < activeButtons.Length; i++)
         {
             if (y <= (i + 1) * inc)
             {
-                return ClockwisePushButtons[i];
+                return activeButtons[i];
             }
         }
-        return ClockwisePushButtons[ClockwisePushButtons.Length - 1];
+        return activeButtons.Length > 0 ? activeButtons[activeButtons.Length - 1] : null;
     }
 	
 	// Use this for initialization
 	void Start () {
 		angles = new float[ClockwisePushButtons.Length];
+		// Each button's angle around this object, clockwise from straight up, from 0 to 360.
+		for (int i = 0; i < angles.Length; i++) {
+			Vector3 d = ClockwisePushButtons[i].transform.position - transform.position;
+			angles[i] = Mathf.Repeat(Mathf.Atan2(d.x, d.y) * Mathf.Rad2Deg, 360f);
+		}
 	}
 }

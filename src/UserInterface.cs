@@ -76,11 +76,10 @@ public class UserInterface : MonoBehaviour
 
     public void ShowBuildUI()
     {
-        // This line reads BuildDialog.gameObject before the null check below runs.
-        currentBuildContext = BuildDialog.gameObject;
-
         if (BuildDialog)
         {
+            currentBuildContext = BuildDialog.gameObject;
+
             DialogController.CloseAllDialogs();
 
             BuildDialog.OpenDialog();

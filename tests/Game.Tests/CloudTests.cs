@@ -126,6 +126,9 @@ public class CloudTests
             PlayerSession.WaitForSave();
         }
         WaitForCloud(() => ParseObject.GetQuery("hammerhead").WhereEqualTo("user", "coralfan3").FindAsync().Result.Any());   // on the server
+        // The password stays on the device: neither the save nor the server's copy holds it.
+        Assert.DoesNotContain("pearl42", GameSaver.Instance.CurrentData);
+        Assert.DoesNotContain("pearl42", ParseObject.GetQuery("hammerhead").WhereEqualTo("user", "coralfan3").FindAsync().Result.First().Get<string>("spinylumpsucker"));
 
         // Another device: a new player logs in to the account and gets its profile.
         cloud = StartDevice();

@@ -46,7 +46,7 @@ public class LayoutTests
     }
 
     [Fact]
-    public void RowGivesEachItemAtLeastItsMinimumWidth()
+    public void RowsAndBoxesGiveEachItemItsMinimumSizeAndCountEveryRow()
     {
         UiRig.Start();
         AutoAlign row = UiRig.Make("Row", null, typeof(AutoAlign)).GetComponent<AutoAlign>();
@@ -62,6 +62,13 @@ public class LayoutTests
         Engine.RunFrames(1);
         Assert.Equal(2.5f, items[1].transform.position.x - items[0].transform.position.x, 3);
         Assert.Equal(2.5f, items[2].transform.position.x - items[1].transform.position.x, 3);
+
+        // As a box two items wide, centred on its object: the second row, with one item, counts too.
+        row.align = AutoAlign.Alignment.BoxDown;
+        row.numItemsWide = 2;
+        row.AlignDyanmicObjects(ref items);
+        Engine.RunFrames(1);
+        Assert.Equal(row.transform.position.y, (items[0].transform.position.y + 0.5f + items[2].transform.position.y - 0.5f) / 2f, 3);
     }
 
     [Fact]

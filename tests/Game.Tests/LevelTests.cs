@@ -151,6 +151,25 @@ public class LevelTests
         Engine.RunFrames(20);
         Assert.Same(Pad(4), TowerBuilder.Current);
         Assert.True(UserInterface.Instance.BuildDialog.IsThisDialogOpen);
+        Assert.Equal(string.Empty, Program.Tap("BuildLongnose"));
+        Engine.RunFrames(10);
+
+        // The octopus's stage-2 special sprays ink; a cloud without particles ends at once.
+        TapPad(0, "Upgrade", 430);
+        Assert.Equal(2, Pad(0).TowerStage);
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            TapPad(0, "Special2", 60);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(Ink)));
     }
 
     [Fact]

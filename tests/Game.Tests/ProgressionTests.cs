@@ -319,9 +319,17 @@ public class ProgressionTests
         flag.OnInputRelease(true);
         Assert.Equal(1, GameDatabase.Instance.ReefItemCount("F", "15"));
 
-        // The sparkle, used as InputHandler does (with simulated touch a press on the world starts a pan): once only.
+        // The sparkle, tapped on a touch screen (the mouse stays where the touch is): once only.
         int shells = CountShells(shell);
-        sparkle.Use();
+        Vector3 at = CameraWorld.ActiveWorldCamera.camera.WorldToScreenPoint(sparkle.collider.bounds.center);
+        Engine.SetMousePosition(at);
+        Engine.RunFrames(1);
+        UserPreferences.Instance.inputStyleOverride = UserPreferences.InputStyle.RealTouch;
+        Engine.SetTouches(new Touch { position = at, phase = TouchPhase.Began });
+        Engine.RunFrames(1);
+        Engine.SetTouches(new Touch { position = at, phase = TouchPhase.Ended });
+        Engine.RunFrames(1);
+        Engine.SetTouches();
         Engine.RunFrames(15);
         Assert.Equal(shells + 5, CountShells(shell));
         sparkle.Use();
