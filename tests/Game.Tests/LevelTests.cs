@@ -151,6 +151,7 @@ public class LevelTests
         Engine.RunFrames(20);
         Assert.Same(Pad(4), TowerBuilder.Current);
         Assert.True(UserInterface.Instance.BuildDialog.IsThisDialogOpen);
+        // A fish built there closes the menu (it holds the level's input while open).
         Assert.Equal(string.Empty, Program.Tap("BuildLongnose"));
         Engine.RunFrames(10);
 
